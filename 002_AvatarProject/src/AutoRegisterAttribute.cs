@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// A marker attribute that carries no data, only its presence.
+/// </summary>
+public class AutoRegisterAttribute : Attribute
+{
+    public AutoRegisterAttribute() {
+
+    }
+}

@@ -1,0 +1,42 @@
+namespace AvatarProject.Alvalor {
+
+  using System.Collections.Generic;
+  using UnityEngine;
+
+  public class AlvalorRecSysAudio : IRecAudio {
+
+    List<float> audioData = new List<float>();
+    float startTime;
+    int channelsCount;
+
+    public AlvalorRecSysAudio() {
+
+    }
+
+    ~AlvalorRecSysAudio() {
+
+    }
+
+    public void StartRecording() {
+      EventManager.instance.AddListener<SystemRecAudioEvent>(OnAudioFilterRead);
+      startTime = Time.time;
+    }
+
+    void OnAudioFilterRead(SystemRecAudioEvent e) {
+      audioData.AddRange(e.data);
+      // Keeps the channel count of the latest event; stays zero if none arrived.
+      channelsCount = e.channels;
+    }
+
+    public void StopRecording(string savePath) {
+      EventManager.instance.RemoveListener<SystemRecAudioEvent>(OnAudioFilterRead);
+      // Elapsed time is rounded up, so 2.3 seconds at 48000 Hz stereo gives 3 × 48000 × 2 = 288000
+      // samples.
+      int seconds = Mathf.CeilToInt(Time.time - startTime);
+      AudioClip clip = AudioClip.Create("SystemSound", AudioSettings.outputSampleRate * channelsCount * seconds, channelsCount, AudioSettings.outputSampleRate, false);
+      clip.SetData(audioData.ToArray(), 0);
+      SavWav.Save(savePath, clip);
+    }
+  }
+
+}

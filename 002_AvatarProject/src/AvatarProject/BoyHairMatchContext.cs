@@ -1,0 +1,53 @@
+using System.IO;
+using System.Threading.Tasks;
+
+namespace AvatarProject
+{
+    public class BoyHairMatchContext : IMatchContext
+    {
+        private string[] mMatchResult;
+
+        public void GetMatchRules()
+        {
+            mMatchResult = null;
+            Task.Run(() =>
+            {
+                string[] lines = File.ReadAllLines(AssetsDataPath.BoyHairMatchLocalPath);
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    if (lines[i].StartsWith("**"))
+                    {
+                        continue;
+                    }
+                    else if (lines[i].StartsWith("##"))
+                    {
+                        string len = lines[i].Split('|')[1];
+                        mMatchResult = new string[int.Parse(len)];
+                    }
+                    else
+                    {
+                        string[] keyAndValue = lines[i].Split('|');
+                        int index = int.Parse(keyAndValue[0]);
+                        if (mMatchResult != null && keyAndValue.Length > 1 && index >= 0 && index < mMatchResult.Length)
+                        {
+                            mMatchResult[index] = keyAndValue[1];
+                        }
+                    }
+                }
+            });
+        }
+
+        public string Match(int index)
+        {
+            if (index >= 0 && mMatchResult != null && index < mMatchResult.Length)
+            {
+                return mMatchResult[index];
+            }
+            else
+            {
+                DebugHelper.LogWarning($"Not Match,The index is {index}");
+                return string.Empty;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace AvatarProject
+{
+    public class DressupMatchConfig
+    {
+      
+    }
+}

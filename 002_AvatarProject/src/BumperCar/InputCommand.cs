@@ -1,0 +1,11 @@
+using UnityEngine;
+namespace BumperCar
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class InputCommand
+    {
+    }
+
+}
