@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 
-using STCommon;
+using static STCommon;
 
 /// <summary>
 /// Per-frame tracking state handed to the avatar; m_Expressions is null until InitExpressions sizes
@@ -491,7 +491,7 @@ public class AvatarDriver : MonoBehaviour
 		// 0.15.
 		if (val >= 0.15f || meanExp02 >= 0.15f)
 		{
-			lastExp = val;
+			if (isright) mRightLastExp = val; else mLeftLastExp = val;
 			m_SkinMeshRenderer.SetBlendShapeWeight(blendshapeIndex, Mathf.Lerp(0, 100, val));
 		}
 		else

@@ -128,7 +128,7 @@ public class AvatarManager : MonoSingleton<AvatarManager>
         getABRes();
 
         UserInfo = null;
-        DebugHelper.CurLevel = DebugHelper.LogLevel.Verbose;
+        DebugHelper.CurLevel = DebugHelper.LogLevel.Max;
         UnityEngine.Rendering.GraphicsSettings.useScriptableRenderPipelineBatching = false;
 
         mMainCamera = Camera.main;

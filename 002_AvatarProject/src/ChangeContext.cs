@@ -4,8 +4,6 @@ using DG.Tweening;
 using System;
 using LuaInterface;
 using AvatarProject;
-using AvatarSerializer;
-using DebugHelper;
 
 /// <summary>
 /// Holds one character's dressing state. It sends each part to the additive, texture, combine or

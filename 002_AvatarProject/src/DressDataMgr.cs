@@ -324,8 +324,9 @@ public class DressDataMgr
     {
         DressSO = arg1 as AllDressSO;
         DebugHelper.Log("加载Dress Config成功");
-        // Each of the two config loads adds one to DressModuleCount.
-        AvatarProject.NativeMsgManager.Instance.DressModuleCount.IncreaseRaiseTime(1);
+        // Each of the two config loads adds one to InitUnityCount (with the 3 of
+        // EmbeedInNativeInitData, 5 opens the app).
+        AvatarProject.NativeMsgManager.Instance.InitUnityCount.IncreaseRaiseTime(1);
     }
 
     private void OnLoadActionConf(UnityEngine.Object arg1, string arg2)
@@ -337,7 +338,7 @@ public class DressDataMgr
         ActionSO.ActionTypes[0].Actions = actionOrderList.ToArray();
 
         DebugHelper.Log("加载Action Config 成功");
-        AvatarProject.NativeMsgManager.Instance.DressModuleCount.IncreaseRaiseTime(1);
+        AvatarProject.NativeMsgManager.Instance.InitUnityCount.IncreaseRaiseTime(1);
     }
 
     public int GetActionCount(int actionIndex)

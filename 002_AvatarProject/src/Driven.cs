@@ -348,7 +348,7 @@ public class Driven
         // reaches 0.15; below that the shape keeps its previous weight.
         if (exp >= 0.15f || isExp >= 0.15f)
         {
-            lastExp = exp;
+            if (isright) mRightLastExp = exp; else mLeftLastExp = exp;
             mData.skinMeshRenderer.SetBlendShapeWeight(blendshapeIndex, Mathf.Lerp(0, 100, exp));
         }
         else

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using AvatarProject;
 using System.Collections.Concurrent;
-using AvatarProject.WebCode;
 
 /// <summary>
 /// Face-tracking avatar: the proxy context drives blendshapes and/or head rotation according to the
@@ -105,7 +104,13 @@ public class DrivenAvatar : BaseAvatar
         // mode for all of them.
         mProxyContext.IsAvatarExpBS = aType == EExpAvatarType.OnlyBS || aType == EExpAvatarType.RotationAndBS;
         mProxyContext.IsAvatarExpRotation = aType == EExpAvatarType.OnlyRotation || aType == EExpAvatarType.RotationAndBS;
-        GetInitedAvatar(userID, callback, localPos, localScale, localEuler, parent, true,EAvatarType.APP_AVATAR);
+        GetInitedAvatar(userID, savatar =>
+        {
+            mExpAvatarHeads[userID] = savatar.go.transform.FindChildWithName("Bip001_Head");
+            mExpAvatarNecks[userID] = savatar.go.transform.FindChildWithName("Bip001 Neck");
+            mExpAvatarBodys[userID] = savatar.go.transform.FindChildWithName("Bip001_Spine");
+            callback?.Invoke(savatar);
+        }, localPos, localScale, localEuler, parent, true,EAvatarType.APP_AVATAR);
     }
 
     /// <summary>
@@ -117,7 +122,7 @@ public class DrivenAvatar : BaseAvatar
         mProxyContext.UnInitProxy();
         if (string.IsNullOrEmpty(userID))
         {
-            foreach (var key in mAvatars.Keys)
+            foreach (var key in new List<string>(mAvatars.Keys))
             {
                 RemoveOneExp(key);
             }

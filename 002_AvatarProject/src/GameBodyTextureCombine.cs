@@ -405,8 +405,8 @@ public class GameBodyTextureCombine
         Color color3 = new Color((color.r) / 255f, (color.g) / 255f, (color.b) / 255f, (color.a) / 255f);
         color2 *= 255;
         // color2 is in the 0 to 255 range here, so its alpha divided by 255 is the layer opacity
-        // from 0 to 1.
-        Color32 blendColor = Color32.Lerp(color3, color2, color2.a / 255);
+        // from 0 to 1; it is scaled back to 0 to 1 for the Color32 it becomes in the blend.
+        Color32 blendColor = Color32.Lerp(color3, color2 * (1f / 255), color2.a / 255);
 
         color = new Color32(
             (byte)(color3.r > 0 ? blendColor.r : color2.r),

@@ -1,7 +1,6 @@
 using Google.Protobuf.WellKnownTypes;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Vectrosity;
 
 /// <summary>
 /// 可视化工具，可以绘画出一个空心矩形，有大小，和旋转角度的属性

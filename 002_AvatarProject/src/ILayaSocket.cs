@@ -2,7 +2,6 @@ using UnityEngine;
 using LitJson;
 using Google.Protobuf;
 using Google.Protobuf.Collections;
-using Proto;
 
 
 /// <summary>

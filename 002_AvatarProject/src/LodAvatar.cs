@@ -1,8 +1,6 @@
 using AvatarProject;
 using System;
 using UnityEngine;
-using AvatarProject.WebCode;
-using AvatarProject.WebModel;
 using System.Collections.Generic;
 
 public class LodAvatar : BaseAvatar

@@ -1,7 +1,6 @@
 using AvatarProject;
 using System;
 using System.Collections.Generic;
-using AvatarProject.WebModel;
 using UnityEngine;
 
 public class NormalAvatar : BaseAvatar

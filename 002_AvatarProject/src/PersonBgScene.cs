@@ -9,7 +9,7 @@ using FairyGUI.Utils;
 using UnityEngine;
 using UnityEngine.Networking;
 using AvatarProject;
-using AvatarProject.SceneData;
+using static AvatarProject.SceneData;
 using LitJson;
 
 /// <summary>

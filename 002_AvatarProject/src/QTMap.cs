@@ -672,9 +672,8 @@ public class QTMap
         int chunkColIdx = mg.col >> 8;
 
         int chunkIndex = chunkRowIdx * chunkColCount + chunkColIdx;
-        // An index equal to chunks.Length passes this check and would fail on the array read
-        // below. Any position that maps to a negative or larger chunk index counts as deadly.
-        if (chunkIndex > chunks.Length || chunkIndex < 0)
+        // Any position that maps to a negative or out-of-range chunk index counts as deadly.
+        if (chunkIndex >= chunks.Length || chunkIndex < 0)
         {
             return true;
         }

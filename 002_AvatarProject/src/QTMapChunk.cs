@@ -57,10 +57,9 @@ public class QTMapChunk
     /// </summary>
     public static int SUBNODE_LEN = 14; //子节点长
     /// <summary>
-    /// Three UInt16 fields, one Int32 and one byte: 3 * 2 + 4 + 1 = 11 bytes are written per
-    /// record, while this constant counts 10.
+    /// Three UInt16 fields, one Int32 and one byte: 3 * 2 + 4 + 1 = 11 bytes per record.
     /// </summary>
-    public static int WALKABLE_NODE_LEN = 10; //可行走长度
+    public static int WALKABLE_NODE_LEN = 11; //可行走长度
 
     /// <summary>
     /// 三维-1 海拔
@@ -158,7 +157,7 @@ public class QTMapChunk
                 int walkableCount = reader.ReadInt32();
                 int neighbourCount = reader.ReadInt32();
                 // For example, 10 sub nodes, 20 walkable nodes and 30 neighbours give 13 + 196608
-                // + 140 + 200 + 120 = 197081 bytes.
+                // + 140 + 220 + 120 = 197101 bytes.
                 int validDataLen = HEAD_SIZE +
                                    BASE_DATA_SIZE +
                                    subNodeCount * SUBNODE_LEN +

@@ -201,7 +201,7 @@ public class RemixingState : BaseState
 		string recordData = null;
 		RecorderFactory.instance.mediaRECCallback.OnNextFrameHandler = new System.Action(OnNextFrame);
 		DebugHelper.Log("recordData: " + recordData);
-		CallNative.Instance.InitCYRILINRecorder(width, height, path, false, RecorderFactory.instance.mediaRECCallback, recordData);
+		CallNative.Instance.InitQMXRecorder(width, height, path, false, RecorderFactory.instance.mediaRECCallback, recordData);
 		DebugHelper.LogWarning("-*-FantaShow_InitREC, video path :" + path);
 	}
 
@@ -245,30 +245,30 @@ public class RemixingState : BaseState
 	public void FantaShow_StartREC()
 	{
 		DebugHelper.LogWarning("-*-FantaShow_StartREC");
-		CallNative.Instance.StartCYRILINRecorder();
+		CallNative.Instance.StartQMXRecorder();
 	}
 
 	public void FantaShow_ReStartREC()
 	{
 		DebugHelper.LogWarning("-*-FantaShow_StartREC");
-		CallNative.Instance.ReStartCYRILINRecorder();
+		CallNative.Instance.ReStartQMXRecorder();
 	}
 
 	public void FantaShow_CommitFrame(int texID)
 	{
 		DebugHelper.LogWarning(string.Format("-*-FantaShow_CommitFrame texID:{0}", texID));
-		CallNative.Instance.CommitCYRILINFrame(texID);
+		CallNative.Instance.CommitQMXFrame(texID);
 	}
 
 	public void FantaShow_StopREC()
 	{
 		DebugHelper.LogWarning("-*-FantaShow_StopREC");
-		CallNative.Instance.StopCYRILINRecorder();
+		CallNative.Instance.StopQMXRecorder();
 	}
 
 	public void FantaShow_PauseREC()
 	{
 		DebugHelper.LogWarning("-*-FantaShow_StopREC");
-		CallNative.Instance.PauseCYRILINRecorder();
+		CallNative.Instance.PauseQMXRecorder();
 	}
 }

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
-using STCommon;
+using static STCommon;
 using AvatarProject;
 
 /// <summary>
@@ -272,7 +272,7 @@ public class STFaceDetectManager
 
 			if (result)
 			{
-				STMobileHumanActionNative nh = STHumanAction.ParseIntptrToStruct(pHuman);
+				STHumanAction nh = STHumanAction.ParseIntptrToStruct(pHuman);
 				int face_count = nh.face_count;
 				
 				if (face_count > 0)

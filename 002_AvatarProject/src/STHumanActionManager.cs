@@ -1,4 +1,4 @@
-using STCommon;
+using static STCommon;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using STCommon;
+using static STCommon;
 using System.IO;
 using System.Text;
 using System.Runtime.InteropServices;

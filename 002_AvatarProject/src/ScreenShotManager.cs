@@ -10,7 +10,7 @@ using System.Text;
 /// <summary>
 /// Queues shots as ScreenShotInfo entries, takes them one at a time on a clone of the main avatar,
 /// then writes non-RAM shots to disk, uploads them and posts the links. Shots only start after a
-/// DressOverEvent for the "Player" tag has arrived while in the Dress state.
+/// DressOverEvent for the "Player" tag has arrived while no game is running.
 /// </summary>
 public class ScreenShotManager:IManager
 {
@@ -357,7 +357,7 @@ public class ScreenShotManager:IManager
     #region 截图相关
     void DressOver(DressOverEvent e)
     {
-        if (GameManager.CurState != CyviRio.GameState.Dress)
+        if (GameManager.CurState != CyviRio.EStateType.None)
             return;
         if (e.AvatarObj == null)
             return;

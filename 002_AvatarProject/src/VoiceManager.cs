@@ -1,4 +1,3 @@
-using Gift.Converter;
 using DG.Tweening;
 using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Options;
@@ -145,6 +144,10 @@ public class VoiceManager : IManager
         mRtcEngine.SetChannelProfile(CHANNEL_PROFILE.GAME_COMMAND_MODE);
         mRtcEngine.SetClientRole(CLIENT_ROLE.AUDIENCE);
     }
+    public void Update() { }
+    public void LatedUpdate() { }
+    public void Clear() { }
+    public void Reset() { }
     /// <summary>
     /// 比较耳机模式 切换到 喇叭模式
     /// </summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using AvatarProject;
-using AvatarProject.SceneData;
+using static AvatarProject.SceneData;
 using DG.Tweening;
 using FairyGUI;
 using LitJson;
@@ -225,7 +225,7 @@ public class WonderCameraScene : BaseScene
 			btnAlbum.visible = false;
 			return;
 		}
-		MediaBean data = JsonUtility.FromJson<MediaBean>(jsonData);
+		RecordPanel_CO.MediaBean data = JsonUtility.FromJson<RecordPanel_CO.MediaBean>(jsonData);
 		mImagePath = data.path;
 		var path = data.path;
 		// For a video the thumbnail is shown, but mImagePath keeps the video path so the preview

@@ -548,7 +548,7 @@ namespace ElroLor
         {
             if (style < 1 || style > kEyeshadowStyleCount)
             {
-                Debug.LogError("Eyelid style invalid: " + style);
+                Debug.LogError("Eyeshadow style invalid: " + style);
                 return null;
             }
             string strStyle = "face_eyeshadow_" + style.ToString("D2");

@@ -51,11 +51,10 @@ namespace AvatarProject
 
         public void Dispose()
         {
-            // DisposeOne already unloads the bundle, so each key is unloaded twice.
+            // DisposeOne unloads each key's bundle.
             foreach (var one in assets)
             {
                 DisposeOne(one.Key, one.Value as Sprite[]);
-                AvatarManager.Manager<ResourcesManager>().UnloadBundle(one.Key);
             }
             assets.Clear();
             Resources.UnloadUnusedAssets();

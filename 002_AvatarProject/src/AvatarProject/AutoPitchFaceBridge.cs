@@ -73,14 +73,14 @@ namespace AvatarProject
 
             AlvalorCreateAvatarState alvalorAvatar = new AlvalorCreateAvatarState();
             alvalorAvatar.OnComplete = onComplete;
-            mState[(int)EAutoPFState.AlvalorAvatar] = alvalorAvatar;
+            mState[(int)EAutoPFState.MZCreateAvatar] = alvalorAvatar;
 
             CreateAvatarState avatar = new CreateAvatarState();
             avatar.OnComplete = onComplete;
-            mState[(int)EAutoPFState.CreatingAvatar] = avatar;
+            mState[(int)EAutoPFState.CreateAvatar] = avatar;
 
             ManualPFState manualPF = new ManualPFState();
-            mState[(int)EAutoPFState.ManualPF] = manualPF;
+            mState[(int)EAutoPFState.ManualPitchFace] = manualPF;
             InitStates();
         }
 
@@ -129,8 +129,8 @@ namespace AvatarProject
             ReleaseImageHolder();
             mWebCamMgr.OnDestroy();
             mState[(int)EAutoPFState.TakePhoto].Dispose();
-            mState[(int)EAutoPFState.ManualPF].Dispose();
-            mState[(int)EAutoPFState.CreatingAvatar].Dispose();
+            mState[(int)EAutoPFState.ManualPitchFace].Dispose();
+            mState[(int)EAutoPFState.CreateAvatar].Dispose();
             mState.Clear();
         }
 

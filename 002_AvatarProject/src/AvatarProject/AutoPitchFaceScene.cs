@@ -32,6 +32,7 @@ namespace AvatarProject
                 DownloadFileToLocal(AssetsDataPath.GirlHairMatchLocalPath, "http://config-store.example/config/GirlHairMatch.txt");
                 DownloadFileToLocal(AssetsDataPath.GlassMatchLocalPath, "http://config-store.example/config/GlassMatch.txt");
                 DownloadFileToLocal(AssetsDataPath.EyelidMatchLocalPath, "http://config-store.example/config/EyelidMatch.txt");
+                DownloadFileToLocal(AssetsDataPath.MustacheMatchLocalPath, AssetsDataPath.MustacheMatchServerPath);
                 DownloadFileToLocal(AssetsDataPath.RegionLocalPath, "http://config-store.example/config/region.json");
 
             });

@@ -363,7 +363,7 @@ namespace AvatarProject
         private void SetLinkedBonesTrans(LinkedBone linkedBone,EModifyDirection dir, BoneHandlePoint h,float delta)
         {
             EModifyType type = linkedBone.GetModifyType(dir);
-            if (type != EModifyType.NoChange)
+            if (type != EModifyType.None)
             {
                 BoneTransform(linkedBone.Name.ToStr(), type,dir,  h, delta);
             }

@@ -350,7 +350,7 @@ namespace AvatarProject/*换装*/
         #region 着色相关
         public static Texture2D CreateTextureGradient(int width = 512, int height = 1024, string color = "#3045FF-#C9EFFF")
         {
-            var strTemp = AvatarTextureManager.instance[EMenuType.bgcolor].HexFmtColor.Split('-');
+            var strTemp = color.Split('-');
             if (strTemp == null || strTemp.Length == 0)
             {
                 DebugHelper.LogWarning("Color info data 不包含颜色信息");
@@ -1192,12 +1192,11 @@ namespace AvatarProject/*换装*/
         {
             RenderTexture temp = RenderTexture.GetTemporary(width, height, 16);
             temp.antiAliasing = antiAliasing;
+            // Shapes 0 and 7 are read before camRender zeroes them, so the restore below puts
+            // back their earlier values.
+            float closeEye = avatar.Find(AvatarBodyMeshName).GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0);
+            float openMouth = avatar.Find(AvatarBodyMeshName).GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(7);
             SkinnedMeshRenderer sr_Body = camRender(avatar, temp, cam);
-
-            // camRender has already zeroed shapes 0 and 7, so these reads return 0 and the restore
-            // below leaves them at 0 rather than at their earlier values.
-            float closeEye = sr_Body.GetBlendShapeWeight(0);
-            float openMouth = sr_Body.GetBlendShapeWeight(7);
 
             RenderTexture currentRT = RenderTexture.active;
 
@@ -1389,10 +1388,6 @@ namespace AvatarProject/*换装*/
                     return mLipstickColorID;
                 case EMenuType.eyelash:
                     return mEyelashColorID;
-                case EMenuType.eyelid:
-                    // Eyelid returns the texture ID `_EyeLid`, not a colour ID, so its colour is
-                    // written to that property.
-                    return mEyelidID;
                 case EMenuType.face:
                     return mBodyColorID;
                 case EMenuType.faceshadow:

@@ -6,21 +6,19 @@ namespace AvatarProject
     {
         public void SetBoneTransform(SetBoneTransParams args)
         {
-            // If Value is zero this returns before anything moves; past that check, the mirrored
-            // value is overwritten and never used.
+            // If Value is zero this returns before anything moves; right-side bones move mirrored.
             value = args.BoneData.Name.EndsWith("R") ? -args.Value : args.Value;
             if(args.Value == 0f)
             {
                 return;
             }
-            value = args.Value;
-            
+
 
             mTrans = args.BoneData.Bone;
             mOriginPos = args.BoneOriginData.LocalPosition.X;
-            // The new X is origin plus Value, not current plus Value; repeated calls with the same
-            // Value therefore give the same position.
-            mTemp = new Vector3(mOriginPos + args.Value, mTrans.localPosition.y, mTrans.localPosition.z);
+            // The new X is origin plus the (mirrored) value, not current plus it; repeated calls with
+            // the same Value therefore give the same position.
+            mTemp = new Vector3(mOriginPos + value, mTrans.localPosition.y, mTrans.localPosition.z);
             mTrans.localPosition = mTemp;
             args.BoneData.LocalPosition = mTemp;
         }

@@ -11,12 +11,11 @@ namespace AvatarProject
             {
                 return;
             }
-            // The new Z is origin Z plus the unmodified value; this inverse-adjusted copy does not
-            // reach the transform.
+            // The new Z is origin Z plus the value, negated for a point that moves inversely.
             value = args.BoneCommonData.InverseMoveDir ? -args.Value : args.Value;
             mTrans = args.BoneData.Bone;
             mOriginPos = args.BoneOriginData.LocalPosition.Z;
-            mTemp = new Vector3(mTrans.localPosition.x, mTrans.localPosition.y, mOriginPos + args.Value);
+            mTemp = new Vector3(mTrans.localPosition.x, mTrans.localPosition.y, mOriginPos + value);
             mTrans.localPosition = mTemp;
             args.BoneData.LocalPosition = mTemp;
 

@@ -5,7 +5,8 @@ namespace AvatarProject
 {
     /// <summary>
     /// Maps each EModifyType to the one stateless-per-call handler for it. Init must run before
-    /// use; NoChange is never registered and is filtered out instead.
+    /// use; None is never registered and is filtered out instead; a combined type runs the
+    /// handler of each of its axes.
     /// </summary>
     public class BoneTransformStrategy
     {
@@ -28,18 +29,21 @@ namespace AvatarProject
 
         public void SetBoneTransform(EModifyType type, SetBoneTransParams args)
         {
-            if (type != EModifyType.NoChange)
+            if (type != EModifyType.None)
             {
-                // Throws for any type other than NoChange that Init did not register.
-                mSetMethods[(int) type].SetBoneTransform(args);
+                foreach (var method in mSetMethods)
+                    if (((int) type & method.Key) != 0)
+                        method.Value.SetBoneTransform(args);
             }
         }
 
         public void ResetBone(EModifyType type,BoneData boneData,BoneData origin)
         {
-            if (type != EModifyType.NoChange)
+            if (type != EModifyType.None)
             {
-                mSetMethods[(int) type].ResetBoneTransform(boneData,origin);
+                foreach (var method in mSetMethods)
+                    if (((int) type & method.Key) != 0)
+                        method.Value.ResetBoneTransform(boneData,origin);
             }
         }
     }

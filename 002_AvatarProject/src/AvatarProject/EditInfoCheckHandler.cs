@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using AvatarProject.Auth;
-using AvatarProject.Plaza;
 
 namespace AvatarProject
 {

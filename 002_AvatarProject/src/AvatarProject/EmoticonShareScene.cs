@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using DebugHelper;
 using FairyGUI;
 using UnityEngine;
 
@@ -102,7 +101,7 @@ namespace AvatarProject
         {
             if(emoticonActionSO == null)
             {
-                DebugHelper.DebugHelper.LogError("EmoticonShareScene.emoticonActionSO is null");
+                DebugHelper.LogError("EmoticonShareScene.emoticonActionSO is null");
             }
 
             if (gifDataLoadQueue == null)
@@ -252,7 +251,7 @@ namespace AvatarProject
                 m_avatar = null;
             }
             MonoSingleton<AvatarManager>.instance.mMainCamera.backgroundColor = Color.clear;
-            DebugHelper.DebugHelper.Log("emoticon scene on close");
+            DebugHelper.Log("emoticon scene on close");
         }
 
         public override void Reset()
@@ -333,7 +332,7 @@ namespace AvatarProject
             {
                 GameObject textPrefab = GameObject.Instantiate(prefab) as GameObject;
                 textAnim = textPrefab.AddComponent<TextAnim>();
-                MMGame_Math.SetLayer (textPrefab, "RTModel");
+                TransformMgr.SetLayer (textPrefab, "RTModel");
                 for (int i = 0; i < maxTextMeshCount; i++)
                 {
                     Transform child = textPrefab.transform.GetChild(i);
@@ -378,7 +377,7 @@ namespace AvatarProject
                  {
                      bCloned = true;
                      //编辑形象，保存形象，被克隆体会发消息进来
-                     DebugHelper.DebugHelper.Log("VitualRecord OnAvatarDressOver");
+                     DebugHelper.Log("VitualRecord OnAvatarDressOver");
                      
                      //优先级低，因为eyelid很淡, 先直接拿掉.
                      mEyelid = AvatarTexture.GetTexture(m_avatar, EMenuType.eyelid);
@@ -472,7 +471,7 @@ namespace AvatarProject
         /// </summary>
         void OnQQShareClick()
         {
-            DebugHelper.DebugHelper.Log("qq share click");
+            DebugHelper.Log("qq share click");
             string destPath = GifInnerPath + string.Format(GifName, curClickIndex);
             if (File.Exists(destPath))
             {
@@ -495,7 +494,7 @@ namespace AvatarProject
 
         void OnWxShareClick()
         {
-            DebugHelper.DebugHelper.Log("wx share click");
+            DebugHelper.Log("wx share click");
             string destPath = GifInnerPath + string.Format(GifName, curClickIndex);
             if (File.Exists(destPath))
             {
@@ -522,7 +521,7 @@ namespace AvatarProject
         /// </summary>
         void OnSaveClick()
         {
-            DebugHelper.DebugHelper.Log("save click");
+            DebugHelper.Log("save click");
             string curPath = GifInnerPath + string.Format(GifName, curClickIndex);
             if (File.Exists(curPath))
             {
@@ -630,7 +629,7 @@ namespace AvatarProject
             UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.AvatarMemeClick,
                 (int) SceneData.ESceneName.EmoticonShareScene,
                 new UserAnalysisData() {memeId = curClickIndex}, EAnalysisPlatform.UMeng);
-            DebugHelper.DebugHelper.Log("index click " + index);
+            DebugHelper.Log("index click " + index);
         }
 
         /// <summary>
@@ -734,7 +733,7 @@ namespace AvatarProject
                             {
                                 GameObject addGo = GameObject.Instantiate(bundle) as GameObject;
                                 EmoticonAddGoData data = new EmoticonAddGoData(addGo);
-                                MMGame_Math.SetLayer (addGo, "RTModel");
+                                TransformMgr.SetLayer (addGo, "RTModel");
                                 // The dictionary slot is overwritten when it already exists, so a
                                 // reload replaces the stored object data without throwing on a
                                 // duplicate key.
@@ -783,7 +782,7 @@ namespace AvatarProject
                                     {
                                         GameObject addGo = GameObject.Instantiate(bundle) as GameObject;
                                         EmoticonAddGoData data = new EmoticonAddGoData(addGo);
-                                        MMGame_Math.SetLayer (addGo, "RTModel");
+                                        TransformMgr.SetLayer (addGo, "RTModel");
                                         if (addGameObjectDict.ContainsKey(curClickIndex))
                                         {
                                             addGameObjectDict[curClickIndex] = data;
@@ -811,7 +810,7 @@ namespace AvatarProject
             {
                 if(curData.actionConfig != null)
                 {
-                    DebugHelper.DebugHelper.Log(curData.actionConfig.FBXName + curData.actionConfig.BSName);
+                    DebugHelper.Log(curData.actionConfig.FBXName + curData.actionConfig.BSName);
                     MonoSingleton<AvatarManager>.instance.mMainCamera.backgroundColor = curData.actionConfig.camColor;
                     avatarPos = curData.actionConfig.DefaultAvatarPosition;
                     m_avatar.transform.position = curData.actionConfig.DefaultAvatarPosition;
@@ -1056,10 +1055,10 @@ namespace AvatarProject
                 SceneData.ESceneName.EmoticonShareScene &&
                 !bIsRecording)
             {
-                DebugHelper.DebugHelper.Log("EmoticonShareScene OnBackpress");
+                DebugHelper.Log("EmoticonShareScene OnBackpress");
                 if (mParam != null)
                 {
-                    DebugHelper.DebugHelper.Log("EmoticonShareScene OnBackpress:" + mParam.isFromNative.ToString());
+                    DebugHelper.Log("EmoticonShareScene OnBackpress:" + mParam.isFromNative.ToString());
                 }
                 OnExit();
             }
@@ -1070,7 +1069,7 @@ namespace AvatarProject
         /// </summary>
         public static void ClearGifCache()
         {
-            DebugHelper.DebugHelper.LogError("clear gif cache");
+            DebugHelper.LogError("clear gif cache");
             if (Directory.Exists(GifInnerPath))
             {
                 Directory.Delete(GifInnerPath, true);

@@ -4,7 +4,6 @@ using UnityEngine.Rendering.LWRP;
 using FairyGUI;
 using DG.Tweening;
 using System.Collections.Generic;
-using SimpleJSON;
 
 namespace AvatarProject
 {

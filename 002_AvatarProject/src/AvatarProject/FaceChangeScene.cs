@@ -3,10 +3,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
-using Page;
 using Beebyte.Obfuscator;
-using static Page.ImagePile;
-using static ClothTextureComponent;
 using UnityEngine.Rendering.LWRP;
 
 namespace AvatarProject

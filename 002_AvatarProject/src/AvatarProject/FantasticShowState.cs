@@ -1,4 +1,3 @@
-using Assets.WebFramework.Scripts;
 using UnityEngine;
 
 namespace AvatarProject

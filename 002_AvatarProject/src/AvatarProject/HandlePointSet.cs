@@ -1,5 +1,4 @@
 using System;
-using SenseTime;
 using UnityEngine;
 
 namespace AvatarProject

@@ -18,6 +18,11 @@ namespace AvatarProject
             mDelegate?.DynamicInvoke(ps);
         }
 
+        public void Add(T action)
+        {
+            mDelegate = (T) Delegate.Combine(mDelegate, action);
+        }
+
         public void Remove(T action)
         {
             mDelegate = (T) Delegate.Remove(mDelegate, action);

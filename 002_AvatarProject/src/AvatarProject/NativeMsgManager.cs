@@ -6,7 +6,6 @@ using LitJson;
 using CyviRio;
 using NativeGallery;
 using System.IO;
-using OldMonkey;
 using DG.Tweening;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
@@ -183,7 +182,7 @@ namespace AvatarProject
             if (bLoginFromMz)
             {
                 SceneData.ESceneName currentScene = AvatarManager.Manager<SceneManager>().CurrentOpenType;
-                if (currentScene != SceneData.ESceneName.HomeScene && currentScene != SceneData.ESceneName.None)
+                if (currentScene != SceneData.ESceneName.LoadingScene && currentScene != SceneData.ESceneName.None)
                 {
                     CallNative.Instance.OnRestart((int)currentScene);
                 }
@@ -265,7 +264,7 @@ namespace AvatarProject
             {
                 SwitchToGame(p);
             }
-            else if (GameManager.CurState !=EGameState.INVALID)
+            else if (GameManager.CurState != EStateType.None)
             {
                 DebugHelper.Log("================CurState"+GameManager.CurState);
                 Coroutines.Run(GameManager.Instance.QuitGameCo(() =>
@@ -440,7 +439,7 @@ namespace AvatarProject
                 SceneData.ESceneName.VirtualRecorder
                 )
             {
-                AvatarManager.Manager<SceneManager>().SwitchScene(SceneData.ESceneName.LoadingScene, null,
+                AvatarManager.Manager<SceneManager>().SwitchScene(SceneData.ESceneName.LoadingScene, null, null,
                     () =>
                     {
                         AvatarManager.Manager<SceneManager>()

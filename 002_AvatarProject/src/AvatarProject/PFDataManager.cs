@@ -1,5 +1,4 @@
 using LitJson;
-using SenseTime;
 using System;
 using System.Collections;
 using System.Collections.Generic;

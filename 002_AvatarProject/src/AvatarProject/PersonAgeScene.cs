@@ -6,7 +6,6 @@ using cfg;
 using FairyGUI;
 using LitJson;
 using UnityEngine;
-using RenderHeads.Media.AVProVideo;
 using UnityEngine.UI;
 
 namespace AvatarProject

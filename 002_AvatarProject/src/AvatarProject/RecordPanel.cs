@@ -237,10 +237,10 @@ namespace AvatarProject
             }
 
             DebugHelper.Log("Json Data" + jsonData);
-            MediaBean mediaInfo = JsonUtility.FromJson<MediaBean>(jsonData);
+            RecordPanel_CO.MediaBean mediaInfo = JsonUtility.FromJson<RecordPanel_CO.MediaBean>(jsonData);
             mImagePath = mediaInfo.path;
-            // Images use their thumbnail; any other media type uses its own path.
-            string path = mediaInfo.type == (int)eMediaType.IMAGE ? mediaInfo.thumbPath : mediaInfo.path;
+            // Videos use their thumbnail; any other media type uses its own path.
+            string path = mediaInfo.type == (int)eMediaType.VIDEO ? mediaInfo.thumbPath : mediaInfo.path;
             DebugHelper.Log("Preview Image Path: " + path);
             if (path == null || path == string.Empty)
             {
@@ -447,8 +447,8 @@ namespace AvatarProject
         {
             // mCurrentAspect is never changed in this class, so the reported mode is whatever its
             // initial value maps to; unknown values report "100".
-            string aspectType = mCurrentAspect == (int)AspectType.SIXTEEN_NINGTH ?
-                            "16_9" : mCurrentAspect == (int)AspectType.FOUR_THREE ? "4_3" : "100";
+            string aspectType = mCurrentAspect == (int)RecordPanel_CO.AspectType.SixteenToNine ?
+                            "16_9" : mCurrentAspect == (int)RecordPanel_CO.AspectType.FourToThree ? "4_3" : "100";
             // Reads the mode at click time.
             string type = !mIsRecordModel? "Photo":"Video";
             UserAnalysisData analysisData = new UserAnalysisData

@@ -8,7 +8,7 @@ namespace AvatarProject {
         /// <summary>
         /// Values 0, 1 and 2 are passed as they stand to the ChangeRes handler.
         /// </summary>
-        private enum AspectType : byte
+        public enum AspectType : byte
         {
             SixteenToNine,
             FourToThree,
@@ -232,7 +232,7 @@ namespace AvatarProject {
             CallNative.Instance.getLatestPhoto(callback);
         }
 
-        private class MediaBean
+        public class MediaBean
         {
             public int type;
             public string path;

@@ -82,8 +82,8 @@ namespace BumperCar
 		/// <param name="state">State.</param>
 		public void RemoveState(ActorState state)
 		{
-			// Check for NullStateID before deleting
-			if (state.ID == EActorStateID.NullStateID)
+			// Check for NullState before deleting
+			if (state.ID == EActorStateID.NullState)
 			{
 				DebugHelper.LogError("状态ID错误，当前值为NullState！！");
 				return;

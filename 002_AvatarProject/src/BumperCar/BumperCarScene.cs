@@ -1,5 +1,5 @@
 using AvatarProject;
-using AvatarProject.SceneData;
+using static AvatarProject.SceneData;
 using FairyGUI;
 using DG.Tweening;
 using CyviRio;
@@ -171,7 +171,7 @@ namespace BumperCar
             GameManager.SwitchToState(EStateType.GameResult);
             GameManager.ActorMgr.Reset();
             
-            GameManager.GameConfigMgr.RandomSelectLevel();
+            GameManager.GameConfigMgr.RandomSelectLevel(null);
             GameManager.ActorMgr.CreatActor();
             GameManager.CameraMgr.SetCamNearActor();
             
@@ -206,8 +206,7 @@ namespace BumperCar
         
             var async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Empty");
 
-            // Yielding a bool waits one frame and does not wait for the load to finish.
-            yield return async.isDone;
+            yield return async;
             
             GL.Clear(false, true, Color.black);
             

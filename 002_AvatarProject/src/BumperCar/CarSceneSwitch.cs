@@ -1,5 +1,5 @@
 using AvatarProject;
-using AvatarProject.SceneData;
+using static AvatarProject.SceneData;
 using CyviRio;
 
 namespace BumperCar

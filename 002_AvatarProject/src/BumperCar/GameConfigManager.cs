@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CyviRio;
 using System;
-using AvatarData;
 
 namespace BumperCar
 {
@@ -76,8 +75,8 @@ namespace BumperCar
                 int level = UnityEngine.Random.Range(0, levelConfigLength);
 
                 levelIndex = level;
-                // This list is a copy. CanWalk removes from the copy, while GetRandomLevelPoint
-                // picks from the config array.
+                // This list is a copy; CanWalk removes death-area points from it and
+                // GetRandomLevelPoint picks from it.
                 targetPoints = new List<Vector3>(config.data[level].targetPoints);
                 if (action != null)
                 {
@@ -97,20 +96,19 @@ namespace BumperCar
             bool hasRandom = false;
             int randomIndex = 0;
 
-            LevelConfig levelConfig = config.data[levelIndex];
-            // Loops until it hits a walkable point farther than CarAgent.targetPointDis, so it
-            // never returns if no such point exists.
+            // Loops until it hits a walkable point farther than CarAgent.targetPointDis; points in a
+            // death area are dropped from the list as they are met.
             while (!hasRandom)
             {
-                randomIndex = UnityEngine.Random.Range(0, levelConfig.targetPoints.Length);
-                Vector3 randomPoint = levelConfig.targetPoints[randomIndex];
+                randomIndex = UnityEngine.Random.Range(0, targetPoints.Count);
+                Vector3 randomPoint = targetPoints[randomIndex];
                 if (CanWalk(randomPoint) && Vector3.Distance(selfPos, randomPoint) > CarAgent.targetPointDis)
                 {
                     hasRandom = true;
                 }
             }
 
-            return levelConfig.targetPoints[randomIndex];
+            return targetPoints[randomIndex];
         }
 
         bool CanWalk(Vector3 vec)
@@ -142,9 +140,9 @@ namespace BumperCar
             int length = pos.Length;
             for (int i = 0; i < length; i++)
             {
-                // The max is exclusive, so randomA falls in i..length-2. The shuffle edits the
+                // The max is exclusive, so randomA falls in i..length-1. The shuffle edits the
                 // config's own array in place.
-                int randomA = UnityEngine.Random.Range(i, length - 1);
+                int randomA = UnityEngine.Random.Range(i, length);
                 Vector3 a = pos[i];
                 pos[i] = pos[randomA];
                 pos[randomA] = a;

@@ -76,7 +76,7 @@ namespace BumperCar
                 self.transform.localRotation = Quaternion.Euler(0,180,0);
                 float actorY = self.position.y;
                 float actorScaleX = self.transform.localScale.x;
-                GameManager.CameraMgr.TweenCamNearActor(actorY,actorScaleX);
+                GameManager.CameraMgr.TweenCamNearActor(actorY,actorScaleX,null);
                 GameManager.ActorMgr.self.AnimationComponent.PlayNormalAct(E_NormalAct.Win);
                 GameManager.SwitchToState(EStateType.GameMain);
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using AvatarProject;
-using CyviRio.BumperCar;
+using BumperCar;
 
 
 namespace CyviRio

@@ -52,7 +52,7 @@ namespace CyviRio
 
         public static void UMeng_BELVILIAOnEvent(string data)
         {
-            var platform = (int)EAnalysisPlatform.UMeng_BELVILIA;
+            var platform = (int)EAnalysisPlatform.UMeng_QMNL;
             mJC.CallStatic(Event_OnEvent,data,platform);
         }
 
@@ -62,7 +62,7 @@ namespace CyviRio
         /// <param name="data"></param>
         public static void BELVILIAOnEvent(string data)
         {
-            var platform = (int)EAnalysisPlatform.BELVILIA;
+            var platform = (int)EAnalysisPlatform.QMNL;
             mJC.CallStatic(Event_OnEvent,data,platform);
         }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Unity.GPUAnimation
 {
-    [SerializeField]
+    [Serializable]
     public struct AnimationTextures : IEquatable<AnimationTextures>
     {
         public Texture2D Animation0;

@@ -246,7 +246,7 @@ namespace cn.rongcloud.sdk
         // 按消息ID删除会话中的消息记录
         public static void deleteMessages(int[] messagesIds)
         {
-            JsonData jd = JsonUtility.ToJson(messagesIds);
+            JsonData jd = JsonMapper.ToObject(JsonMapper.Serialize(messagesIds));
             if (IsEditor())
             {
                 return;
@@ -335,7 +335,7 @@ namespace cn.rongcloud.sdk
             {
                 return;
             }
-            RongCloudAndroid.deleteRemoteMessages((int)conversationType, targetId, JsonUtility.ToJson(messages));
+            RongCloudAndroid.deleteRemoteMessages((int)conversationType, targetId, JsonMapper.Serialize(messages));
         }
 
         // 搜索会话

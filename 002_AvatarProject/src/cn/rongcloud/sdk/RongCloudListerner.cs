@@ -95,10 +95,8 @@ namespace cn.rongcloud.sdk
                 case "getRemoteHistoryMessages":
                     RCEvent.GetInstance().getRemoteHistoryMessages(jsonData);
                     break;
-                // This name is routed to the same handler as "getRemoteHistoryMessages", so that
-                // handler sees both kinds of reply.
                 case "cleanRemoteHistoryMessages":
-                    RCEvent.GetInstance().getRemoteHistoryMessages(jsonData);
+                    RCEvent.GetInstance().cleanRemoteHistoryMessages(jsonData);
                     break;
                 case "searchConversations":
                     RCEvent.GetInstance().searchConversations(jsonData);
@@ -261,10 +259,8 @@ namespace cn.rongcloud.sdk
                     RCEvent.GetInstance().insertIncomingMessage(jsonData);
                     break;
 
-                // This name is routed to the real-time location status handler, not an
-                // outgoing-message handler.
                 case "insertOutgoingMessage":
-                    RCEvent.GetInstance().getRealTimeLocationCurrentStatus(jsonData);
+                    RCEvent.GetInstance().insertOutgoingMessage(jsonData);
                     break;
 
                 // "setReadReceiptListener" and "ReadReceiptListener" above are separate names with

@@ -1,0 +1,10 @@
+using Unity.Entities;
+
+/// <summary>
+/// ECS component naming the avatar an entity belongs to: the instance id of the avatar's mesh object, which
+/// JobExpression.ExpressionJob compares with the mesh it turns.
+/// </summary>
+public struct AvatarIDValue : IComponentData
+{
+    public int mInstanceID;
+}

@@ -1,0 +1,5 @@
+/// <summary>Which long connection a message belongs to; one connection per type.</summary>
+public enum EConnectionType
+{
+    EGame,
+}

@@ -1,0 +1,6 @@
+/// <summary>Transport of a long connection.</summary>
+public enum ProtocolType
+{
+    Tcp,
+    Kcp,
+}

@@ -1,0 +1,246 @@
+// Stand-in for the game's server (backend API, object-store uploads, CDN and bundle files): a plain HTTP server on
+// loopback, started in-process by the start (host/) and by tests. It sets AVATAR_SERVER_URL, which the engine
+// stand-in's networking sends every request to. What a client saves it keeps and gives back on later reads;
+// catalogues come from catalog.json beside this file, CDN files from the cdn/ folder beside it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using LitJson;
+
+namespace ServerStandIn
+{
+    public class ServerRequest
+    {
+        public string Path;
+        public Dictionary<string, string> Form = new Dictionary<string, string>();
+        public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        public byte[] Body;
+        public string Uid => Form.TryGetValue("uid", out var u) ? u : GameServer.DefaultUid;
+    }
+
+    public partial class GameServer : IDisposable
+    {
+        public const string DefaultUid = "10001";
+        public static GameServer Current { get; private set; }
+
+        public string Url { get; private set; }
+        /// <summary>Folder of CDN files and uploads served under /files/.</summary>
+        public string FilesDir { get; private set; }
+        public JsonData Catalog { get; private set; }
+        /// <summary>Every request path in arrival order (tests read it).</summary>
+        public readonly List<string> Log = new List<string>();
+
+        readonly HttpListener listener = new HttpListener();
+        readonly Dictionary<string, Func<ServerRequest, object>> routes = new Dictionary<string, Func<ServerRequest, object>>();
+        readonly object gate = new object();
+
+        public static GameServer Start()
+        {
+            Current?.Dispose();
+            var server = new GameServer();
+            server.Begin();
+            Current = server;
+            return server;
+        }
+
+        public static string StandInDir()
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                var candidate = System.IO.Path.Combine(dir.FullName, "stubs", "Server");
+                if (Directory.Exists(candidate)) return candidate;
+            }
+            throw new DirectoryNotFoundException("stubs/Server not found above " + AppContext.BaseDirectory);
+        }
+
+        void Begin()
+        {
+            var dir = StandInDir();
+            Catalog = JsonMapper.ToObject(File.ReadAllText(System.IO.Path.Combine(dir, "catalog.json")));
+            FilesDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "avatar-server-" + Guid.NewGuid().ToString("N"));
+            CopyDir(System.IO.Path.Combine(dir, "cdn"), FilesDir);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = "http://127.0.0.1:" + port;
+            listener.Prefixes.Add(Url + "/");
+            listener.Start();
+            Environment.SetEnvironmentVariable("AVATAR_SERVER_URL", Url);
+            RegisterRoutes();
+            new Thread(Serve) { IsBackground = true, Name = "GameServerStandIn" }.Start();
+        }
+
+        static void CopyDir(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            if (!Directory.Exists(from)) return;
+            foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = System.IO.Path.Combine(to, System.IO.Path.GetRelativePath(from, f));
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                File.Copy(f, target, true);
+            }
+        }
+
+        public void Route(string path, Func<ServerRequest, object> handler) => routes[path] = handler;
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); } catch { return; }
+                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+            }
+        }
+
+        void Handle(HttpListenerContext ctx)
+        {
+            var req = Read(ctx.Request);
+            lock (Log) Log.Add(req.Path);
+            int status = 200;
+            byte[] body;
+            string type = "application/json";
+            try
+            {
+                if (req.Path.StartsWith("/files/"))
+                {
+                    var file = System.IO.Path.Combine(FilesDir, Uri.UnescapeDataString(req.Path.Substring(7)).Replace("//", "/").TrimStart('/'));
+                    var manifest = File.Exists(file) ? null : DependManifest(file);
+                    if (File.Exists(file)) { body = File.ReadAllBytes(file); type = "application/octet-stream"; }
+                    else if (manifest != null) { body = Encoding.UTF8.GetBytes(manifest); type = "application/octet-stream"; }
+                    else { status = 404; body = new byte[0]; }
+                }
+                else if (routes.TryGetValue(req.Path, out var handler))
+                {
+                    object answer;
+                    lock (gate) answer = handler(req);
+                    body = Encoding.UTF8.GetBytes(answer as string ?? JsonMapper.ToJson(answer));
+                }
+                else
+                {
+                    status = 404;
+                    body = Encoding.UTF8.GetBytes("{\"code\":404,\"message\":\"no such endpoint\"}");
+                }
+            }
+            catch (Exception e)
+            {
+                status = 500;
+                body = Encoding.UTF8.GetBytes("{\"code\":500,\"message\":" + JsonMapper.ToJson(e.Message) + "}");
+            }
+            try
+            {
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = type;
+                ctx.Response.ContentLength64 = body.Length;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        static ServerRequest Read(HttpListenerRequest r)
+        {
+            var req = new ServerRequest { Path = r.Url.AbsolutePath };
+            foreach (string key in r.QueryString.Keys)
+                if (key != null) req.Form[key] = r.QueryString[key];
+            using (var ms = new MemoryStream()) { r.InputStream.CopyTo(ms); req.Body = ms.ToArray(); }
+            var contentType = r.ContentType ?? "";
+            if (contentType.StartsWith("application/x-www-form-urlencoded"))
+            {
+                foreach (var pair in Encoding.UTF8.GetString(req.Body).Split('&', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var kv = pair.Split('=', 2);
+                    req.Form[Uri.UnescapeDataString(kv[0].Replace('+', ' '))] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1].Replace('+', ' ')) : "";
+                }
+            }
+            else if (contentType.StartsWith("multipart/form-data"))
+                ReadMultipart(req, contentType);
+            return req;
+        }
+
+        static void ReadMultipart(ServerRequest req, string contentType)
+        {
+            var boundary = Encoding.ASCII.GetBytes("--" + contentType.Substring(contentType.IndexOf("boundary=") + 9).Trim('"'));
+            var body = req.Body;
+            int pos = IndexOf(body, boundary, 0);
+            while (pos >= 0)
+            {
+                int start = pos + boundary.Length + 2;
+                int next = IndexOf(body, boundary, start);
+                if (next < 0 || start >= body.Length) break;
+                int headerEnd = IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
+                var header = Encoding.UTF8.GetString(body, start, headerEnd - start);
+                var content = new byte[next - 2 - (headerEnd + 4)];
+                Array.Copy(body, headerEnd + 4, content, 0, content.Length);
+                string name = Between(header, "name=\"", "\"");
+                if (header.Contains("filename=")) req.Files[name] = content;
+                else req.Form[name] = Encoding.UTF8.GetString(content);
+                pos = next;
+            }
+        }
+
+        static string Between(string s, string a, string b)
+        {
+            int i = s.IndexOf(a) + a.Length;
+            return s.Substring(i, s.IndexOf(b, i) - i);
+        }
+
+        static int IndexOf(byte[] data, byte[] pattern, int from)
+        {
+            for (int i = from; i <= data.Length - pattern.Length; i++)
+            {
+                int j = 0;
+                while (j < pattern.Length && data[i + j] == pattern[j]) j++;
+                if (j == pattern.Length) return i;
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// The dependency manifest bundle of a bundle type (<c>NewAssetBundle/Android/&lt;Type&gt;/assets/depend&lt;type&gt;.bytes_&lt;ver&gt;</c>),
+        /// made from the bundle files under that type's folder: one <c>key:dep;dep</c> line each, the deps read from a
+        /// <c># deps: a;b</c> line of the bundle file.
+        /// </summary>
+        string DependManifest(string file)
+        {
+            var name = System.IO.Path.GetFileName(file);
+            var assets = System.IO.Path.GetDirectoryName(file);
+            if (!name.StartsWith("depend") || !name.Contains(".bytes_") || System.IO.Path.GetFileName(assets) != "assets") return null;
+            var typeDir = System.IO.Path.GetDirectoryName(assets);
+            var abType = System.IO.Path.GetFileName(typeDir);
+            if (!Directory.Exists(typeDir)) return null;
+            var lines = new List<string>();
+            foreach (var bundle in Directory.GetFiles(typeDir, "*", SearchOption.AllDirectories))
+            {
+                var key = System.IO.Path.GetRelativePath(typeDir, bundle).Replace('\\', '/');
+                if (key.StartsWith("assets/")) continue;
+                string deps = "";
+                foreach (var line in File.ReadLines(bundle))
+                    if (line.StartsWith("# deps:")) deps = line.Substring(7).Trim();
+                lines.Add(key + ":" + deps);
+            }
+            lines.Sort(StringComparer.Ordinal);
+            return "#AvatarBundle 1\ndepend" + abType + "\tTextAsset\ttext:" + string.Join("\\n", lines) + "\n";
+        }
+
+        /// <summary>The usual answer: code 200 and the data the client reads.</summary>
+        public static Dictionary<string, object> Ok(object data = null)
+        {
+            var answer = new Dictionary<string, object> { ["code"] = 200, ["message"] = "ok" };
+            if (data != null) answer["data"] = data;
+            return answer;
+        }
+
+        public void Dispose()
+        {
+            if (Current == this) Current = null;
+            try { listener.Stop(); listener.Close(); } catch (Exception) { }
+        }
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in for UnityEngine.AnimationCurve and Keyframe: a real Hermite curve (Evaluate) serialised with Unity's field names.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inSlope;
+        public float outSlope;
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time;
+            this.value = value;
+            inSlope = inTangent;
+            outSlope = outTangent;
+        }
+
+        public float inTangent { get { return inSlope; } set { inSlope = value; } }
+        public float outTangent { get { return outSlope; } set { outSlope = value; } }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        [SerializeField] Keyframe[] m_Curve = new Keyframe[0];
+
+        public AnimationCurve() { }
+
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Curve.Clone(); }
+            set
+            {
+                var k = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+                Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
+                m_Curve = k;
+            }
+        }
+
+        public int length { get { return m_Curve == null ? 0 : m_Curve.Length; } }
+
+        public Keyframe this[int index] { get { return m_Curve[index]; } }
+
+        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+
+        public int AddKey(Keyframe key)
+        {
+            var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
+            foreach (var k in list)
+                if (k.time == key.time) return -1;
+            list.Add(key);
+            list.Sort((a, b) => a.time.CompareTo(b.time));
+            m_Curve = list.ToArray();
+            return list.IndexOf(key);
+        }
+
+        /// <summary>The curve's value at time (clamped outside the keys), cubic Hermite between keys.</summary>
+        public float Evaluate(float time)
+        {
+            var k = m_Curve;
+            if (k == null || k.Length == 0) return 0f;
+            if (k.Length == 1 || time <= k[0].time) return k[0].value;
+            if (time >= k[k.Length - 1].time) return k[k.Length - 1].value;
+            int i = 0;
+            while (i < k.Length - 2 && time >= k[i + 1].time) i++;
+            Keyframe a = k[i], b = k[i + 1];
+            float dt = b.time - a.time;
+            if (dt <= 0f) return b.value;
+            if (float.IsInfinity(a.outSlope) || float.IsInfinity(b.inSlope)) return a.value;
+            float t = (time - a.time) / dt;
+            float t2 = t * t, t3 = t2 * t;
+            float h00 = 2 * t3 - 3 * t2 + 1, h10 = t3 - 2 * t2 + t, h01 = -2 * t3 + 3 * t2, h11 = t3 - t2;
+            return h00 * a.value + h10 * dt * a.outSlope + h01 * b.value + h11 * dt * b.inSlope;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
+        }
+    }
+
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2,
+        PingPong = 4,
+        Default = 0,
+        ClampForever = 8,
+        Clamp = 1
+    }
+}
