@@ -192,7 +192,7 @@ public class AbTypeVersion
 
     private static void downLoadManifestHandler(WWW www, string loadedURL, string version, bool isManifestTxt = false)
     {
-        if (www == null)
+        if (www == null || !string.IsNullOrEmpty(www.error))
         {
             DebugHelper.LogError("load manifest fail!");
             return;

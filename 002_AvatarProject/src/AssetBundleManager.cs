@@ -172,7 +172,7 @@ public class AssetBundleManager: IManager
     //资源下载完成后统一的回调下载成功的地址 a设置AB包路径 最终是调用下载服务器版本AB包后改写相关（加载本地AB 优化先利用好本地资源）
     private void downLoadManifestHandler(WWW www, string loadedURL, string version, bool isManifestTxt = false)
     {
-        if (www == null)
+        if (www == null || !string.IsNullOrEmpty(www.error))
             return;
         RenameAndWriteManifestFile(www, loadedURL, isManifestTxt);
         // Path used for the manifest after both downloads, named AssetBundles plus the server
@@ -493,7 +493,7 @@ public class AssetBundleManager: IManager
         AvatarManager.Manager<LoadAssetBundleManager>().LoadAssetAsyn<Shader>("shaderad.ab",
             (UnityEngine.Object obj, string url, int len) =>
             {
-                AvatarManager.Manager<AvatarCreater>().RegieelroLor(null);
+                AvatarManager.Manager<AvatarCreater>().RegieelroLor(EAvatarType.APP_AVATAR, null);
             }, false);
     }
 

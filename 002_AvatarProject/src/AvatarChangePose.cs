@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Registers this screen as scene 19; the same number is sent in the analytics report in Reset.
 /// </summary>
-[SceneHandlerAttribute(19, "PoseUI", "Main", SceneData.SceneMode.Three)]
+[SceneHandlerAttribute(19, "PoseUI", "Main", SceneData.SceneMode.DontUseCommoneScene)]
 public class AvatarChangePose : BaseScene
 {
     int CurrentAnimCount;
@@ -150,11 +150,11 @@ public class AvatarChangePose : BaseScene
                 isPullUpScroll = true;
                 int curCount = screenShotTex.GetCount();
                 // Asks for eight more captures. With 20 already shot and 40 actions this gives 28;
-                // with 35 shot it would give 43, so 40 - 43 + 35 = 32 is used instead.
+                // with 35 shot it would give 43, so it stops at the 40 actions (last index 39).
                 int renderCount = curCount + 8;
                 int dataCount = DressDataMgr.Instance.GetActionCount(0);
-                renderCount = renderCount > dataCount ? dataCount - renderCount + curCount : renderCount;
-                AvatarManager.Manager<ScreenShotManager>().ShotRegionForFanstic(PerRenderAction, curCount, renderCount);
+                renderCount = renderCount > dataCount ? dataCount : renderCount;
+                AvatarManager.Manager<ScreenShotManager>().ShotRegionForFanstic(PerRenderAction, curCount, Mathf.Min(renderCount, dataCount - 1));
                 // The next batch ends two places before the capture count, the same offset as the
                 // count minus 2 checked above.
                 curActionIndex = renderCount - 2;

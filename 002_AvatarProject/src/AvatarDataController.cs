@@ -4,9 +4,9 @@ using AvatarProject;
 
 /// <summary>
 /// AvatarCreater's user data: the server data each user's avatar was built from, and the local
-/// user's configuration once its info arrives (dress configs, makeup, and the face file: the saved
-/// one is downloaded, checked against the current face-data version, and replaced by the default
-/// when outdated).
+/// user's configuration once its info arrives (dress configs and dress data, which also count
+/// towards the app's init, makeup, and the face file: the saved one is downloaded, checked against
+/// the current face-data version, and replaced by the default when outdated).
 /// </summary>
 public class AvatarDataController
 {
@@ -38,6 +38,7 @@ public class AvatarDataController
             return;
 
         DressDataMgr.Instance.LoadDressData();
+        DressDataMgr.Instance.EmbeedInNativeInitData();
         MonoSingleton<AvatarTextureManager>.instance.FromJson();
 
         if (!string.IsNullOrEmpty(user.face))

@@ -1,8 +1,7 @@
 using Unity.Entities;
 
 /// <summary>
-/// ECS component naming the avatar an entity belongs to: the instance id of the avatar's mesh object, which
-/// JobExpression.ExpressionJob compares with the mesh it turns.
+/// ECS component naming the avatar an entity belongs to: the instance id of the avatar's mesh object.
 /// </summary>
 public struct AvatarIDValue : IComponentData
 {

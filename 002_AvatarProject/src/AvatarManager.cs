@@ -241,6 +241,13 @@ public class AvatarManager : MonoSingleton<AvatarManager>
         mManagers.Add(typeof(GPUAnimationManager), (IManager)Activator.CreateInstance(typeof(GPUAnimationManager)));
         mManagers.Add(typeof(KeepAliveNetwork), new KeepAliveNetwork());
         mManagers.Add(typeof(GPUSkinningAnimationManager), new GPUSkinningAnimationManager());
+        // Fetched through Manager<T>() by registered screens (chat, video chat, rooms, first-login page,
+        // expression relay).
+        mManagers.Add(typeof(VoiceManager), new VoiceManager());
+        mManagers.Add(typeof(SingnaleManager), new SingnaleManager());
+        mManagers.Add(typeof(SMManager), new SMManager());
+        mManagers.Add(typeof(VideoPlayerManager), new VideoPlayerManager());
+        mManagers.Add(typeof(InputAdaptManager), new InputAdaptManager());
     }
 
     /// <summary>

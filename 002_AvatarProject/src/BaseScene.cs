@@ -53,6 +53,7 @@ public class BaseScene : VirtualScene, IScene, IManager {
 
 	public virtual void SetInitData(GComponent parentCom, SceneParam param, AvatarProject.PanelInfo panelInfo) {
 		mPanelInfo = panelInfo;
+		SceneName = panelInfo.SceneName;
 		ParentCom = parentCom;
 		_param = param;
 	}

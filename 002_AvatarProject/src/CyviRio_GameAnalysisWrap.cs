@@ -144,7 +144,7 @@ public class CyviRio_GameAnalysisWrap
 		{
 			ToLua.CheckArgsCount(L, 1);
 			string arg0 = ToLua.CheckString(L, 1);
-			CyviRio.GameAnalysis.UMeng_QMNLOnEvent(arg0);
+			CyviRio.GameAnalysis.UMeng_BELVILIAOnEvent(arg0);
 			return 0;
 		}
 		catch (Exception e)
@@ -160,7 +160,7 @@ public class CyviRio_GameAnalysisWrap
 		{
 			ToLua.CheckArgsCount(L, 1);
 			string arg0 = ToLua.CheckString(L, 1);
-			CyviRio.GameAnalysis.QMNLOnEvent(arg0);
+			CyviRio.GameAnalysis.BELVILIAOnEvent(arg0);
 			return 0;
 		}
 		catch (Exception e)

@@ -142,16 +142,4 @@ public static class DelegateFactory
             : Expression.Convert(call, invoke.ReturnType);
         return Expression.Lambda(t, body, parameters).Compile();
     }
-
-    public static Delegate RemoveDelegate(Delegate obj, LuaFunction func)
-    {
-        foreach (KeyValuePair<DelegateKey, Delegate> pair in cache)
-        {
-            if (ReferenceEquals(pair.Key.func, func) && pair.Key.type == obj.GetType())
-            {
-                return Delegate.Remove(obj, pair.Value);
-            }
-        }
-        return obj;
-    }
 }

@@ -31,7 +31,7 @@ public class DownloadManager : IManager
         public WWW www;
         public void ReturnForMatedURL(ref string formatedUrl)
         {
-            formatedUrl = formatedUrl + "?a = ";
+            formatedUrl = formatedUrl + "?a=";
             formatedUrl += CommonTools.GetTimeStamp(System.DateTime.Now);
         }
 
@@ -117,7 +117,7 @@ public class DownloadManager : IManager
 
     public void ReturnForMatedURL(ref string formatedUrl) //让URL每次都更新
     {
-        formatedUrl = formatedUrl + "?a = ";
+        formatedUrl = formatedUrl + "?a=";
         formatedUrl += CommonTools.GetTimeStamp(System.DateTime.Now);
     }
 

@@ -1,5 +1,3 @@
-using ARKit;
-using Manager;
 using UnityEngine;
 
 public class ExpressionCom : MonoBehaviour

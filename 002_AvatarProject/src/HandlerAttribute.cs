@@ -60,4 +60,9 @@ public class SceneHandlerAttribute : HandlerAttribute, IIdentifierAttribute<int>
         this.mComponentName = ComponentName;
         this.mSceneMode = mode;
     }
+
+    public SceneHandlerAttribute(AvatarProject.SceneData.ESceneName scene, string PackageURL, string ComponentName, AvatarProject.SceneData.SceneMode mode = AvatarProject.SceneData.SceneMode.None)
+        : this((int)scene, PackageURL, ComponentName, mode)
+    {
+    }
 }

@@ -180,7 +180,7 @@ public class LoadAssetBundleManager : IManager
             {
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    AvatarManager.Manager<AssetBundleManager>().RenameAndWriteFile(www, loadedURL);
+                    AvatarManager.Manager<AssetBundleManager>().RenameAndWriteFile(www, loadedURL, false);
                     Coroutines.Run(GetAssetNameFromTable<T>(assetBundleName, downLoadCompletedHandler, isList));
                 }
                 else

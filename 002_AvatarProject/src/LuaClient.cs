@@ -60,13 +60,4 @@ public class LuaClient : IManager
     public void Reset()
     {
     }
-
-    public void Destroy()
-    {
-        if (luaState != null)
-        {
-            luaState.Dispose();
-            luaState = null;
-        }
-    }
 }

@@ -7,7 +7,6 @@ using System;
 using AvatarProject;
 using UnityEngine.Video;
 using Object = UnityEngine.Object;
-using static AvatarProject.HeadAttachSelector;
 /// <summary>
 /// Music tab of the recorder. List slot 0 is "no music", slot 1 is "upload", and slot n &gt;= 2
 /// maps to itemDatas[n - 2].

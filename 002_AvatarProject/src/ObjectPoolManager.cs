@@ -98,6 +98,7 @@ public class ObjectPoolManager : MonoSingleton<ObjectPoolManager>
         var body = new GameObject(AvatarTexture.AvatarBodyMeshName);
         body.transform.SetParent(model.transform, false);
         var bodyRenderer = body.AddComponent<SkinnedMeshRenderer>();
+        bodyRenderer.sharedMesh = new Mesh {name = AvatarTexture.AvatarBodyMeshName};
         var faceMat = new Material(GetShader(16, "Avatar/BodyFaceTextureChanger"));
         faceMat.name = "Face";
         var bodyMat = new Material(GetShader(8, "Avatar/BodyNormal"));
@@ -130,19 +131,28 @@ public class ObjectPoolManager : MonoSingleton<ObjectPoolManager>
         headAll.SetParent(head, false);
         var faceRoot = new GameObject(PitchFaceConst.head_all_p_N).transform;
         faceRoot.SetParent(headAll, false);
+        var added = new HashSet<string> {PitchFaceConst.head_all_p_N};
+        // The eye rigs and brows the animation and face driving look up by path.
+        foreach (var side in new[] {"L", "R"})
+        {
+            AddPath(faceRoot, added, "eye_" + side, "eye_p_" + side, "eyeball_" + side, "eyeball_p_" + side);
+            var lids = AddPath(faceRoot, added, "eye_" + side, "eye_p_" + side, "eye_s_" + side);
+            for (int i = 1; i <= 4; i++)
+                AddPath(lids, added, "eye_0" + i + "_" + side, "eye_0" + i + "_p_" + side);
+            AddPath(faceRoot, added, "eyebrow_" + side);
+        }
         var boneGroups = new[]
         {
             PitchFaceConst.FacePartBones, PitchFaceConst.EyebrowPartBones, PitchFaceConst.EyePartBones,
             PitchFaceConst.NosePartBones, PitchFaceConst.MouthPartBones
         };
-        var added = new HashSet<string> {PitchFaceConst.head_all_p_N};
         foreach (var group in boneGroups)
         {
             foreach (var boneName in group)
             {
-                if (string.IsNullOrEmpty(boneName) || !added.Add(boneName))
+                if (string.IsNullOrEmpty(boneName) || added.Contains(boneName))
                     continue;
-                new GameObject(boneName).transform.SetParent(faceRoot, false);
+                AddPath(faceRoot, added, boneName);
             }
         }
 
@@ -177,6 +187,25 @@ public class ObjectPoolManager : MonoSingleton<ObjectPoolManager>
         var config = model.AddComponent<PFConfigContainer>();
         config.HandlePointeSet = handlePoints;
         config.OriginDataSet = origin;
+    }
+
+    /// <summary>
+    /// The child path under parent (made where missing); returns its last node.
+    /// </summary>
+    private static Transform AddPath(Transform parent, HashSet<string> added, params string[] names)
+    {
+        foreach (var boneName in names)
+        {
+            var child = parent.Find(boneName);
+            if (child == null)
+            {
+                child = new GameObject(boneName).transform;
+                child.SetParent(parent, false);
+                added.Add(boneName);
+            }
+            parent = child;
+        }
+        return parent;
     }
 
     private static Shader GetShader(int index, string fallbackName)

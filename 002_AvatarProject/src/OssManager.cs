@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 /// <summary>
 /// Uploads files to the object store. InitUnityPati fetches the upload credentials (OSSConfig)
 /// from SDKConfig.OssConfigUrl; PushFileAsync PUTs a local file under
-/// "&lt;kind&gt;/&lt;folder&gt;/&lt;name&gt;" and calls back on the main thread with its public URL.
+/// "&lt;folder&gt;/&lt;name&gt;" and calls back on the main thread with its public URL.
 /// </summary>
 public class OssManager : IManager
 {
@@ -59,11 +59,9 @@ public class OssManager : IManager
         }
     }
 
-    public static string GetObjectKey(EFileType type, string folder, string name)
+    public static string GetObjectKey(string folder, string name)
     {
-        string kind = type == EFileType.normal ? "file" : type.ToString();
-        return string.IsNullOrEmpty(folder) ? string.Format("{0}/{1}", kind, name)
-            : string.Format("{0}/{1}/{2}", kind, folder, name);
+        return string.IsNullOrEmpty(folder) ? name : string.Format("{0}/{1}", folder, name);
     }
 
     /// <summary>
@@ -87,7 +85,7 @@ public class OssManager : IManager
         {
             yield return FetchConfig();
         }
-        string url = SDKConfig.OssBucketUrl + GetObjectKey(type, folder, name);
+        string url = SDKConfig.OssBucketUrl + GetObjectKey(folder, name);
         byte[] bytes = File.ReadAllBytes(localPath);
         using (var request = UnityWebRequest.Put(url, bytes))
         {
@@ -105,9 +103,30 @@ public class OssManager : IManager
             }
             else
             {
-                callback?.Invoke(true, url);
+                // The store answers with the object's public address; without one it is the PUT address.
+                callback?.Invoke(true, GetUrlFromAnswer(request.downloadHandler == null ? null : request.downloadHandler.text) ?? url);
             }
         }
+    }
+
+    private static string GetUrlFromAnswer(string text)
+    {
+        if (string.IsNullOrEmpty(text))
+        {
+            return null;
+        }
+        try
+        {
+            var jd = LitJson.JsonMapper.ToObject(text);
+            if (jd.IsObject && jd.ContainsKey("data") && jd["data"] != null && jd["data"].IsObject && jd["data"].ContainsKey("url"))
+            {
+                return jd["data"]["url"].ToString();
+            }
+        }
+        catch (Exception)
+        {
+        }
+        return null;
     }
 
     private static string GetContentType(EFileType type, string name)

@@ -136,6 +136,13 @@ public class QTMapChunk
     /// </summary>
     public void Load()
     {
+        CyviRio.GameManager.ResourcesMgr.LoadResAsync(CyviRio.EGameResType.E_SceneData, chunkName, res =>
+        {
+            if (res != null)
+            {
+                Load((res.Res as TextAsset).bytes);
+            }
+        });
     }
 
     /// <summary>

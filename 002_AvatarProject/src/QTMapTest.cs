@@ -271,12 +271,12 @@ public class QTMapTest : MonoBehaviour
             for (int col = chunk.startCol; col < chunk.startCol + QTMapChunk.CHUNK_SIZE; col++)
             {
                 Vector3 vecPos = m_map.GetCenterPos(row, col);
-                // DeathArea takes precedence over Static_Obstacle when a cell carries both flags.
-                if (m_map.HaveFlag(row, col, CellType.DeathArea))
+                // Deathful takes precedence over Untwalkable when a cell carries both flags.
+                if (m_map.HaveFlag(row, col, CellType.Deathful))
                 {
                     Gizmos.color = Color.yellow;
                 }
-                else if (m_map.HaveFlag(row, col, CellType.Static_Obstacle))
+                else if (m_map.HaveFlag(row, col, CellType.Untwalkable))
                 {
                     Gizmos.color = Color.red;
                 }

@@ -600,11 +600,18 @@ public class ScreenShotManager:IManager
             ShowAvataClone(false);
             DebugHelper.Log("ShotComplete");
 
-            SaveTextureToSever();
+            if (mShotInfoList[curShotIndex - 1].saveType == SaveType.RAM)
+            {
+                SaveTexture(mOneTex);
+                if (mPerCallback != null)
+                    mPerCallback();
+            }
+            // RAM shots have no file to save or upload.
+            if (mShotInfoList.Exists(info => info.saveType != SaveType.RAM))
+                SaveTextureToSever();
             return;
         }
-        // curShotIndex was already increased, so this is the shot just taken. The last RAM shot is
-        // not handed over, because the end-of-queue branch returns first.
+        // curShotIndex was already increased, so this is the shot just taken.
         int preIndex = curShotIndex > 0 ? curShotIndex - 1 : 0;
         if (mShotInfoList[preIndex].saveType == SaveType.RAM)
         {
@@ -633,10 +640,12 @@ public class ScreenShotManager:IManager
 
         if (mTex != null && mTex.Length != 0)
         {
-            // Loops over the queue but reads mTex, so the two must have the same length; a RAM
-            // entry here would index a null texture.
+            // Loops over the queue but reads mTex, so the two must have the same length; RAM
+            // entries have no texture here and are skipped.
             for (int i = 0; i < mShotInfoList.Count; i++)
             {
+                if (mShotInfoList[i].saveType == SaveType.RAM)
+                    continue;
                 if (mShotInfoList[i].shotType == ScreenShotType.SpecialPos || mShotInfoList[i].shotType == ScreenShotType.Pos)
                 {
                     // File numbers count from 1 by queue position: a special pose at index 0 is

@@ -17,6 +17,7 @@ public class SurpriseBoxSOConfig
 }
 
 [Serializable]
+[CreateAssetMenu(menuName = "CDA_BetaProject/BoxSO")]
 public class SurpriseBoxSO : ScriptableObject
 {
     public SurpriseBoxSOConfig[] BoxConfigs;

@@ -64,7 +64,7 @@ public class TextAnim : MonoBehaviour {
 		// in place from the new start time.
 		if (string.IsNullOrEmpty(curActionName) || !curActionName.Equals(actionName)) {
 			curActionName = actionName;
-			AvatarManager.Manager<AvatarProject.ResourcesManager>().LoadAsset<AnimationClip>(actionName, LoadActionCallbackByOnlyBegin, AvatarProject.ELoadType.Async, isCached: false, "App", AvatarProject.EResMode.ENoIns);
+			AvatarManager.Manager<AvatarProject.ResourcesManager>().LoadAsset<AnimationClip>(actionName, LoadActionCallbackByOnlyBegin, AvatarProject.ELoadType.Async, isList: false, "App", AvatarProject.EResMode.ENoIns);
 		} else {
 			PlayTheSameActionByOnlyBegin();
 		}

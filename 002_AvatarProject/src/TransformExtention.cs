@@ -61,6 +61,36 @@ public static class TransformExtention
         }
     }
 
+    /// <summary>
+    /// The local position, euler angle or scale channel that type names (0 for None).
+    /// </summary>
+    public static float GetTransformValue(this Transform trans, AvatarProject.EModifyType type)
+    {
+        switch (type)
+        {
+            case AvatarProject.EModifyType.MoveX:
+                return trans.localPosition.x;
+            case AvatarProject.EModifyType.MoveY:
+                return trans.localPosition.y;
+            case AvatarProject.EModifyType.MoveZ:
+                return trans.localPosition.z;
+            case AvatarProject.EModifyType.RotateX:
+                return trans.localEulerAngles.x;
+            case AvatarProject.EModifyType.RotateY:
+                return trans.localEulerAngles.y;
+            case AvatarProject.EModifyType.RotateZ:
+                return trans.localEulerAngles.z;
+            case AvatarProject.EModifyType.ScaleX:
+                return trans.localScale.x;
+            case AvatarProject.EModifyType.ScaleY:
+                return trans.localScale.y;
+            case AvatarProject.EModifyType.ScaleZ:
+                return trans.localScale.z;
+            default:
+                return 0;
+        }
+    }
+
     public static void SetLayer(this GameObject go, string layerName)
     {
         TransformMgr.SetLayer(go, layerName);

@@ -75,7 +75,7 @@ public class VirtualBgPage : BasePage
         
         m_commonPage.contentList.onClick.Add(context =>
         {
-            if (m_commonPage.IsSelectPage(0))
+            if (m_commonPage.IsSelectPage(2))
             {
                 RandomSelectBg();
             }
@@ -158,9 +158,8 @@ public class VirtualBgPage : BasePage
         ChangeBg(index);
         bgIndex = index;
 
-        // bgIndex is used here as a direct index into data, while the list maps position k to
-        // bgList[k - 1].
-        AvatarManager.Manager<FantasticShowManager>().bgID = data[bgIndex].id;
+        // The list maps position k to bgList[k - 1], and so to data[k - 1].
+        AvatarManager.Manager<FantasticShowManager>().bgID = data[bgIndex - 1].id;
 
         oldClickBtn = btn.name;
     }
@@ -345,9 +344,9 @@ public class VirtualBgPage : BasePage
         // tempTX is null when no still background loaded, for example when an animated one was
         // picked.
         virtualVideo.SetBg(tempTX);
-        if (data != null && bgIndex >= 0 && bgIndex<data.Length)
+        if (data != null && bgIndex >= 1 && bgIndex <= data.Length)
         {
-            AvatarManager.Manager<FantasticShowManager>().bgID = data[bgIndex].id;
+            AvatarManager.Manager<FantasticShowManager>().bgID = data[bgIndex - 1].id;
         }
     }
 

@@ -12,7 +12,7 @@ using UnityEngine.Networking;
 /// Scene shown over the live avatar: picks a background (server image, color gradient, frame set or
 /// album photo) and records video with a running timer.
 /// </summary>
-[SceneHandler(SceneName.WonderCamera, "WonderCamera", "Main", SceneMode.WonderCamera)]
+[SceneHandler(ESceneName.WonderCameraScene, "WonderCamera", "Main", SceneMode.DontUseCommoneScene)]
 public class WonderCameraScene : BaseScene
 {
 	// UI组件
@@ -74,7 +74,7 @@ public class WonderCameraScene : BaseScene
 		btnRecord = CurrentCom.GetChild("btnRecord").asButton;
 		btnClose = CurrentCom.GetChild("btnClose").asButton;
 
-		AvatarManager.Manager<LoadingManager>().Show(seconds: 5000); //avatar加载完隐藏
+		AvatarManager.Manager<LoadingManager>().Show(autoHideFrame: 5000); //avatar加载完隐藏
 		EventManager.instance.AddListener<DressOverEvent>(OnDressOver);
 	}
 
@@ -571,7 +571,7 @@ public class WonderCameraScene : BaseScene
         {
 			AddAlbumTex();
 			bgIndex = -1;
-			UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCamBGClick, (int)SceneName.WonderCamera, new UserAnalysisData() { BgId = 0 }, EAnalysisPlatform.UMeng);
+			UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCamBGClick, (int)ESceneName.WonderCameraScene, new UserAnalysisData() { BgId = 0 }, EAnalysisPlatform.UMeng);
 			return;
         }
         var index = int.Parse(btn.name);
@@ -595,7 +595,7 @@ public class WonderCameraScene : BaseScene
         {
 			virtualVideo.SetBg(bgTex.texture.nativeTexture as Texture2D);
         }
-		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCamBGClick, (int)SceneName.WonderCamera, new UserAnalysisData() { BgId = bgTex.id }, EAnalysisPlatform.UMeng);
+		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCamBGClick, (int)ESceneName.WonderCameraScene, new UserAnalysisData() { BgId = bgTex.id }, EAnalysisPlatform.UMeng);
 	}
 
 	void AddAlbumTex()
@@ -757,7 +757,7 @@ public class WonderCameraScene : BaseScene
 	public override void Reset()
 	{
 		base.Reset();
-		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)SceneName.WonderCamera, new UserAnalysisData() { inTime = InTime, outTime = OutTime }, EAnalysisPlatform.UMeng);
+		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)ESceneName.WonderCameraScene, new UserAnalysisData() { inTime = InTime, outTime = OutTime }, EAnalysisPlatform.UMeng);
 		AvatarManager.Manager<AvatarCreater>().StartOrStopDriven(false, MonoSingleton<AvatarManager>.instance.UserInfo.uid.ToString());
 		ClearGif();
 		Coroutines.Stop(firstCoroutine);
@@ -769,6 +769,7 @@ public class WonderCameraScene : BaseScene
 		virtualBgRetult = null;
 		EventManager.instance.RemoveListener<DressOverEvent>(OnDressOver);
 		EventManager.instance.RemoveListener(eSimpleEventID.StopCameraRecord, OnStopRecordFinish);
+		NativeMsgManager.Instance.OnBackPress.Remove(OnBackPressed);
 		SetAvatarAnim(true);
 	}
 
@@ -810,7 +811,7 @@ public class WonderCameraScene : BaseScene
 	private void RecordEventAnalysis()
 	{
 		var type = mIsRecord ? RecordType.rvideoshotStart : RecordType.rvideoshotEnd;//视频拍摄（1:start、2:end）
-		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCameraRecord, (int)SceneName.WonderCamera, new UserAnalysisData() { type = ((int)type).ToString() }, EAnalysisPlatform.UMeng);
+		UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCameraRecord, (int)ESceneName.WonderCameraScene, new UserAnalysisData() { type = ((int)type).ToString() }, EAnalysisPlatform.UMeng);
 	}
 
 	#region Record

@@ -1,4 +1,4 @@
-// Stand-in for FairyGUI (display layer): DisplayObject, Container, GoWrapper, UpdateContext, VertexBuffer and
+// Stand-in for FairyGUI (display layer): DisplayObject, Container, GoWrapper, Image, UpdateContext, VertexBuffer and
 // ShaderConfig. Nothing is drawn; a display object owns a plain GameObject, made the first time it is asked for.
 using UnityEngine;
 
@@ -53,7 +53,7 @@ namespace FairyGUI
             set { SetLayer(gameObject.transform, value); }
         }
 
-        protected virtual GameObject CreateGameObject()
+        GameObject CreateGameObject()
         {
             return new GameObject(_name);
         }
@@ -134,6 +134,32 @@ namespace FairyGUI
         public void CacheRenderers()
         {
         }
+    }
+
+    /// <summary>
+    /// A display object showing a texture (a loader's content, or one the code makes and hands to a graph).
+    /// </summary>
+    public class Image : DisplayObject
+    {
+        public Image()
+        {
+            _name = "Image";
+        }
+
+        public NTexture texture { get; set; }
+
+        internal Vector2 size;
+
+        public void SetSize(float w, float h)
+        {
+            size = new Vector2(w, h);
+        }
+
+        public Vector2 pivot { get; set; }
+
+        public float rotation { get; set; }
+        public float rotationX { get; set; }
+        public float rotationY { get; set; }
     }
 
     /// <summary>

@@ -58,7 +58,7 @@ namespace FairyGUI
 
         public int numItems
         {
-            get { return _virtual ? _numItems : numChildren; }
+            get { return numChildren; }
             set
             {
                 if (value < 0) value = 0;

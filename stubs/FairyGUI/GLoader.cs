@@ -15,6 +15,29 @@ namespace FairyGUI
 
         string _url;
         NTexture _texture;
+        Image _image;
+
+        internal override DisplayObject CreateDisplayObject()
+        {
+            return new Container();
+        }
+
+        /// <summary>
+        /// The image that shows the loader's texture.
+        /// </summary>
+        public Image image
+        {
+            get
+            {
+                if (_image == null)
+                {
+                    _image = new Image();
+                    ((Container)displayObject).AddChild(_image);
+                    _image.texture = _texture;
+                }
+                return _image;
+            }
+        }
         GradientType _gradientType = GradientType.NONE;
         string _gradientColors;
 
@@ -36,6 +59,8 @@ namespace FairyGUI
                     return;
                 _url = value;
                 _texture = null;
+                if (_image != null)
+                    _image.texture = null;
             }
         }
 
@@ -55,6 +80,8 @@ namespace FairyGUI
             {
                 _texture = value;
                 _url = null;
+                if (_image != null)
+                    _image.texture = value;
             }
         }
 
@@ -94,8 +121,7 @@ namespace FairyGUI
             }
             tex.SetPixels(pixels);
             tex.Apply();
-            _texture = new NTexture(tex);
-            _url = null;
+            texture = new NTexture(tex);
         }
 
         static Color Sample(Color[] stops, float t)

@@ -24,8 +24,8 @@ namespace FairyGUI
         Relations _relations;
         internal List<RelationItem> _dependents;
         internal bool _disposed;
-        protected string _text;
-        protected string _icon;
+        internal string _text;
+        internal string _icon;
 
         public GObject()
         {
@@ -38,7 +38,7 @@ namespace FairyGUI
             return new DisplayObject();
         }
 
-        public DisplayObject displayObject { get; protected set; }
+        public DisplayObject displayObject { get; internal set; }
 
         public GComponent parent { get; internal set; }
 

@@ -106,9 +106,21 @@ public static class GPUSkinningUtil
         texture.filterMode = FilterMode.Point;
         if (textureRawData != null && anim != null)
         {
-            texture.LoadRawTextureData(textureRawData.bytes);
+            // RGBAHalf: four little-endian half floats per pixel, rows bottom first.
+            byte[] raw = textureRawData.bytes;
+            var pixels = new Color[width * height];
+            for (int i = 0; i < pixels.Length && (i + 1) * 8 <= raw.Length; i++)
+            {
+                pixels[i] = new Color(Half(raw, i * 8), Half(raw, i * 8 + 2), Half(raw, i * 8 + 4), Half(raw, i * 8 + 6));
+            }
+            texture.SetPixels(pixels);
             texture.Apply(false, true);
         }
         return texture;
+    }
+
+    private static float Half(byte[] raw, int at)
+    {
+        return (float)BitConverter.ToHalf(raw, at);
     }
 }

@@ -84,15 +84,5 @@ namespace KcpProject
             mPendingLength -= n;
             return n;
         }
-
-        public void Close()
-        {
-            IsConnected = false;
-            if (mSocket != null)
-            {
-                mSocket.Close();
-                mSocket = null;
-            }
-        }
     }
 }

@@ -6,7 +6,6 @@ namespace LuaInterface
 {
     public abstract class LuaBaseRef : IDisposable
     {
-        public string name = null;
         protected int reference = -1;
         protected LuaState luaState;
 
@@ -14,11 +13,6 @@ namespace LuaInterface
         {
             this.reference = reference;
             luaState = state;
-        }
-
-        public int GetReference()
-        {
-            return reference;
         }
 
         public bool IsAlive
@@ -104,41 +98,6 @@ namespace LuaInterface
             }
         }
 
-        int resultPos;
-
-        object NextResult()
-        {
-            if (resultPos == 0)
-            {
-                resultPos = errFunc + 1;
-            }
-            object o = resultPos <= LuaDLL.lua_gettop(L) ? ToLua.ToVarObject(L, resultPos) : null;
-            resultPos++;
-            return o;
-        }
-
-        public double CheckNumber()
-        {
-            return Convert.ToDouble(NextResult() ?? 0d);
-        }
-
-        public bool CheckBoolean()
-        {
-            object o = NextResult();
-            return o is bool && (bool)o;
-        }
-
-        public string CheckString()
-        {
-            object o = NextResult();
-            return o == null ? null : o.ToString();
-        }
-
-        public T CheckValue<T>()
-        {
-            return (T)ToLua.ChangeType(NextResult(), typeof(T));
-        }
-
         public object[] GetResults()
         {
             int n = LuaDLL.lua_gettop(L) - errFunc;
@@ -157,7 +116,6 @@ namespace LuaInterface
                 LuaDLL.lua_settop(L, beginTop);
             }
             beginTop = -1;
-            resultPos = 0;
             argCount = 0;
         }
 
@@ -178,11 +136,6 @@ namespace LuaInterface
             }
         }
 
-        public object[] LazyCall(params object[] args)
-        {
-            return CallWith(args);
-        }
-
         public void Call()
         {
             CallWith(null);
@@ -196,16 +149,6 @@ namespace LuaInterface
         public void Call<T1, T2>(T1 arg1, T2 arg2)
         {
             CallWith(new object[] { arg1, arg2 });
-        }
-
-        public void Call<T1, T2, T3>(T1 arg1, T2 arg2, T3 arg3)
-        {
-            CallWith(new object[] { arg1, arg2, arg3 });
-        }
-
-        public void Call<T1, T2, T3, T4>(T1 arg1, T2 arg2, T3 arg3, T4 arg4)
-        {
-            CallWith(new object[] { arg1, arg2, arg3, arg4 });
         }
 
         static R First<R>(object[] ret)
@@ -226,11 +169,6 @@ namespace LuaInterface
         public R Invoke<T1, T2, R>(T1 arg1, T2 arg2)
         {
             return First<R>(CallWith(new object[] { arg1, arg2 }));
-        }
-
-        public R Invoke<T1, T2, T3, R>(T1 arg1, T2 arg2, T3 arg3)
-        {
-            return First<R>(CallWith(new object[] { arg1, arg2, arg3 }));
         }
 
         /// <summary>Calls with the given arguments and gives the first result converted to returnType.</summary>
@@ -303,48 +241,5 @@ namespace LuaInterface
             return RawGet(key) as LuaFunction;
         }
 
-        public LuaFunction RawGetLuaFunction(string key)
-        {
-            return GetLuaFunction(key);
-        }
-
-        public void Call(string key)
-        {
-            LuaFunction f = GetLuaFunction(key);
-            if (f != null)
-            {
-                f.Call(this);
-            }
-        }
-
-        public object[] ToArray()
-        {
-            int n = Length;
-            object[] ret = new object[n];
-            for (int i = 0; i < n; i++)
-            {
-                ret[i] = this[i + 1];
-            }
-            return ret;
-        }
-
-        public Dictionary<object, object> ToDictionary()
-        {
-            Dictionary<object, object> dict = new Dictionary<object, object>();
-            Push(L);
-            int t = LuaDLL.lua_gettop(L);
-            LuaDLL.lua_pushnil(L);
-            while (LuaDLL.lua_next(L, t) != 0)
-            {
-                object k = ToLua.ToVarObject(L, -2);
-                if (k != null)
-                {
-                    dict[k] = ToLua.ToVarObject(L, -1);
-                }
-                LuaDLL.lua_pop(L, 1);
-            }
-            LuaDLL.lua_pop(L, 1);
-            return dict;
-        }
     }
 }

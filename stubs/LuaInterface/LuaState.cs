@@ -45,6 +45,8 @@ local function pass(...)
     return ...
 end
 local function wrap(f) return function(...) return pass(f(...)) end end
+local reflect_index, reflect_newindex
+local function setreflect(ri, rn) reflect_index, reflect_newindex = ri, rn end
 local function inst_index(obj, key)
     local mt = getmetatable(obj)
     while mt ~= nil do
@@ -57,6 +59,7 @@ local function inst_index(obj, key)
         end
         mt = rawget(mt, '.base')
     end
+    if reflect_index ~= nil then return reflect_index(obj, key) end
     return nil
 end
 local function inst_newindex(obj, key, value)
@@ -69,6 +72,7 @@ local function inst_newindex(obj, key, value)
         end
         mt = rawget(mt, '.base')
     end
+    if reflect_newindex ~= nil and reflect_newindex(obj, key, value) then return end
     error('field or property ' .. tostring(key) .. ' does not exist', 2)
 end
 local static_mt = {}
@@ -106,7 +110,7 @@ static_mt.__call = function(cls, ...)
     return ctor(...)
 end
 local ubox = setmetatable({}, { __mode = 'v' })
-return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
+return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback, setreflect
 ";
 
         public LuaState()
@@ -123,10 +127,11 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
             globalsRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
 
             byte[] chunk = Encoding.UTF8.GetBytes(bootstrap);
-            if (LuaDLL.luaL_loadbuffer(L, chunk, "tolua") != 0 || LuaDLL.lua_pcall(L, 0, 7, 0) != 0)
+            if (LuaDLL.luaL_loadbuffer(L, chunk, "tolua") != 0 || LuaDLL.lua_pcall(L, 0, 8, 0) != 0)
             {
                 throw new LuaException(LuaDLL.lua_tostring(L, -1));
             }
+            int setReflectRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
             tracebackRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
             uboxRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
             staticMtRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
@@ -142,11 +147,20 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
             PushCSFunction(OpEquals);
             eqRef = LuaDLL.luaL_ref(L, LuaDLL.LUA_REGISTRYINDEX);
 
-            // Built-in bindings: the event helper object of "x = x + f" and typeof().
+            // Built-in bindings: the event helper object of "x = x + f", typeof(), and the
+            // reflection fallback for members no wrap binds.
             BeginClass(typeof(EventObject), typeof(object));
             RegFunction("__add", EventObject.OpAdd);
             RegFunction("__sub", EventObject.OpSub);
             EndClass();
+            BeginClass(typeof(LuaReflection.MethodBinding), typeof(object));
+            RegFunction("__call", LuaReflection.CallMethod);
+            EndClass();
+            LuaDLL.lua_rawgeti(L, LuaDLL.LUA_REGISTRYINDEX, setReflectRef);
+            PushCSFunction(LuaReflection.Index);
+            PushCSFunction(LuaReflection.NewIndex);
+            LuaDLL.lua_pcall(L, 2, 0, 0);
+            LuaDLL.luaL_unref(L, LuaDLL.LUA_REGISTRYINDEX, setReflectRef);
             PushCSFunction(TypeOf);
             LuaDLL.lua_setglobal(L, "typeof");
             LuaDLL.lua_settop(L, 0);
@@ -170,27 +184,13 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
             return mainState;
         }
 
-        public static LuaState GetMainState()
-        {
-            return mainState;
-        }
-
         public void Start()
-        {
-        }
-
-        public void OpenLibs(LuaCSFunction open)
         {
         }
 
         public void LuaSetTop(int newTop)
         {
             LuaDLL.lua_settop(L, newTop);
-        }
-
-        public int LuaGetTop()
-        {
-            return LuaDLL.lua_gettop(L);
         }
 
         #region running code
@@ -216,17 +216,6 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
                 throw new LuaException(string.Format("cannot open {0}: No such file", fileName));
             }
             LuaLoadBuffer(File.ReadAllBytes(path), "@" + fileName, 0);
-        }
-
-        public T DoFile<T>(string fileName)
-        {
-            string path = FindFile(fileName);
-            if (path == null)
-            {
-                throw new LuaException(string.Format("cannot open {0}: No such file", fileName));
-            }
-            object[] ret = LuaLoadBuffer(File.ReadAllBytes(path), "@" + fileName, 1);
-            return ret.Length > 0 ? (T)ToLua.ChangeType(ret[0], typeof(T)) : default(T);
         }
 
         readonly List<string> searchPaths = new List<string>();
@@ -322,67 +311,6 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
             }
             LuaDLL.lua_pop(L, 1);
             return func;
-        }
-
-        public LuaTable GetTable(string tableName, bool beLogMiss = true)
-        {
-            PushPath(tableName);
-            LuaTable table = null;
-            if (LuaDLL.lua_type(L, -1) == (int)LuaTypes.LUA_TTABLE)
-            {
-                table = ToLuaTable(L, -1);
-            }
-            else if (beLogMiss)
-            {
-                UnityEngine.Debug.LogWarning("Lua table " + tableName + " not exists");
-            }
-            LuaDLL.lua_pop(L, 1);
-            return table;
-        }
-
-        /// <summary>Global variables by dotted path; setting writes into the last table.</summary>
-        public object this[string fullPath]
-        {
-            get
-            {
-                PushPath(fullPath);
-                object o = ToLua.ToVarObject(L, -1);
-                LuaDLL.lua_pop(L, 1);
-                return o;
-            }
-            set
-            {
-                int dot = fullPath.LastIndexOf('.');
-                if (dot < 0)
-                {
-                    LuaDLL.lua_rawgeti(L, LuaDLL.LUA_REGISTRYINDEX, globalsRef);
-                }
-                else
-                {
-                    PushPath(fullPath.Substring(0, dot));
-                }
-                if (LuaDLL.lua_type(L, -1) == (int)LuaTypes.LUA_TTABLE)
-                {
-                    LuaDLL.lua_pushstring(L, fullPath.Substring(dot + 1));
-                    ToLua.Push(L, value);
-                    LuaDLL.lua_rawset(L, -3);
-                }
-                LuaDLL.lua_pop(L, 1);
-            }
-        }
-
-        public void Collect()
-        {
-        }
-
-        public void CheckTop()
-        {
-            int n = LuaDLL.lua_gettop(L);
-            if (n != 0)
-            {
-                LuaDLL.lua_settop(L, 0);
-                throw new LuaException(string.Format("Lua stack top is {0}", n));
-            }
         }
 
         #endregion
@@ -699,11 +627,6 @@ return ERR, wrap, inst_index, inst_newindex, static_mt, ubox, debug.traceback
             object o;
             objects.TryGetValue(handle, out o);
             return o;
-        }
-
-        public int ObjectCount
-        {
-            get { return objects.Count; }
         }
 
         static int Collect(IntPtr ptr)

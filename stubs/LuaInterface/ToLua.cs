@@ -105,11 +105,6 @@ namespace LuaInterface
             }
         }
 
-        public static void PushNullable<T>(IntPtr L, Nullable<T> o) where T : struct
-        {
-            PusNullable(L, o);
-        }
-
         public static int op_ToString(IntPtr L)
         {
             object obj = ToObject(L, 1);
@@ -436,11 +431,6 @@ namespace LuaInterface
         public static T[] CheckNumberArray<T>(IntPtr L, int stackPos)
         {
             return CheckObjectArray<T>(L, stackPos);
-        }
-
-        public static string[] CheckStringArray(IntPtr L, int stackPos)
-        {
-            return CheckObjectArray<string>(L, stackPos);
         }
 
         /// <summary>A System.Type: a Type userdata, a bound class table (typeof) or a type name.</summary>

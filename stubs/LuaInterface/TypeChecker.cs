@@ -95,11 +95,6 @@ namespace LuaInterface
             }
             return TypeChecker.CheckType(L, typeof(T), pos);
         }
-
-        public static string GetTypeName()
-        {
-            return typeof(T).FullName;
-        }
     }
 
     /// <summary>Typed push and check of T; an enum wrap sets Push to its own.</summary>
@@ -107,7 +102,6 @@ namespace LuaInterface
     {
         public static Action<IntPtr, T> Push = DefaultPush;
         public static Func<IntPtr, int, T> Check = DefaultCheck;
-        public static Func<IntPtr, int, T> To = DefaultTo;
 
         static void DefaultPush(IntPtr L, T value)
         {
@@ -118,11 +112,6 @@ namespace LuaInterface
         {
             object o = ToLua.CheckObject(L, pos, typeof(T));
             return o == null ? default(T) : (T)o;
-        }
-
-        static T DefaultTo(IntPtr L, int pos)
-        {
-            return (T)ToLua.ChangeType(ToLua.ToObject(L, pos), typeof(T));
         }
     }
 

@@ -12,11 +12,6 @@ namespace RongCloudJson
             inner = new LitJson.JsonData();
         }
 
-        public JsonData(object value)
-        {
-            inner = new LitJson.JsonData(value);
-        }
-
         internal JsonData(LitJson.JsonData data)
         {
             inner = data;
@@ -44,13 +39,7 @@ namespace RongCloudJson
             get { return inner.Count; }
         }
 
-        public bool IsArray { get { return inner.IsArray; } }
-        public bool IsObject { get { return inner.IsObject; } }
         public bool IsString { get { return inner.IsString; } }
-        public bool IsInt { get { return inner.IsInt; } }
-        public bool IsLong { get { return inner.IsLong; } }
-        public bool IsDouble { get { return inner.IsDouble; } }
-        public bool IsBoolean { get { return inner.IsBoolean; } }
 
         public ICollection<string> Keys
         {
@@ -60,11 +49,6 @@ namespace RongCloudJson
         public bool ContainsKey(string key)
         {
             return inner.IsObject && inner.ContainsKey(key);
-        }
-
-        public void Add(JsonData value)
-        {
-            inner.Add(value == null ? null : value.inner);
         }
 
         public string ToJson()
@@ -79,15 +63,8 @@ namespace RongCloudJson
 
         public static implicit operator JsonData(string v) { return new JsonData(new LitJson.JsonData(v)); }
         public static implicit operator JsonData(int v) { return new JsonData(new LitJson.JsonData(v)); }
-        public static implicit operator JsonData(long v) { return new JsonData(new LitJson.JsonData(v)); }
-        public static implicit operator JsonData(double v) { return new JsonData(new LitJson.JsonData(v)); }
-        public static implicit operator JsonData(bool v) { return new JsonData(new LitJson.JsonData(v)); }
 
-        public static explicit operator string(JsonData d) { return (string)d.inner; }
         public static explicit operator int(JsonData d) { return d.inner.IsLong ? (int)(long)d.inner : (int)d.inner; }
-        public static explicit operator long(JsonData d) { return d.inner.IsInt ? (int)d.inner : (long)d.inner; }
-        public static explicit operator double(JsonData d) { return (double)d.inner; }
-        public static explicit operator bool(JsonData d) { return (bool)d.inner; }
     }
 
     public static class JsonMapper
@@ -97,17 +74,7 @@ namespace RongCloudJson
             return new JsonData(LitJson.JsonMapper.ToObject(json));
         }
 
-        public static T ToObject<T>(string json)
-        {
-            return LitJson.JsonMapper.ToObject<T>(json);
-        }
-
         public static string Serialize(object obj)
-        {
-            return LitJson.JsonMapper.ToJson(obj);
-        }
-
-        public static string ToJson(object obj)
         {
             return LitJson.JsonMapper.ToJson(obj);
         }

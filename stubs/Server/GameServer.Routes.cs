@@ -1,14 +1,164 @@
-// Stand-in for the game's server: the endpoints the code calls, with the fields the code reads.
+// Stand-in for the game's server: the endpoints the code calls, with the fields the code reads. Profiles, dress,
+// face, poses, follows, coins and uploads are kept in memory and given back on later reads.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LitJson;
 
 namespace ServerStandIn
 {
     public partial class GameServer
     {
+        /// <summary>Profile fields; every other saved key is a part of the user's material (dress and textures).</summary>
+        static readonly HashSet<string> ProfileKeys = new HashSet<string> { "name", "gender", "birth", "desc", "province", "city", "sign", "icon", "face", "dress", "pose", "tex", "figure", "bgColor", "portrait", "faceData" };
+
+        readonly Dictionary<string, JsonData> users = new Dictionary<string, JsonData>();
+        readonly Dictionary<string, HashSet<string>> follows = new Dictionary<string, HashSet<string>>();
+        readonly Dictionary<string, int> deposits = new Dictionary<string, int>();
+        readonly List<JsonData> addedMaterials = new List<JsonData>();
+        readonly Random random = new Random();
+
         void RegisterRoutes()
         {
+            foreach (JsonData u in Catalog["users"]) users[(string)u["uid"]] = u;
+
             // resource version: the CDN root (DownloadManager appends NewAssetBundle/Android/) and its version
             Route("/sys/unity/res", r => Ok(new Dictionary<string, object> { ["url"] = Url + "/files/", ["ver"] = (string)Catalog["resVersion"] }));
+            Route("/sys/def/avatar", r => Ok(Catalog["defaultAvatars"][r.Form.TryGetValue("gender", out var g) && g == "0" ? "0" : "1"].ToJson()));
+            Route("/sys/feedback", r => Ok());
+
+            Route("/user/profile/detail", r => Ok(Profile(r.Form.TryGetValue("uid", out var uid) ? uid : r.Uid, r.Uid)));
+            Route("/user/profile/batch", r => Ok((r.Form.TryGetValue("uids", out var list) ? list : "").Split(',', StringSplitOptions.RemoveEmptyEntries).Where(users.ContainsKey).Select(u => Profile(u, r.Uid)).ToList()));
+            Route("/user/profile/edit", r => Ok(Save(r)));
+            Route("/user/name/check", r => users.Values.Any(u => u.Keys.Contains("name") && (string)u["name"] == (r.Form.TryGetValue("name", out var n) ? n : null)) ? Fail(500, "用户名已存在") : Ok());
+            Route("/user/avatar/save", r => Ok(Save(r)));
+            Route("/user/dress/edit", r => Ok(Save(r)));
+            Route("/user/face/draw", r => Ok(Save(r)));
+            Route("/user/pose/edit", r => Ok(Save(r)));
+            Route("/user/batch/random", r =>
+            {
+                int count = r.Form.TryGetValue("count", out var c) ? int.Parse(c) : 1;
+                return Ok(users.Keys.Where(u => u != r.Uid).OrderBy(_ => random.Next()).Take(count)
+                    .Select(u => new Dictionary<string, object> { ["uid"] = int.Parse(u), ["name"] = (string)users[u]["name"] }).ToList());
+            });
+
+            Route("/relation/follow", r => Follow(r, true));
+            Route("/relation/unFollow", r => Follow(r, false));
+
+            Route("/material/list/v1", r => MaterialList(r));
+            Route("/material/check/new", r => Ok(new List<string>()));
+            Route("/material/avatar/defList", r => Ok(Materials().Where(m => (int)m["def"] == 1).ToList()));
+            Route("/material/bg/add", r => AddMaterial(r, "BG"));
+            Route("/material/music/add", r => AddMaterial(r, "MUSIC"));
+
+            Route("/urge/account", r => Ok(new Dictionary<string, object> { ["deposit"] = Deposit(r.Uid) }));
+            Route("/urge/lottery/list", r => Ok(Lotteries().Select(l => Without(l, "awards")).ToList()));
+            Route("/urge/lottery/awardList", r => Ok(Lottery(r)?["awards"] ?? new JsonData()));
+            Route("/urge/lottery/draw", r => Draw(r));
+
+            Route("/room/getThirdToken", r => Ok(new Dictionary<string, object> { ["token"] = Guid.NewGuid().ToString("N"), ["channel"] = r.Form.TryGetValue("channel", out var ch) ? ch : r.Uid }));
+        }
+
+        public static Dictionary<string, object> Fail(int code, string message) => new Dictionary<string, object> { ["code"] = code, ["message"] = message };
+
+        JsonData User(string uid)
+        {
+            if (!users.TryGetValue(uid, out var u))
+            {
+                u = JsonMapper.ToObject("{\"uid\":\"" + uid + "\",\"name\":\"\",\"gender\":1,\"material\":{\"uid\":" + (int.TryParse(uid, out var n) ? n : 0) + "}}");
+                users[uid] = u;
+            }
+            return u;
+        }
+
+        JsonData Profile(string uid, string viewer)
+        {
+            var profile = JsonMapper.ToObject(User(uid).ToJson());
+            profile["followed"] = follows.TryGetValue(viewer, out var f) && f.Contains(uid);
+            profile["fansCount"] = follows.Count(kv => kv.Value.Contains(uid));
+            profile["focusCount"] = follows.TryGetValue(uid, out var mine) ? mine.Count : 0;
+            return profile;
+        }
+
+        /// <summary>Keeps each posted field: profile fields on the user, the rest on its material.</summary>
+        JsonData Save(ServerRequest r)
+        {
+            var user = User(r.Uid);
+            foreach (var kv in r.Form)
+            {
+                if (kv.Key == "uid" || kv.Key == "token") continue;
+                if (ProfileKeys.Contains(kv.Key)) user[kv.Key] = kv.Key == "gender" || kv.Key == "birth" ? (JsonData)int.Parse(kv.Value) : kv.Value;
+                else user["material"][kv.Key] = kv.Value;
+            }
+            return Profile(r.Uid, r.Uid);
+        }
+
+        object Follow(ServerRequest r, bool follow)
+        {
+            var target = r.Form.TryGetValue("fUid", out var t) ? t : "";
+            if (target == r.Uid) return Fail(700, "用户不能关注自己");
+            if (!follows.TryGetValue(r.Uid, out var set)) follows[r.Uid] = set = new HashSet<string>();
+            if (follow) set.Add(target); else set.Remove(target);
+            return Ok();
+        }
+
+        IEnumerable<JsonData> Materials() => Catalog["materials"].Cast<JsonData>().Concat(addedMaterials);
+
+        object MaterialList(ServerRequest r)
+        {
+            string type = r.Form.TryGetValue("type", out var t) ? t : "";
+            int page = r.Form.TryGetValue("page", out var p) ? int.Parse(p) : 1;
+            int limit = r.Form.TryGetValue("limit", out var l) ? int.Parse(l) : 20;
+            var all = Materials().Where(m => type == "" || string.Equals((string)m["type"], type, StringComparison.OrdinalIgnoreCase)).ToList();
+            var answer = Ok(all.Skip((page - 1) * limit).Take(limit).ToList());
+            answer["more"] = all.Count > page * limit;
+            return answer;
+        }
+
+        object AddMaterial(ServerRequest r, string type)
+        {
+            var m = new JsonData();
+            m["id"] = 1000 + addedMaterials.Count;
+            m["type"] = type;
+            m["key"] = r.Form.TryGetValue("url", out var url) ? url : (r.Form.TryGetValue("key", out var k) ? k : "");
+            m["name"] = r.Form.TryGetValue("name", out var n) ? n : "";
+            m["icon"] = r.Form.TryGetValue("icon", out var i) ? i : "";
+            m["level"] = 1; m["order"] = 0; m["price"] = 0; m["def"] = 0; m["has"] = true; m["obtainType"] = 2;
+            foreach (var kv in r.Form) if (!m.Keys.Contains(kv.Key)) m[kv.Key] = kv.Value;
+            addedMaterials.Add(m);
+            return Ok(m);
+        }
+
+        int Deposit(string uid)
+        {
+            if (!deposits.TryGetValue(uid, out var d)) deposits[uid] = d = (int)Catalog["deposit"];
+            return d;
+        }
+
+        IEnumerable<JsonData> Lotteries() => Catalog["lotteries"].Cast<JsonData>();
+
+        JsonData Lottery(ServerRequest r) => Lotteries().FirstOrDefault(l => r.Form.TryGetValue("lotteryId", out var id) && ((int)l["id"]).ToString() == id);
+
+        static JsonData Without(JsonData item, string key)
+        {
+            var copy = new JsonData();
+            foreach (var k in item.Keys) if (k != key) copy[k] = item[k];
+            return copy;
+        }
+
+        /// <summary>Draws one of the box's prizes for its cost in coins; too few coins is code 400202.</summary>
+        object Draw(ServerRequest r)
+        {
+            var box = Lottery(r);
+            if (box == null) return Fail(400, "参数无效");
+            int cost = (int)box["cost"];
+            if (Deposit(r.Uid) < cost) return Fail(400202, "金币不足");
+            deposits[r.Uid] -= cost;
+            var awards = box["awards"];
+            var prize = awards[random.Next(awards.Count)];
+            if ((string)prize["type"] == "MATERIAL") User(r.Uid)["material"][((string)prize["materialType"]).ToLower()] = (string)prize["res"];
+            return Ok(prize);
         }
     }
 }

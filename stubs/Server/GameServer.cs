@@ -19,7 +19,8 @@ namespace ServerStandIn
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public byte[] Body;
-        public string Uid => Form.TryGetValue("uid", out var u) ? u : GameServer.DefaultUid;
+        /// <summary>The signed-in user, from the uid header the app's HttpClient sends.</summary>
+        public string Uid = GameServer.DefaultUid;
     }
 
     public partial class GameServer : IDisposable
@@ -49,11 +50,13 @@ namespace ServerStandIn
 
         public static string StandInDir()
         {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-            {
-                var candidate = System.IO.Path.Combine(dir.FullName, "stubs", "Server");
-                if (Directory.Exists(candidate)) return candidate;
-            }
+            // above the program, the current folder, or the Resources folder the engine stand-in is pointed at
+            foreach (var start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory, Environment.GetEnvironmentVariable("AVATAR_RESOURCES_DIR") })
+                for (var dir = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    var candidate = System.IO.Path.Combine(dir.FullName, "stubs", "Server");
+                    if (Directory.Exists(candidate)) return candidate;
+                }
             throw new DirectoryNotFoundException("stubs/Server not found above " + AppContext.BaseDirectory);
         }
 
@@ -116,6 +119,21 @@ namespace ServerStandIn
                     else if (manifest != null) { body = Encoding.UTF8.GetBytes(manifest); type = "application/octet-stream"; }
                     else { status = 404; body = new byte[0]; }
                 }
+                else if (req.Path.StartsWith("/oss/"))
+                {
+                    // object-store upload: kept under the files folder and served from there
+                    var name = req.Path.Substring(5).TrimStart('/');
+                    var file = System.IO.Path.Combine(FilesDir, name);
+                    Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+                    File.WriteAllBytes(file, req.Files.Count > 0 ? new List<byte[]>(req.Files.Values)[0] : req.Body);
+                    body = Encoding.UTF8.GetBytes(JsonMapper.ToJson(Ok(new Dictionary<string, object> { ["url"] = Url + "/files/" + name })));
+                }
+                else if (!routes.ContainsKey(req.Path) && File.Exists(System.IO.Path.Combine(FilesDir, req.Path.TrimStart('/'))))
+                {
+                    // CDN files the code names by their own path (e.g. the default face file)
+                    body = File.ReadAllBytes(System.IO.Path.Combine(FilesDir, req.Path.TrimStart('/')));
+                    type = "application/octet-stream";
+                }
                 else if (routes.TryGetValue(req.Path, out var handler))
                 {
                     object answer;
@@ -147,6 +165,7 @@ namespace ServerStandIn
         static ServerRequest Read(HttpListenerRequest r)
         {
             var req = new ServerRequest { Path = r.Url.AbsolutePath };
+            if (!string.IsNullOrEmpty(r.Headers["uid"]) && r.Headers["uid"] != "0") req.Uid = r.Headers["uid"];
             foreach (string key in r.QueryString.Keys)
                 if (key != null) req.Form[key] = r.QueryString[key];
             using (var ms = new MemoryStream()) { r.InputStream.CopyTo(ms); req.Body = ms.ToArray(); }

@@ -160,18 +160,18 @@ namespace AvatarProject
             switch (Input.deviceOrientation)
             {
                 case DeviceOrientation.LandscapeLeft:
-                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.ST_CLOCKWISE_ROTATE_180 : STRotateOrientation.ST_CLOCKWISE_ROTATE_0;
+                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.kClockwise180 : STRotateOrientation.kClockwise0;
                     break;
                 case DeviceOrientation.PortraitUpsideDown:
-                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.ST_CLOCKWISE_ROTATE_90 : STRotateOrientation.ST_CLOCKWISE_ROTATE_270;
+                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.kClockwise90 : STRotateOrientation.kClockwise270;
                     break;
                 case DeviceOrientation.LandscapeRight:
-                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.ST_CLOCKWISE_ROTATE_0 : STRotateOrientation.ST_CLOCKWISE_ROTATE_180;
+                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.kClockwise0 : STRotateOrientation.kClockwise180;
                     break;
                 case DeviceOrientation.Portrait:
                 case DeviceOrientation.FaceUp:
                 default:
-                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.ST_CLOCKWISE_ROTATE_270 : STRotateOrientation.ST_CLOCKWISE_ROTATE_90;
+                    frame.m_ToBeRotateType = m_IsFrontFacing ? STRotateOrientation.kClockwise270 : STRotateOrientation.kClockwise90;
                     break;
             }
             RecaculateRotateType();

@@ -3,7 +3,7 @@ using System;
 
 namespace AvatarProject
 {
-    [SceneHandler(SceneConst.ARScene, "ARPackage", "ARComponent")]
+    [SceneHandler(SceneData.ESceneName.ARScene, "ARPackage", "ARComponent")]
     public class ARScene : BaseScene
     {
         public class ARSceneParams : SceneParam
@@ -299,7 +299,7 @@ namespace AvatarProject
 
         private void AnalysisEvent()
         {
-            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, SceneConst.ARScene, new UserAnalysisData()
+            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)SceneData.ESceneName.ARScene, new UserAnalysisData()
             {
                 inTime = InTime,
                 outTime = OutTime

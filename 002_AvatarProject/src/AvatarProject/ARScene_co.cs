@@ -9,7 +9,7 @@ namespace AvatarProject
     /// Coop variant of the AR scene. It builds a fresh uninitialised avatar in place of the main
     /// one and shows the UI once five construct steps have reported in.
     /// </summary>
-    [SceneHandler(SceneConst.ARScene_co, "ARPackage", "ARComponent")]
+    [SceneHandler(SceneData.ESceneName.ARScene_co, "ARPackage", "ARComponent")]
     public class ARScene_co : BaseScene
     {
 
@@ -30,7 +30,7 @@ namespace AvatarProject
         protected virtual bool IsCoopScene => true;
         protected virtual void AnalysisEvent()
         {
-            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, SceneConst.ARScene_co, new UserAnalysisData()
+            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)SceneData.ESceneName.ARScene_co, new UserAnalysisData()
             {
                 inTime = InTime,
                 outTime = OutTime
@@ -321,7 +321,7 @@ namespace AvatarProject
         private void SetHeadwear(GameObject avatar)
         {
             string name = DressDataMgr.Instance.DressModel.GetCurDressName("headwear");
-            string prefabName = DressDataMgr.Instance.GetPrefabName((int)EDressType.headwear, name);
+            string prefabName = DressDataMgr.Instance.GetPrefabName((int)DressType.Headwear, name);
             // The emptiness check covers only the dress name. The prefab name was looked up before
             // it.
             if (!string.IsNullOrEmpty(name))
@@ -361,7 +361,7 @@ namespace AvatarProject
         private void SetGlass(GameObject avatar)
         {
             string name = DressDataMgr.Instance.DressModel.GetCurDressName("glasses");
-            string prefabName = DressDataMgr.Instance.GetPrefabName((int)EDressType.glasses, name);
+            string prefabName = DressDataMgr.Instance.GetPrefabName((int)DressType.Glasses, name);
             DebugHelper.Log("glasses "+name+" prefab "+prefabName);
             if (!string.IsNullOrEmpty(name))
             {
@@ -403,7 +403,7 @@ namespace AvatarProject
             // Users with no dress data at all get hair "F001G".
             name = string.IsNullOrEmpty(MonoSingleton<AvatarManager>.instance.UserInfo.dress) ? "F001G" : name;
             DebugHelper.Log("ARSCENE_Hair:" +name);
-            string prefabName = DressDataMgr.Instance.GetPrefabName((int)EDressType.hair, name);
+            string prefabName = DressDataMgr.Instance.GetPrefabName((int)DressType.Hair, name);
             if (string.IsNullOrEmpty(name))
             {
                 DestroyHair(avatar.transform, true);

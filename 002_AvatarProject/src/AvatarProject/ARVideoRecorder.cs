@@ -199,9 +199,8 @@ namespace AvatarProject
             RenderTexture.active = rt;
                 
             mFrameBuffer = new Texture2D(width, height, TextureFormat.RGB24, false,true);
-            // Reads from the active texture at the centering offset, which assumes the texture is
-            // at least offset plus size in each direction.
-            mFrameBuffer.ReadPixels(new Rect(offSetWidth, offSetHeight, width, height), 0, 0);
+            // The texture holds only the capture area, so it is read from its origin.
+            mFrameBuffer.ReadPixels(new Rect(0, 0, width, height), 0, 0);
             yield return null;
             var path = string.Format(Path.Combine(AssetsDataPath.ARResPath, "AvatarImage_{0}{1:D2}{2:D2}{3:D2}{4:D2}{5:D2}.jpg"),
                 DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AR;
 using AvatarProject;
 using UnityEngine;
 using UnityEngine.Android;

@@ -104,14 +104,15 @@ namespace AvatarProject
 
         /// <summary>
         /// The candidate roots are tried in order, and the first existing directory wins. If none
-        /// exists on Android, or on any other platform, the result is an empty string.
+        /// exists on Android, the app's own storage is used; on any other platform the result is an
+        /// empty string.
         /// </summary>
         public static string GetAndroidInternalFilesDir()
         {
             string[] roots = new string[] { "/storage/emulated/0", "/storage/sdcard0", "/storage/sdcard1", "/storage", "/sdcard", "/mnt/sdcard" };
             if (Application.platform == RuntimePlatform.Android)
             {
-                string Tf_path = "";
+                string Tf_path = Application.persistentDataPath;
                 for (int i = 0; i < roots.Length; i++)
                 {
                     if (Directory.Exists(roots[i]))

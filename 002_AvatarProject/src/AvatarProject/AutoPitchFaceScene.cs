@@ -7,7 +7,7 @@ using FairyGUI;
 
 namespace AvatarProject
 {
-    [SceneHandlerAttribute(SceneData.ESceneName.AutoPitchFaceScene, "AutoPitchFacePackage", "AutoPitchFaceComponent", SceneData.SceneMode.DoNotBackOnEscapeButton | SceneData.SceneMode.ShowLeftTop | SceneData.SceneMode.FullScreenOverUI)]
+    [SceneHandlerAttribute(SceneData.ESceneName.AutoPitchFaceScene, "AutoPitchFacePackage", "AutoPitchFaceComponent", SceneData.SceneMode.None)]
     public class AutoPitchFaceScene : BaseScene
     {
         public AutoPitchFaceData mAutoPitchFaceData = new AutoPitchFaceData();
@@ -139,7 +139,7 @@ namespace AvatarProject
             base.Reset();
             UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(
                 EAnalysisType.InOutScene,
-                SceneData.ESceneName.AutoPitchFaceScene,
+                (int)SceneData.ESceneName.AutoPitchFaceScene,
                 new UserAnalysisData() { inTime = InTime, outTime = OutTime },
                 EAnalysisPlatform.UMeng
             );

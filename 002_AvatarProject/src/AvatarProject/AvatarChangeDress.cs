@@ -8,7 +8,7 @@ namespace AvatarProject
 	using FairyGUI;
 	using UnityEngine;
 
-	[SceneHandler(SceneData.ESceneName.AvatarChangeDress, "DressUI", "Main", SceneData.SceneMode.Single | SceneData.SceneMode.Push)]
+	[SceneHandler(SceneData.ESceneName.AvatarChangeDress, "DressUI", "Main", SceneData.SceneMode.DontUseCommoneScene)]
 	public class AvatarChangeDress : BaseScene
 	{
 		private AvatarChangeDress.AvatarChangeDressParams mParams;
@@ -1090,7 +1090,7 @@ namespace AvatarProject
 			{
 				inTime = InTime,
 				outTime = OutTime
-			}, EAnalysisPlatform.UMeng_BELVILIA);
+			}, EAnalysisPlatform.UMeng_QMNL);
 			EventManager.instance.RemoveListener<DressOverEvent>(OnDressOver);
 			ShoppingMgr.Instance.Dispose();
 			colorList1 = null;

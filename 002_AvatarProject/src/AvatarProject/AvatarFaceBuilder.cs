@@ -62,7 +62,7 @@ namespace AvatarProject
             // edited and cached data keep one entry per bone.
             for (int j = 0; j < mDataGroup.Count; j++)
             {
-                foreach (var item in mDataGroup[j])
+                foreach (BoneData item in mDataGroup[j])
                 {
                     BoneData data = null;
                     if (!mBoneTranDatas.ContainsKey(item.Name))
@@ -382,7 +382,7 @@ namespace AvatarProject
         public Transform[] GetHeadPartBones(EModuleDataType part)
         {
             var result = new List<Transform>();
-            foreach (var item in mDataGroup[part])
+            foreach (BoneData item in mDataGroup[part])
             {
                result.Add(mBonesTran[item.Name]);
             }
@@ -421,7 +421,7 @@ namespace AvatarProject
                 vec.Add(pos);
             }
 
-            foreach (var item in module)
+            foreach (BoneData item in module)
             {
                 CacheBoneData(mBoneTranDatas[item.Name]);
             }
@@ -470,7 +470,7 @@ namespace AvatarProject
                 }
             }
 
-            foreach (var item in module)
+            foreach (BoneData item in module)
             {
                 CacheBoneData(mBoneTranDatas[item.Name]);
             }

@@ -1,6 +1,6 @@
 namespace AvatarProject
 {
-    [SceneHandler(SceneData.ESceneName.CreatAvatarScene, "PrimaryPage", "PrimaryPage", (SceneData.SceneMode)9)]
+    [SceneHandler(SceneData.ESceneName.CreateAvatarScene, "PrimaryPage", "PrimaryPage", (SceneData.SceneMode)9)]
     public class CreateAvatarScene : BaseScene
     {
 

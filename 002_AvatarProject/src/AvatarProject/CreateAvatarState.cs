@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using FairyGUI;
 using LitJson;
-using LitJson.Extensions;
 using UnityEngine;
 
 namespace AvatarProject
@@ -95,7 +94,7 @@ namespace AvatarProject
             Bridge.Scene.GetChildInGroup(Scene, "SkipBtn").asButton.onClick.Add(OnNext);
             // Bone data is written to a path before the app avatar is fetched, and the state only
             // switches to manual editing once that fetch calls back, with loading shown meanwhile.
-            Bridge.Scene.GetChildInGroup(Scene, "DressBtn").asButton.onClick.Add(delegate
+            Bridge.Scene.GetChildInGroup(Scene, "DressBtn").asButton.onClick.Add(delegate ()
             {
                 AvatarManager.Manager<LoadingManager>().Show();
                 PFDataManager.SaveBoneDataToPath(Bridge.Avatar.transform, AssetsDataPath.STBoneBytesData);

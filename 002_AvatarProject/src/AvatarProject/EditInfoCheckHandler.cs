@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using AvatarProject.Auth;
 
 namespace AvatarProject
 {

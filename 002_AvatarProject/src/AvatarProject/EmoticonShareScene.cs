@@ -8,7 +8,7 @@ using UnityEngine;
 namespace AvatarProject
 {
     [SceneHandler(SceneData.ESceneName.EmoticonShareScene, "EmoticonSharePackage",
-        "EmoticonSharePanel", SceneData.SceneMode.EEmoticonDetailScene)]
+        "EmoticonSharePanel", SceneData.SceneMode.DontUseCommoneScene)]
     public class EmoticonShareScene : BaseScene
     {
         public class EmoticonShareSceneParam : SceneParam

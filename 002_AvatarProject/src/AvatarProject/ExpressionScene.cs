@@ -10,7 +10,7 @@ namespace AvatarProject
     /// <summary>
     /// Relays live head pose and blend shape values between users over the voice stream channel.
     /// </summary>
-    [SceneHandler(SceneData.ESceneName.ExpressionScene)]
+    [SceneHandler(SceneData.ESceneName.ExpressionScene, "", "")]
     public class ExpressionScene : BaseScene
     {
         /// <summary>

@@ -149,6 +149,7 @@ namespace AvatarProject
                     suffixBuilder.Append(EmoticonShareScene.GifInnerPath + string.Format(EmoticonShareScene.GifName, emoticonData.index));
                     DebugHelper.LogError(suffixBuilder.ToString());
 
+                    FFmpegParser.Handler = this;
                     FFmpegCommands.DirectInput(suffixBuilder.ToString());
 
                     yield return null;

@@ -388,12 +388,11 @@ namespace AvatarProject
             Debug.Log("临时视频:" + RecorderFactory.instance.MRecorderStruct.tempVideoPath);
             StringBuilder builder = new StringBuilder();
             string amix = string.Empty;    // default
-            // These are integer divisions by 60 frames per second, so the fraction is lost. For
-            // example, startFrame 150 gives 2 s, not 2.5 s.
-            float minFrames = RecorderFactory.instance.MRecorderStruct.startFrame / 60;
+            // Frames over 60 frames per second give seconds; startFrame 150 gives 2.5 s.
+            float minFrames = RecorderFactory.instance.MRecorderStruct.startFrame / 60f;
             // The extra 0.7 s extends the music trim past the last frame. For example, endFrame
             // 600 gives 10.7 s.
-            float maxFrames = RecorderFactory.instance.MRecorderStruct.endFrame / 60 + 0.7f;
+            float maxFrames = RecorderFactory.instance.MRecorderStruct.endFrame / 60f + 0.7f;
             int audioTicket = 0;
             int charTicket = 0;
             string sampleAudioASE = "abcdefghijklmnopqrstuvwxyz";
@@ -433,9 +432,8 @@ namespace AvatarProject
             }
             foreach (VideoRecorderClip clip in RecorderFactory.instance.MRecorderStruct.videoRECClipList)
             {
-                // Converts the clip start frame into milliseconds, adding 1 ms. clipRange[0] / 60
-                // is also an integer division, so 90 gives 1001 rather than 1501.
-                float segStart = clip.clipRange[0] / 60 *1000+1;
+                // Converts the clip start frame into milliseconds, adding 1 ms: 90 gives 1501.
+                float segStart = clip.clipRange[0] / 60f *1000+1;
                 // This is the clip's offset from the trim start in milliseconds. Clips with no
                 // positive delay, which start at or before the trim start, are left out of the
                 // mix.
@@ -477,6 +475,7 @@ namespace AvatarProject
             }
             else
             {
+                FFmpegParser.Handler = this;
                 FFmpegCommands.DirectInput(builder.ToString());
             }
         }

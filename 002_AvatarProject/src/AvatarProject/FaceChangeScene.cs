@@ -12,7 +12,7 @@ namespace AvatarProject
     /// 捏脸
     /// </summary>
     [Skip, Obfuscation(Exclude = true, Feature = "rename(classes, mapping=namespace:simpleclasspool);rename(methods,parameters,fields,properties=!namespace:!type:!synonym:simplenamepool)")]
-    [SceneHandler(SceneData.ESceneName.FaceChangeScene, "ManualPitchFacePackage", "ManualPitchFaceComponent", SceneData.SceneMode.HideMainUI | SceneData.SceneMode.FullScreen)]
+    [SceneHandler(SceneData.ESceneName.FaceChangeScene, "ManualPitchFacePackage", "ManualPitchFaceComponent", SceneData.SceneMode.DontUseCommoneScene)]
     public class FaceChangeScene : BaseScene
     {
         public PitchFaceManager MPFMgr{ get{ return mPitchFaceLogicManager; } }

@@ -1,4 +1,3 @@
-using Service;
 using UnityEngine;
 
 namespace AvatarProject

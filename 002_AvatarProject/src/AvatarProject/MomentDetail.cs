@@ -38,7 +38,7 @@ namespace AvatarProject
         /// signStr and signPic are parallel arrays: the sign at index i maps to the glyph at index
         /// i. Both must keep the same order and length.
         /// </summary>
-        private List<string> signStr = new List<string> { "白羊座", "金牛座", "双子座", "巨蟹座", "狮子座", "处女座", "天秤座", "天蝎座", "射手座", "魔羯座", "水瓶座", "双鱼座" };
+        private List<string> signStr = new List<string> { "白羊座", "金牛座", "双子座", "巨蟹座", "狮子座", "处女座", "天秤座", "天蝎座", "射手座", "摩羯座", "水瓶座", "双鱼座" };
         private string[] signPic = new string[] { "♈", "♉", "♊", "♋", "♌", "♍", "♎", "♏", "♐", "♑", "♒", "♓" };
 
         private string momentId;

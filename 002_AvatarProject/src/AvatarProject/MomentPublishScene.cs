@@ -223,7 +223,7 @@ namespace AvatarProject
                     if (hasImage(path))
                     {
                         imagePaths.Add(path);
-                        GObject item = imgList.AddItemFromPool();
+                        GComponent item = imgList.AddItemFromPool().asCom;
                         // Keeps the add tile last after each new thumbnail.
                         imgList.SetChildIndex(addPhoto, imgList.numItems - 1);
                         item.GetChild("play").visible = false;

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using UnityEngine;
 using LitJson;
 using CyviRio;
-using NativeGallery;
 using System.IO;
 using DG.Tweening;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using cfg;
 using FairyGUI;
 using LitJson;
 using UnityEngine;
@@ -10,7 +9,7 @@ using UnityEngine.UI;
 
 namespace AvatarProject
 {
-    [SceneHandler(SceneData.ESceneName.PersonAgeScene, "HomepagePackage", "HomepageComponent",SceneData.SceneMode.CreateAndHide)]
+    [SceneHandler(SceneData.ESceneName.PersonAgeScene, "HomepagePackage", "HomepageComponent",SceneData.SceneMode.DontDestory | SceneData.SceneMode.DontUseCommoneScene)]
     public class PersonAgeScene : BaseScene
     {
         private const int mMaxLocationStrLen = 5;

@@ -5,11 +5,6 @@ namespace AvatarProject
     [System.Serializable]
     public class PersonInfoS2CData : S2CCommonData
     {
-        /// <summary>
-        /// This hides the inherited followed field; JsonUtility sets this one, and code using the
-        /// base type reads the other.
-        /// </summary>
-        public bool followed;
         public string tag;
     }
     [System.Serializable]

@@ -264,6 +264,10 @@ public class PictureManager : IManager
                     else
                     {
                         byte[] res = uwr.downloadHandler.data;
+                        // Kept, and queued again so the next pass decodes it from gifDatas.
+                        gifDatas[url] = res;
+                        loadQueue.Enqueue(url);
+                        continue;
                     }
                 }
             }

@@ -1081,12 +1081,12 @@ namespace AvatarProject
             var saveEvent = new PF_SaveDataToSvrEvent();
             if (!string.IsNullOrEmpty(hairName) || !string.IsNullOrEmpty(glassName))
             {
-                // A hair or glasses change asks for the head file to be uploaded too.
-                saveEvent.type = EUploadDataType.HeadFile;
+                // A hair or glasses change asks for the dress to be uploaded with the face.
+                saveEvent.type = EUploadDataType.FaceAndDress;
             }
             else
             {
-                saveEvent.type = EUploadDataType.None;
+                saveEvent.type = EUploadDataType.OnlyFace;
             }
             
             saveEvent.CallBack = null;

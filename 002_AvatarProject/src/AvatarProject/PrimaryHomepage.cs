@@ -1,5 +1,4 @@
 using AvatarProject;
-using AvatarProject.Auth;
 using DG.Tweening;
 using FairyGUI;
 using System;

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using LitJson;
-using Protocol;
 using UnityEngine;
 using UnityEngine.Video;
 using UnityEngine.SceneManagement;

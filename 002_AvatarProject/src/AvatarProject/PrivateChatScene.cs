@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using AvatarProject.voice;
 using UnityEngine.Android;
 using UnityEngine.Video;
 using System.IO;
@@ -17,6 +16,7 @@ namespace AvatarProject
     /// <summary>
     /// 私聊场景
     /// </summary>
+    [SceneHandler(SceneData.ESceneName.PrivateChatScene, "PrivateChatPackage", "PrivateChatComponent")]
     public class PrivateChatScene : BaseScene
     {
         GoWrapper mMyGoWrapper; //传递到fgui里使用的类
@@ -207,7 +207,7 @@ namespace AvatarProject
             PrivateChatParam param = sceneParam as PrivateChatParam;
             basePrivateChat.InitUserInfo(param.baseUserInfo.uid.ToString());
 
-            AvatarManager.Manager<SingnaleManager>().JoinDialog(AvatarManager.Instance.UserInfo.uid.ToString(), SingnaleManager.RoomType.rPrivate, param.baseUserInfo.uid.ToString());//发送请求加入会话
+            AvatarManager.Manager<SingnaleManager>().JoinDialog(AvatarManager.instance.UserInfo.uid.ToString(), SingnaleManager.RoomType.rPrivate, param.baseUserInfo.uid.ToString());//发送请求加入会话
         }
 
 
@@ -375,7 +375,7 @@ namespace AvatarProject
                         view.GetChild("copy").onClick.Set(() =>
                         {
                             AvatarManager.Manager<SingnaleManager>().PutClipboard(msg.msg);
-                            Tips.Ins.Show("复制成功", (int)Tips.TIPS_TYPE.NOTICE);
+                            Tips.Ins.Show("复制成功");
                             view.Dispose();
                         });
                         view.GetChild("delete").onClick.Set(()=> {

@@ -35,8 +35,7 @@ namespace AvatarProject
         public override void SetTextureInfo(string hexCol, Texture2D tex)
         {
             TexInfo.Texture = tex;
-            // tex is read with no null check, so a null texture throws here.
-            TexInfo.TextureName = tex.name;
+            TexInfo.TextureName = tex?.name;
             ApplyTexture();
         }
     }

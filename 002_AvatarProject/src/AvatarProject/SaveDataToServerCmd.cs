@@ -83,10 +83,13 @@ namespace AvatarProject
             }
             else
             {
-                // A supplied URL, such as the default face data URL, is always sent as face data,
-                // whatever the upload type.
+                // A supplied URL, such as the default face data URL, is sent as it stands, with the
+                // dress too when the upload type asks for it.
                 var request = new PitchFaceRequest();
-                request.SetFaceData(args.FaceDataUrl);
+                if (EUploadDataType.FaceAndDress == args.type)
+                    request.SetFaceAndDressData(args.FaceDataUrl);
+                else
+                    request.SetFaceData(args.FaceDataUrl);
                 HandlerReqResult(request, args);
             }
         }

@@ -296,7 +296,7 @@ namespace AvatarProject
 			}
 			else
 			{
-				removeScene = IsContainScene(scene.virtualScene.SceneName);
+				removeScene = IsContainVirtualScene(scene.virtualScene.SceneName);
 			}
 
 			//---删除旧记录
@@ -365,10 +365,11 @@ namespace AvatarProject
 		void HelpOpenPanel(SceneData.ESceneName ePanelType, SceneParam sceneParam,FairyGUI.GComponent parentCom, Action complete)
 		{
 			DebugHelper.Log(string.Format("OpenType:{0} currentType:{1}",ePanelType,mCurrentOpenType));
-			// Opening the screen that is already current does nothing, and a repeat request does
-			// not close and reopen it.
+			// Opening the screen that is already current does nothing but run complete, and a
+			// repeat request does not close and reopen it.
 			if (mCurrentOpenType == ePanelType)
 			{
+				complete?.Invoke();
 				return;
 			}
 
@@ -394,6 +395,7 @@ namespace AvatarProject
 			{
 				//---虚拟界面
 				SwitchVirtualScene<VirtualScene>(ePanelType);
+				complete?.Invoke();
 				return;
 			}
 
@@ -444,6 +446,11 @@ namespace AvatarProject
 				//---是否需要等待加载界面
 				ShowLoading(info);
 				HelpInit(basePanel,sceneParam,parentCom,info,complete);
+				// An async load completes through AsyncOpenComplete once the component exists.
+				if (info.IsAsyncLoadScene)
+				{
+					yield break;
+				}
 			}
 			else
 			{
@@ -454,8 +461,6 @@ namespace AvatarProject
 				
 			}
 			
-			// For async loading, this runs before the component exists; AsyncOpenComplete calls it
-			// again after the load.
 			SwitchSceneComplete(basePanel,ePanelType,complete);
 
 		}
@@ -477,10 +482,14 @@ namespace AvatarProject
 			}
 			else
 			{
-				basePanel.AsyncOpenComplete = (bPanel, ePanelType) =>
+				// Once only: a later reopen of a kept screen completes through OpenNewPanel.
+				Action<BaseScene, SceneData.ESceneName> onOpened = null;
+				onOpened = (bPanel, ePanelType) =>
 				{
+					bPanel.AsyncOpenComplete -= onOpened;
 					SwitchSceneComplete(bPanel, ePanelType,complete);
 				};
+				basePanel.AsyncOpenComplete = onOpened;
 				basePanel.Param = sceneParam;
 				FairyGUI.UIPackage.CreateObjectAsync(panelInfo.GetPackName(), panelInfo.GetComName(), basePanel.AsyncInit);	
 			}

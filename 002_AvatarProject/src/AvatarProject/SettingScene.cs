@@ -2,6 +2,7 @@ using FairyGUI;
 
 namespace AvatarProject
 {
+	[SceneHandler(SceneData.ESceneName.SettingScene, "SettingPackage", "SettingComponent")]
 	public class SettingScene : BaseScene
 	{
 		private SettingSceneParam sceneParam;

@@ -17,7 +17,7 @@ namespace AvatarProject
     /// <summary>
     /// 抽奖参数
     /// </summary>
-    [SceneHandlerAttribute((int)SceneData.ESceneId.SurpriseBox, "SurpriseBox", "SurpriseBoxPanel", SceneData.SceneMode.NORMAL)]
+    [SceneHandlerAttribute((int)SceneData.ESceneName.SurpriseBoxScene, "SurpriseBox", "SurpriseBoxPanel", SceneData.SceneMode.DontUseCommoneScene)]
     public class SurpriseBoxScene : BaseScene
     {
         public class SurpriseBoxSceneParam : SceneParam
@@ -213,9 +213,8 @@ namespace AvatarProject
                 SurpriseBoxSO config = arg1;
                 for (int i = 0; i < config.BoxConfigs.Length; i++)
                 {
-                    // Dictionary.Add throws on a duplicate FBXName. OnClose clears this
-                    // dictionary, so a reopen starts empty.
-                    mBoxConfigDict.Add(config.BoxConfigs[i].FBXName, config.BoxConfigs[i]);
+                    // Set by FBXName, so opening again without OnClose keeps one entry per box.
+                    mBoxConfigDict[config.BoxConfigs[i].FBXName] = config.BoxConfigs[i];
                 }
 
                 RequestSurpriseBox();
@@ -244,6 +243,7 @@ namespace AvatarProject
             int uiLayer = LayerMask.NameToLayer("UI");
             mLight.cullingMask = 1 << uiLayer;
 
+            NativeMsgManager.Instance.OnBackPress.Remove(OnBackPressed);
             NativeMsgManager.Instance.OnBackPress.Add(OnBackPressed);
 
         }
@@ -295,7 +295,7 @@ namespace AvatarProject
         {
             base.Reset();
 
-            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)SceneData.ESceneId.SurpriseBox, new UserAnalysisData() { inTime = InTime, outTime = OutTime });
+            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.InOutScene, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData() { inTime = InTime, outTime = OutTime });
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace AvatarProject
             mPrizeID = -1;
             RequestLotteryDraw(boxID);
 
-            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BlindBoxClick, (int)SceneData.ESceneId.SurpriseBox, new UserAnalysisData { boxId = boxID });
+            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BlindBoxClick, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData { boxId = boxID });
         }
 
         string GetResDependName(string serverType, string res)
@@ -610,7 +610,7 @@ namespace AvatarProject
 
             if (!mHasSentDict.ContainsKey(data.id))
             {
-                UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BlindBoxExposure, (int)SceneData.ESceneId.SurpriseBox, new UserAnalysisData { boxId = data.id });
+                UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BlindBoxExposure, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData { boxId = data.id });
 
                 mHasSentDict.Add(data.id, new List<int>());
             }
@@ -742,7 +742,7 @@ namespace AvatarProject
                     {
                         if (!boxList.Contains(data.id))
                         {
-                            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BoxPrizeExposure, (int)SceneData.ESceneId.SurpriseBox, new UserAnalysisData { PrizeId = data.id });
+                            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BoxPrizeExposure, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData { PrizeId = data.id });
                             boxList.Add(data.id);
                         }
                     }
@@ -903,7 +903,7 @@ namespace AvatarProject
             GTextField costGolden = mAwardPanel.GetChild("CostGolden").asTextField;
             costGolden.text = mCurSelectBoxData.cost.ToString();
 
-            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BoxPrizeClick, (int)SceneData.ESceneId.SurpriseBox, new UserAnalysisData { PrizeId = mPrizeID });
+            UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BoxPrizeClick, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData { PrizeId = mPrizeID });
         }
 
         private void SetAwardQualityUI(GComponent panel, AwardData data)
@@ -913,6 +913,7 @@ namespace AvatarProject
             var jingpin = panel.GetChild("jingpin").asImage;
             var xiyou = panel.GetChild("xiyou").asImage;
             var putong = panel.GetChild("putong").asImage;
+            var bg = panel.GetChild("BG").asLoader;
 
             chuanshuo.visible = false;
             jingpin.visible = false;
@@ -923,30 +924,28 @@ namespace AvatarProject
 
             if (String.Compare(data.type, "GOLD", StringComparison.CurrentCultureIgnoreCase) == 0)
             {
-                // The background is always set on the detail panel's loader, whichever panel is
-                // passed in.
-                mAwardDetailBG.url = "ui://fx6dbu6jlruo21";
+                bg.url = "ui://fx6dbu6jlruo21";
             }
             else
             {
                 if (data.level == 4)
                 {
-                    mAwardDetailBG.url = "ui://fx6dbu6jdffk15";
+                    bg.url = "ui://fx6dbu6jdffk15";
                     chuanshuo.visible = true;
                 }
                 else if (data.level == 3)
                 {
-                    xiyou.visible = true;
-                    mAwardDetailBG.url = "ui://fx6dbu6jdffk17";
+                    jingpin.visible = true;
+                    bg.url = "ui://fx6dbu6jdffk17";
                 }
                 else if (data.level == 2)
                 {
-                    jingpin.visible = true;
-                    mAwardDetailBG.url = "ui://fx6dbu6jlruo22";
+                    xiyou.visible = true;
+                    bg.url = "ui://fx6dbu6jlruo22";
                 }
                 else
                 {
-                    mAwardDetailBG.url = "ui://fx6dbu6jdffk16";
+                    bg.url = "ui://fx6dbu6jdffk16";
                     putong.visible = true;
                 }
             }

@@ -113,8 +113,8 @@ namespace AvatarProject
             
 
             Dictionary<string, string> dic = new Dictionary<string, string>();
-            DebugHelper.Log("SkipAutoPitchFace gender: " + AvatarProject.AvatarManager.instance.UserInfo.gender.ToString());
-            dic.Add("gender", AvatarProject.AvatarManager.instance.UserInfo.gender.ToString());
+            DebugHelper.Log("SkipAutoPitchFace gender: " + AvatarManager.instance.UserInfo.gender.ToString());
+            dic.Add("gender", AvatarManager.instance.UserInfo.gender.ToString());
 
             HttpClient.instance.ReqPostHttp("/sys/def/avatar", dic, DefaultAvatarCallBack);
         }
@@ -129,7 +129,7 @@ namespace AvatarProject
 
                 if (Bridge.Avatar != null)
                 {
-                    var uid = AvatarProject.AvatarManager.instance.UserInfo.uid.ToString();
+                    var uid = AvatarManager.instance.UserInfo.uid.ToString();
                     var context = new ChangeContext(Bridge.Avatar, uid, EAvatarType.APP_AVATAR);
                     DressDataMgr.Instance.DressModel.SetDressPartData(uid, null, data.dress, true);
                     context.ExcuteDefault();
@@ -138,13 +138,13 @@ namespace AvatarProject
                     DressDataMgr.Instance.DressModel.SendDataToServerOld(null);
 
                     TextureInfoDataList list = JsonUtility.FromJson<TextureInfoDataList>(data.tex);
-                    AvatarManager.Manager<AvatarTextureManager>().Avatar = Bridge.Avatar;
-                    AvatarManager.Manager<AvatarTextureManager>().GetDefaultTexture();
-                    AvatarManager.Manager<AvatarTextureManager>().SetDefaultColor();
-                    AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].Texture = AvatarTexture.CreateTextureGradient(512, 1024, "#3045FF-#C9EFFF");
-                    AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].HexFmtColor = "#3045FF-#C9EFFF";
-                    AvatarManager.Manager<AvatarTextureManager>().ChangeJsonData(list);
-                    AvatarManager.Manager<AvatarTextureManager>().SetAvatarTextures(uid, EAvatarType.APP_AVATAR, Bridge.Avatar, list, () =>
+                    MonoSingleton<AvatarTextureManager>.instance.Avatar = Bridge.Avatar;
+                    MonoSingleton<AvatarTextureManager>.instance.GetDefaultTexture();
+                    MonoSingleton<AvatarTextureManager>.instance.SetDefaultColor();
+                    MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].Texture = AvatarTexture.CreateTextureGradient(512, 1024, "#3045FF-#C9EFFF");
+                    MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].HexFmtColor = "#3045FF-#C9EFFF";
+                    MonoSingleton<AvatarTextureManager>.instance.ChangeJsonData(list);
+                    MonoSingleton<AvatarTextureManager>.instance.SetAvatarTextures(uid, EAvatarType.APP_AVATAR, Bridge.Avatar, list, () =>
                     {
                         // One completion, counted once all avatar textures are applied.
                         mMatchCount.IncreaseRaiseTime(1);
@@ -232,9 +232,9 @@ namespace AvatarProject
             finishedEvent.Features = features;
             finishedEvent.Avatar = Bridge.Avatar;
             EventManager.instance.Raise(finishedEvent);
-            AvatarManager.Manager<AvatarTextureManager>().Avatar = Bridge.Avatar;
-            AvatarManager.Manager<AvatarTextureManager>().GetDefaultTexture();
-            AvatarManager.Manager<AvatarTextureManager>().SetDefaultColor();
+            MonoSingleton<AvatarTextureManager>.instance.Avatar = Bridge.Avatar;
+            MonoSingleton<AvatarTextureManager>.instance.GetDefaultTexture();
+            MonoSingleton<AvatarTextureManager>.instance.SetDefaultColor();
 
 
             
@@ -265,6 +265,7 @@ namespace AvatarProject
             
             // The finishing task is queued before any matcher runs. A matcher that completes
             // synchronously still counts towards it.
+            mMatchCount.SetThreshold(5);
             mMatchCount.AddTask(() => { OnDownloadDressAssetsOver(); });
             MatchHair(features.hair.boyHair, features.hair.girlHair);//加载头发
             MatchGlass(features.glass);//眼镜
@@ -348,7 +349,7 @@ namespace AvatarProject
 
         void ChangeHairColor(ChangeAdditive change, Color c, Transform headPos, string hairName)
         {
-            AvatarManager.Manager<AvatarTextureManager>().SetColor(EMenuType.hair, c);
+            MonoSingleton<AvatarTextureManager>.instance.SetColor(EMenuType.hair, c);
             DressDataMgr.Instance.DressModel.SetDressData(DressType.Hair, hairName);
             DressDataMgr.Instance.DressModel.SendDataToServer();
 
@@ -405,7 +406,7 @@ namespace AvatarProject
                 {
                     // The texture name is stored so the chosen eyelid is kept along with the other
                     // avatar textures.
-                    AvatarManager.Manager<AvatarTextureManager>()[EMenuType.eyelid].TextureName = msg;
+                    MonoSingleton<AvatarTextureManager>.instance[EMenuType.eyelid].TextureName = msg;
                     AvatarTexture.ChangeTexture(Bridge.Avatar, EMenuType.eyelid, obj as Texture2D);
                     DebugHelper.Log("---------->EyelidMatch:" + msg);
                     DebugHelper.Log("DevTrace===============Match Eyelid Over!");
@@ -424,7 +425,7 @@ namespace AvatarProject
         {
             // A background that already exists is kept. Only an avatar with no background gets a
             // random one.
-            if (AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].Texture == null)
+            if (MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].Texture == null)
             {
                 // Random.Range with integers excludes the upper bound, so this picks 1 to 18,
                 // padded to two digits, e.g. "bg_jb07.asset".
@@ -436,8 +437,8 @@ namespace AvatarProject
                     // skip path uses, and the step still counts once.
                     if (!obj || name.Equals("error"))
                     {
-                        AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].Texture = AvatarTexture.CreateTextureGradient(512, 1024, "#3045FF-#C9EFFF");
-                        AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].HexFmtColor = "#3045FF-#C9EFFF";
+                        MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].Texture = AvatarTexture.CreateTextureGradient(512, 1024, "#3045FF-#C9EFFF");
+                        MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].HexFmtColor = "#3045FF-#C9EFFF";
                         mMatchCount.IncreaseRaiseTime(1);
                         return;
                     }
@@ -454,8 +455,8 @@ namespace AvatarProject
                     // It assumes ColorInfos is not empty. If it were, Length - 1 would be -1 and
                     // Remove would throw.
                     builder.Remove(builder.Length - 1, 1);
-                    AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].Texture = tex;
-                    AvatarManager.Manager<AvatarTextureManager>()[EMenuType.bgcolor].HexFmtColor = builder.ToString();
+                    MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].Texture = tex;
+                    MonoSingleton<AvatarTextureManager>.instance[EMenuType.bgcolor].HexFmtColor = builder.ToString();
                     DebugHelper.Log("DevTrace===============Match BGColor Over!");
                     mMatchCount.IncreaseRaiseTime(1);
                 }, ELoadType.Async, false, resMode: EResMode.ENoIns);
@@ -511,10 +512,12 @@ namespace AvatarProject
             DebugHelper.LogWarning("TakePhotoOnBackClick");
         }
 
+        NativeImageSelector selector;
+
         void OpenGallery()
         {
             DebugHelper.Log("Click Openm Gallery");
-            NativeImageSelector selector = new NativeImageSelector();
+            selector = new NativeImageSelector();
             selector.OnLoadedImage += OnSeletedPhoto;
             CallNative.Instance.selectImage(selector);
         }
@@ -525,7 +528,7 @@ namespace AvatarProject
             Bridge.SetImage2DHolder(tex, Vector3.zero, true);
             // The handler is removed after the first image, so a later selection does not run face
             // shaping twice.
-            AlbumManager.Remove(OnSeletedPhoto);
+            selector.OnLoadedImage -= OnSeletedPhoto;
             AutoPitchFace();
         }
         
@@ -562,7 +565,7 @@ namespace AvatarProject
 
         public override void Dispose()
         {
-            AlbumManager.Remove(OnSeletedPhoto);
+            if (selector != null) selector.OnLoadedImage -= OnSeletedPhoto;
             EventManager.instance.RemoveListener<DressOverEvent>(OnAvatarDressOver);
         }
     }

@@ -13,10 +13,10 @@ namespace AvatarProject
     {
         static TextEffectCreator()
         {
-            _TextEffectConfig.Add((int)ETextEffectType.Barrage, new TextEffectResConfig("VirtualRecorderPackage", "BarrageEffect", typeof(BarrageTextEffect)));
+            _TextEffectConfig.Add((int)ETextEffectType.BarrageEffect, new TextEffectResConfig("VirtualRecorderPackage", "BarrageEffect", typeof(BarrageTextEffect)));
             // This config has both a back resource and a front resource, and the front resource is
             // passed as resForward.
-            _TextEffectConfig.Add((int)ETextEffectType.FrontBorder, new TextEffectResConfig("VirtualRecorderPackage", "BackText", "ForwardBolderTextEffect", typeof(FrontBorderEffect)));
+            _TextEffectConfig.Add((int)ETextEffectType.ForwardBorderEffect, new TextEffectResConfig("VirtualRecorderPackage", "BackText", "ForwardBolderTextEffect", typeof(FrontBorderEffect)));
         }
 
         static Dictionary<int, TextEffectResConfig> _TextEffectConfig = new Dictionary<int, TextEffectResConfig>();

@@ -9,6 +9,7 @@ namespace AvatarProject
     /// Full-screen one-to-one video call panel. One instance handles both the caller and the callee
     /// side, and the VideoChatParam flags passed to Open decide which view is shown.
     /// </summary>
+    [SceneHandler(SceneData.ESceneName.VideoChatScene, "VideoChatPackage", "VideoChatComponent", SceneData.SceneMode.DontUseCommoneScene)]
     public class VideoChatScene : BaseScene
     {
         static public string channel = "testchannel";

@@ -1,4 +1,3 @@
-using AvatarCommon;
 using FairyGUI;
 using Google.Protobuf.Collections;
 using LitJson;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.UI;
-using AvatarCommon.Vmem;
 using DG.Tweening;
 
 namespace AvatarProject

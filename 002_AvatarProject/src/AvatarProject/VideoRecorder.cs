@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using System;
 using System.Threading.Tasks;
-using Debugger;
 
 namespace AvatarProject
 {

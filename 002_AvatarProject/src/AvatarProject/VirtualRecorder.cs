@@ -3,7 +3,7 @@ using LitJson;
 using UnityEngine;
 namespace AvatarProject
 {
-    [SceneHandler(26, "VirtualRecorderPackage", "VirtualRecorderMain", SceneData.SceneMode.Recorded)]
+    [SceneHandler(26, "VirtualRecorderPackage", "VirtualRecorderMain", SceneData.SceneMode.DontUseCommoneScene)]
     public class VirtualRecorder : BaseScene
     {
         public class VirtualRecorderParam : SceneParam

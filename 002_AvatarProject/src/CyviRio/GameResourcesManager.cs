@@ -71,7 +71,9 @@ namespace CyviRio
                 return;
             }
 
-            AvatarManager.Manager<ResourcesManager>().LoadAsset<Object>(resName, (asset, name) =>
+            // Bundles are named by the resource's file name ("GameSounds/Hi_01" is in bundle "Hi_01").
+            string abName = resName.Substring(resName.LastIndexOf('/') + 1);
+            AvatarManager.Manager<ResourcesManager>().LoadAsset<Object>(abName, (asset, name) =>
             {
                 if (asset == null)
                 {
@@ -86,7 +88,7 @@ namespace CyviRio
                     obj = Object.Instantiate(asset);
                     obj.name = resName;
                 }
-                res.abName = resName;
+                res.abName = abName;
                 res.Init(resType, resName, obj);
                 onLoadDone?.Invoke(res);
             });

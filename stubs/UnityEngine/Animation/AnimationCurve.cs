@@ -48,21 +48,6 @@ namespace UnityEngine
 
         public int length { get { return m_Curve == null ? 0 : m_Curve.Length; } }
 
-        public Keyframe this[int index] { get { return m_Curve[index]; } }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key)
-        {
-            var list = new List<Keyframe>(m_Curve ?? new Keyframe[0]);
-            foreach (var k in list)
-                if (k.time == key.time) return -1;
-            list.Add(key);
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            m_Curve = list.ToArray();
-            return list.IndexOf(key);
-        }
-
         /// <summary>The curve's value at time (clamped outside the keys), cubic Hermite between keys.</summary>
         public float Evaluate(float time)
         {
@@ -80,22 +65,6 @@ namespace UnityEngine
             float t2 = t * t, t3 = t2 * t;
             float h00 = 2 * t3 - 3 * t2 + 1, h10 = t3 - 2 * t2 + t, h01 = -2 * t3 + 3 * t2, h11 = t3 - t2;
             return h00 * a.value + h10 * dt * a.outSlope + h01 * b.value + h11 * dt * b.inSlope;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
         }
     }
 

@@ -25,13 +25,7 @@ namespace UnityEngine
         public float length { get { return clipLength; } }
         public float frameRate { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
         public bool isLooping { get { return wrapMode == WrapMode.Loop; } }
-        public AnimationEvent[] events
-        {
-            get { return clipEvents.ToArray(); }
-            set { clipEvents.Clear(); if (value != null) clipEvents.AddRange(value); }
-        }
 
         public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
 
@@ -72,20 +66,6 @@ namespace UnityEngine
                 if (originalClip == null) return;
                 if (value == null) overrides.Remove(originalClip);
                 else overrides[originalClip] = value;
-            }
-        }
-
-        public AnimationClip this[string name]
-        {
-            get
-            {
-                var orig = BaseClips().FirstOrDefault(c => c != null && c.name == name);
-                return orig == null ? null : this[orig];
-            }
-            set
-            {
-                var orig = BaseClips().FirstOrDefault(c => c != null && c.name == name);
-                if (orig != null) this[orig] = value;
             }
         }
 
@@ -145,16 +125,11 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { triggers.Add(id); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { triggers.Remove(id); }
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { float w; return layerWeights.TryGetValue(layerIndex, out w) ? w : (layerIndex == 0 ? 1f : 0f); }
 
         /// <summary>Advances the played states; triggers are consumed.</summary>
         public void Update(float deltaTime)
@@ -166,32 +141,20 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        internal AnimationState(string name, AnimationClip clip) { this.name = name; this.clip = clip; enabled = false; weight = 0f; speed = 1f; }
+        internal AnimationState(string name, AnimationClip clip) { this.name = name; this.clip = clip; }
 
-        public string name { get; set; }
-        public AnimationClip clip { get; private set; }
+        internal string name;
+        internal AnimationClip clip;
         public float time { get; set; }
-        public float speed { get; set; }
-        public float weight { get; set; }
         public bool enabled { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public float length { get { return clip == null ? 0f : clip.length; } }
-        public float normalizedTime
-        {
-            get { return length > 0 ? time / length : 0f; }
-            set { time = value * length; }
-        }
     }
 
     /// <summary>Legacy animation: keeps its clips' states and which one plays.</summary>
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        AnimationState playing;
 
         public AnimationClip clip { get; set; }
-        public WrapMode wrapMode { get; set; }
-        public bool isPlaying { get { return playing != null && playing.enabled; } }
 
         /// <summary>The state of that name; a missing clip (art not shipped) gives a blank state.</summary>
         public AnimationState this[string name]
@@ -218,23 +181,11 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             var s = this[animation];
-            foreach (var o in states.Values) if (o != s) { o.enabled = false; o.weight = 0f; }
+            foreach (var o in states.Values) if (o != s) o.enabled = false;
             s.enabled = true;
-            s.weight = 1f;
-            playing = s;
             return true;
         }
 
-        public void Stop()
-        {
-            foreach (var s in states.Values) { s.enabled = false; s.time = 0f; }
-            playing = null;
-        }
-
-        public void Rewind() { foreach (var s in states.Values) s.time = 0f; }
-
         public void Sample() { }
-
-        public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
     }
 }

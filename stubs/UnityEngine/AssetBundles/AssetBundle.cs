@@ -22,6 +22,7 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<string, AssetBundle> loadedFiles = new Dictionary<string, AssetBundle>(StringComparer.Ordinal);
+        static readonly List<AssetBundle> live = new List<AssetBundle>();
 
         readonly List<Entry> entries = new List<Entry>();
         string filePath;
@@ -101,6 +102,7 @@ namespace UnityEngine
                 if (cols.Length < 2) continue;
                 ab.entries.Add(new Entry { Name = cols[0], TypeName = cols[1], Data = cols.Length > 2 ? cols[2] : null });
             }
+            live.Add(ab);
             return ab;
         }
 
@@ -108,7 +110,7 @@ namespace UnityEngine
 
         public string[] GetAllAssetNames()
         {
-            return entries.Select(e => e.Name.ToLowerInvariant()).ToArray();
+            return entries.Where(e => e.TypeName != SceneType).Select(e => e.Name.ToLowerInvariant()).ToArray();
         }
 
         public bool Contains(string name) { return Find(name, typeof(Object)) != null; }
@@ -134,7 +136,7 @@ namespace UnityEngine
             var list = new List<Object>();
             foreach (var e in entries)
             {
-                Type t = ResolveType(e.TypeName);
+                Type t = e.TypeName == SceneType ? null : ResolveType(e.TypeName);
                 if (t == null || !type.IsAssignableFrom(t)) continue;
                 var o = Materialise(e);
                 if (o != null) list.Add(o);
@@ -157,6 +159,7 @@ namespace UnityEngine
         {
             if (unloaded) return;
             unloaded = true;
+            live.Remove(this);
             if (filePath != null) loadedFiles.Remove(filePath);
             if (unloadAllLoadedObjects)
                 foreach (var e in entries)
@@ -177,7 +180,7 @@ namespace UnityEngine
             Entry loose = null;
             foreach (var e in entries)
             {
-                Type t = ResolveType(e.TypeName);
+                Type t = e.TypeName == SceneType ? null : ResolveType(e.TypeName);
                 if (t == null || !type.IsAssignableFrom(t)) continue;
                 if (e.Name == name) return e;
                 if (loose == null && (string.Equals(e.Name, name, StringComparison.OrdinalIgnoreCase) ||
@@ -185,6 +188,60 @@ namespace UnityEngine
                     loose = e;
             }
             return loose;
+        }
+
+        // ---- scenes ----
+
+        /// <summary>Type column of a scene held by a bundle (Unity's streamed-scene bundles).</summary>
+        internal const string SceneType = "Scene";
+
+        /// <summary>
+        /// Builds, in the scene being loaded, the objects of a scene of that name held by a loaded bundle:
+        /// data "objects=Path/To/Obj[:Comp+Comp],…". Null if no loaded bundle holds it.
+        /// </summary>
+        internal static List<GameObject> BuildScene(string sceneName)
+        {
+            Entry scene = null;
+            foreach (var ab in live)
+                foreach (var e in ab.entries)
+                    if (e.TypeName == SceneType && (e.Name == sceneName || Path.GetFileNameWithoutExtension(e.Name) == sceneName))
+                        scene = e;
+            if (scene == null) return null;
+            var roots = new List<GameObject>();
+            string objects = Prop(scene.Data, "objects");
+            if (string.IsNullOrEmpty(objects)) return roots;
+            foreach (var item in objects.Split(','))
+            {
+                var parts = item.Trim().Split(':');
+                Transform parent = null;
+                GameObject go = null;
+                foreach (var part in parts[0].Split('/'))
+                {
+                    if (part.Length == 0) continue;
+                    Transform next = parent == null ? roots.Find(r => r.name == part)?.transform : parent.Find(part);
+                    if (next == null)
+                    {
+                        var made = new GameObject(part);
+                        if (parent == null) roots.Add(made);
+                        else made.transform.SetParent(parent, false);
+                        next = made.transform;
+                    }
+                    parent = next;
+                    go = next.gameObject;
+                }
+                if (go != null && parts.Length > 1) AddComponents(go, parts[1].Split('+'));
+            }
+            return roots;
+        }
+
+        /// <summary>Adds the components named (short or full type names) that the object lacks.</summary>
+        static void AddComponents(GameObject go, string[] typeNames)
+        {
+            foreach (var cn in typeNames)
+            {
+                Type ct = ResolveType(cn.Trim());
+                if (ct != null && typeof(Component).IsAssignableFrom(ct) && go.GetComponent(ct) == null) go.AddComponent(ct);
+            }
         }
 
         // ---- placeholders ----
@@ -259,34 +316,34 @@ namespace UnityEngine
             if (t == typeof(GameObject))
             {
                 var go = new GameObject(name);
+                go.MakeAsset(); // a prefab: outside the scene until instantiated
                 string comps = Prop(data, "components");
-                if (!string.IsNullOrEmpty(comps))
-                    foreach (var cn in comps.Split(','))
-                    {
-                        Type ct = ResolveType(cn.Trim());
-                        if (ct != null && typeof(Component).IsAssignableFrom(ct) && go.GetComponent(ct) == null) go.AddComponent(ct);
-                    }
+                if (!string.IsNullOrEmpty(comps)) AddComponents(go, comps.Split(','));
                 string kids = Prop(data, "children");
                 if (!string.IsNullOrEmpty(kids))
-                    foreach (var path in kids.Split(','))
+                    foreach (var item in kids.Split(','))
                     {
+                        var parts = item.Trim().Split(':');
                         Transform parent = go.transform;
-                        foreach (var part in path.Trim().Split('/'))
+                        foreach (var part in parts[0].Split('/'))
                         {
                             if (part.Length == 0) continue;
                             Transform next = parent.Find(part);
                             if (next == null)
                             {
-                                next = new GameObject(part).transform;
+                                var child = new GameObject(part);
+                                child.MakeAsset();
+                                next = child.transform;
                                 next.SetParent(parent, false);
                             }
                             parent = next;
                         }
+                        if (parts.Length > 1) AddComponents(parent.gameObject, parts[1].Split('+'));
                     }
                 return go;
             }
             if (t == typeof(TextAsset))
-                return new TextAsset(DataText(data) ?? "");
+                return new TextAsset(DataBytes(data) ?? new byte[0]);
             if (t == typeof(Texture2D) || t == typeof(Texture))
                 return BlankTexture(data);
             if (t == typeof(Sprite))

@@ -113,7 +113,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
         public float minDistance { get; set; } = 1f;
@@ -175,8 +174,6 @@ namespace UnityEngine
         static AudioClip recording;
         static bool looping;
 
-        public static string[] devices { get { return new[] { "Stand-in Microphone" }; } }
-
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
             recording = AudioClip.Create("Microphone", Math.Max(1, lengthSec * frequency), 1, frequency, false);
@@ -189,11 +186,6 @@ namespace UnityEngine
         {
             clock.Reset();
             recording = null;
-        }
-
-        public static bool IsRecording(string deviceName)
-        {
-            return recording != null && (looping || clock.Elapsed.TotalSeconds < recording.length);
         }
 
         public static int GetPosition(string deviceName)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine core): Application (paths under AVATAR_DATA_DIR, Android), PlayerPrefs, SystemInfo,
-// Screen, Display, Input, Touch and the device enums. Devices are plain: no touches, no location.
+// Screen, Display, Input, Touch, TouchScreenKeyboard and the device enums. Devices are plain: no touches, no location.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -219,6 +219,13 @@ namespace UnityEngine
         public LocationInfo lastData => default;
         public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = LocationServiceStatus.Failed; }
         public void Stop() { status = LocationServiceStatus.Stopped; }
+    }
+
+    // No soft keyboard on this device stand-in.
+    public static class TouchScreenKeyboard
+    {
+        public static bool visible => false;
+        public static Rect area => new Rect(0f, 0f, 0f, 0f);
     }
 
     // No touches, mouse still; tests may feed touches through Input.SetTouchesForTest.

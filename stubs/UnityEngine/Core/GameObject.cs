@@ -74,6 +74,16 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            if (componentType == null || componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
+            {
+                Debug.LogError("AddComponent: '" + componentType + "' is not a component type that can be added.");
+                return null;
+            }
+            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
+            {
+                Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);

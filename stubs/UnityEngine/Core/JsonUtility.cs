@@ -58,7 +58,7 @@ namespace UnityEngine
             Type t = obj.GetType();
             if (!IsObjectType(t)) return "{}";
             var sb = new StringBuilder();
-            WriteObject(sb, obj, prettyPrint, 0);
+            WriteObject(sb, obj, t, prettyPrint, 0);
             return sb.ToString();
         }
 
@@ -68,11 +68,12 @@ namespace UnityEngine
             sb.Append('\n').Append(' ', level * 4);
         }
 
-        static void WriteObject(StringBuilder sb, object obj, bool pretty, int level)
+        // Nested objects are written as their declared type (no polymorphism), as Unity does.
+        static void WriteObject(StringBuilder sb, object obj, Type type, bool pretty, int level)
         {
             sb.Append('{');
             bool first = true;
-            foreach (var f in Fields(obj.GetType()))
+            foreach (var f in Fields(type))
             {
                 if (level >= MaxDepth && IsObjectType(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                 if (!first) sb.Append(',');
@@ -118,7 +119,7 @@ namespace UnityEngine
                 sb.Append(']');
                 return;
             }
-            WriteObject(sb, v ?? Default(type), pretty, level);
+            WriteObject(sb, v ?? Default(type), type, pretty, level);
         }
 
         static void WriteFloat(StringBuilder sb, float f)
@@ -156,6 +157,9 @@ namespace UnityEngine
             if (t == typeof(string)) return "";
             if (t.IsValueType) return Activator.CreateInstance(t);
             if (typeof(Object).IsAssignableFrom(t)) return null;
+            // Like Unity, a class without a parameterless constructor is made without running one.
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             return Activator.CreateInstance(t, true);
         }
 

@@ -2,9 +2,11 @@
 // Time, and the yield instructions. Tests and host/ step it with PlayerLoopStandIn.Step/Run.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -13,7 +15,9 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = 1f / 30f;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
+        // Wall-clock seconds since the engine started (not stepped: code busy-waits on it).
+        static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
         public static int frameCount { get; internal set; }
     }
 
@@ -59,8 +63,9 @@ namespace UnityEngine
     // Coroutines wait on any AsyncOperation by polling isDone each frame.
     public class AsyncOperation : YieldInstruction
     {
-        bool m_IsDone;
+        volatile bool m_IsDone;
         Action<AsyncOperation> m_Completed;
+        readonly object m_Lock = new object();
 
         public AsyncOperation() { }
 
@@ -72,21 +77,28 @@ namespace UnityEngine
         // Added after the operation ended, a handler is called at once.
         public event Action<AsyncOperation> completed
         {
-            add { if (isDone) value?.Invoke(this); else m_Completed += value; }
-            remove { m_Completed -= value; }
+            add
+            {
+                bool now;
+                lock (m_Lock) { now = isDone; if (!now) m_Completed += value; }
+                if (now) value?.Invoke(this);
+            }
+            remove { lock (m_Lock) m_Completed -= value; }
         }
 
-        // Engine stand-ins finish their operations through this.
+        // Engine stand-ins finish their operations through this, from any thread: the completed handlers run on the
+        // player loop's thread (at once there, else at the start of the next frame), as Unity's do.
         internal protected void SetDone()
         {
             m_IsDone = true;
-            InvokeCompleted();
+            if (PlayerLoopStandIn.IsMainThread) InvokeCompleted();
+            else PlayerLoopStandIn.Post(InvokeCompleted);
         }
 
         protected void InvokeCompleted()
         {
-            var c = m_Completed;
-            m_Completed = null;
+            Action<AsyncOperation> c;
+            lock (m_Lock) { c = m_Completed; m_Completed = null; }
             c?.Invoke(this);
         }
     }
@@ -99,6 +111,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;            // what the top of the stack yielded
         internal float WaitUntilTime;
+        internal int WaitFrame;             // the frame it yielded in: waits end no earlier than the next frame
         internal bool Done;
         internal Coroutine() { }
     }
@@ -119,6 +132,12 @@ namespace UnityEngine
         /// <summary>Runs one frame: Start for new behaviours, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Step(float deltaSeconds = 1f / 30f)
         {
+            s_MainThread = Thread.CurrentThread;
+            while (s_Posted.TryDequeue(out var posted))
+            {
+                try { posted(); }
+                catch (Exception e) { LogException(e); }
+            }
             Time.frameCount++;
             Time.deltaTime = deltaSeconds;
             Time.time += deltaSeconds;
@@ -150,6 +169,13 @@ namespace UnityEngine
         {
             foreach (var mb in Live()) Call(mb, "OnApplicationQuit");
         }
+
+        static Thread s_MainThread;
+        static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
+
+        // The thread that steps the loop (before the first step: any thread counts).
+        internal static bool IsMainThread => s_MainThread == null || s_MainThread == Thread.CurrentThread;
+        internal static void Post(Action action) => s_Posted.Enqueue(action);
 
         static List<MonoBehaviour> Live() => s_Behaviours.Where(b => !b.m_Destroyed).ToList();
 
@@ -254,11 +280,11 @@ namespace UnityEngine
         // ---- script calls ----
         static object Call(MonoBehaviour mb, string method, params object[] args)
         {
-            MethodInfo m = Find(mb.GetType(), method);
+            MethodInfo m = Find(mb.GetType(), method, args.Length);
             if (m == null) return null;
             try
             {
-                return m.Invoke(mb, m.GetParameters().Length == 0 ? null : args);
+                return m.Invoke(mb, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
@@ -267,7 +293,8 @@ namespace UnityEngine
             }
         }
 
-        static MethodInfo Find(Type type, string method)
+        // The message method of the most derived class that declares it, taking the given number of arguments.
+        static MethodInfo Find(Type type, string method, int argCount)
         {
             lock (s_Methods)
             {
@@ -276,7 +303,7 @@ namespace UnityEngine
                 MethodInfo m = null;
                 for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == method && !x.IsGenericMethod && x.GetParameters().Length <= 1);
+                        .FirstOrDefault(x => x.Name == method && !x.IsGenericMethod && x.GetParameters().Length == argCount);
                 map[method] = m;
                 return m;
             }
@@ -308,7 +335,7 @@ namespace UnityEngine
         {
             object w = co.Waiting;
             if (w is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
+            if (endOfFrame || Time.frameCount <= co.WaitFrame) return false;
             if (w == null) return true;
             if (w is WaitForSeconds) return Time.time >= co.WaitUntilTime;
             if (w is Coroutine other) return other.Done;
@@ -345,6 +372,7 @@ namespace UnityEngine
                     continue;
                 }
                 co.Waiting = y;
+                co.WaitFrame = Time.frameCount;
                 if (y is WaitForSeconds ws) co.WaitUntilTime = Time.time + ws.m_Seconds;
                 return;
             }

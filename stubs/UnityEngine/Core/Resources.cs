@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, List<Object>> s_Cache = new Dictionary<string, List<Object>>();
         static readonly string[] s_TextExt = { ".txt", ".json", ".bytes", ".xml", ".csv", ".lua" };
         static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
 
@@ -84,17 +84,10 @@ namespace UnityEngine
         internal static string FindFile(string root, string path, string[] exts)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            string dir = root;
-            string[] parts = path.Replace('\\', '/').Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < parts.Length - 1; i++)
-            {
-                if (!Directory.Exists(dir)) return null;
-                string next = Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase));
-                if (next == null) return null;
-                dir = next;
-            }
-            if (!Directory.Exists(dir) || parts.Length == 0) return null;
-            string last = parts[parts.Length - 1];
+            path = path.Replace('\\', '/');
+            string dir = FindFolder(root, Path.GetDirectoryName(path));
+            string last = Path.GetFileName(path);
+            if (dir == null || last.Length == 0) return null;
             var files = Directory.GetFiles(dir);
             foreach (var ext in exts)
             {
@@ -111,10 +104,14 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
-            string key = systemTypeInstance.FullName + "|" + path.ToLowerInvariant();
-            if (s_Cache.TryGetValue(key, out var cached) && cached) return cached;
-            Object asset = LoadAsset(Root, path, systemTypeInstance);
-            if (asset) s_Cache[key] = asset;
+            // One asset per path: a later load of the same path and a fitting type gives the same object.
+            string root = Root;
+            string key = root + "|" + path.Replace('\\', '/').ToLowerInvariant();
+            if (!s_Cache.TryGetValue(key, out var cached)) s_Cache[key] = cached = new List<Object>();
+            foreach (var c in cached)
+                if (c && systemTypeInstance.IsInstanceOfType(c)) return c;
+            Object asset = LoadAsset(root, path, systemTypeInstance);
+            if (asset) cached.Add(asset);
             return asset;
         }
 
@@ -123,12 +120,14 @@ namespace UnityEngine
         {
             string name = Path.GetFileName(path.Replace('\\', '/'));
             bool any = type == typeof(Object);
+            Object typed = LoadTyped(root, path, type, name);
+            if (typed != null) return typed;
             if (any || typeof(Texture2D).IsAssignableFrom(type) || type == typeof(Texture) || type == typeof(Sprite))
             {
                 string file = FindFile(root, path, s_ImageExt);
                 if (file != null)
                 {
-                    var tex = new Texture2D(2, 2) { name = name };
+                    var tex = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(file) };
                     if (tex.LoadImage(File.ReadAllBytes(file)))
                     {
                         if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
@@ -139,7 +138,7 @@ namespace UnityEngine
             if (any || type == typeof(TextAsset))
             {
                 string file = FindFile(root, path, s_TextExt);
-                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
             {
@@ -147,7 +146,7 @@ namespace UnityEngine
                 if (file == null) return null;
                 var so = ScriptableObject.CreateInstance(type);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
-                so.name = name;
+                so.name = Path.GetFileNameWithoutExtension(file);
                 return so;
             }
             if (type == typeof(GameObject))
@@ -157,6 +156,47 @@ namespace UnityEngine
                 return go;
             }
             return null;
+        }
+
+        // An asset that names its engine type: <path>.<TypeName>.json (fields filled by JsonUtility) or an empty marker file
+        // <path>.<TypeName> (a blank one), for types with a parameterless constructor, e.g. "Skin.Mesh" or "Anim.MyAnimSO.json".
+        static Object LoadTyped(string root, string path, Type wanted, string name)
+        {
+            string parent = Path.GetDirectoryName(path.Replace('\\', '/'));
+            string folder = FindFolder(root, parent);
+            if (folder == null) return null;
+            foreach (var file in Directory.GetFiles(folder))
+            {
+                string fn = Path.GetFileName(file);
+                if (!fn.StartsWith(name + ".", StringComparison.OrdinalIgnoreCase)) continue;
+                string rest = fn.Substring(name.Length + 1);
+                bool json = rest.EndsWith(".json", StringComparison.OrdinalIgnoreCase);
+                string typeName = json ? rest.Substring(0, rest.Length - 5) : rest;
+                if (!AssetTypes.Value.TryGetValue(typeName, out Type t) || !wanted.IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) continue;
+                if (t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
+                var asset = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t, true);
+                if (json) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+                asset.name = fn.Substring(0, name.Length);
+                return asset;
+            }
+            return null;
+        }
+
+        static readonly Lazy<Dictionary<string, Type>> AssetTypes = new Lazy<Dictionary<string, Type>>(() =>
+            typeof(Object).Assembly.GetTypes().Where(x => typeof(Object).IsAssignableFrom(x) && !x.IsAbstract && !x.IsGenericTypeDefinition)
+                .GroupBy(x => x.Name).ToDictionary(g => g.Key, g => g.First()));
+
+        static string FindFolder(string root, string relative)
+        {
+            string dir = root;
+            if (!Directory.Exists(dir)) return null;
+            if (string.IsNullOrEmpty(relative)) return dir;
+            foreach (var part in relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                dir = Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+                if (dir == null) return null;
+            }
+            return dir;
         }
 
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));

@@ -27,8 +27,22 @@ namespace UnityEngine
         Clamp = 1,
     }
 
+    public enum AnisotropicFiltering
+    {
+        Disable = 0,
+        Enable = 1,
+        ForceEnable = 2,
+    }
+
     public class Texture : Object
     {
+        // Global quality settings: kept, nothing is drawn with them.
+        public static bool streamingTextureForceLoadAll { get; set; }
+        public static bool streamingTextureDiscardUnusedMips { get; set; }
+        public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
+        public static int masterTextureLimit { get; set; }
+        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { }
+
         protected Texture() { }
 
         public virtual int width { get; set; }
@@ -113,6 +127,17 @@ namespace UnityEngine
 
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
 
+        // A block of pixels, rows bottom-up; the block must lie inside the texture.
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > m_Width || y + blockHeight > m_Height)
+                throw new ArgumentException("Texture2D.GetPixels: the block is outside the texture");
+            var r = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                Array.Copy(m_Pixels, (y + j) * m_Width + x, r, j * blockWidth, blockWidth);
+            return r;
+        }
+
         public Color32[] GetPixels32()
         {
             var r = new Color32[m_Pixels.Length];
@@ -151,9 +176,29 @@ namespace UnityEngine
             return true;
         }
 
-        // Reads the screen or active render target: nothing is rendered, so the pixels stay as they are.
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+        // Reads the active render texture's CPU pixels (bottom row first); the screen itself is never drawn, so with no
+        // active render texture the pixels stay as they are.
+        public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            RenderTexture rt = RenderTexture.active;
+            Color32[] src = rt?.StandInPixels;
+            if (src == null) return;
+            int sx0 = (int)source.x, sy0 = (int)source.y, w = (int)source.width, h = (int)source.height;
+            for (int j = 0; j < h; j++)
+            {
+                int sy = sy0 + j, dy = destY + j;
+                if (sy < 0 || sy >= rt.height || dy < 0 || dy >= m_Height) continue;
+                for (int i = 0; i < w; i++)
+                {
+                    int sx = sx0 + i, dx = destX + i;
+                    if (sx < 0 || sx >= rt.width || dx < 0 || dx >= m_Width) continue;
+                    int si = sy * rt.width + sx;
+                    if (si < src.Length) m_Pixels[dy * m_Width + dx] = Store(src[si]);
+                }
+            }
+        }
 
         public byte[] EncodeToPNG() => Encode(false, 0);
         public byte[] EncodeToJPG() => Encode(true, 75);

@@ -89,6 +89,8 @@ namespace UnityEngine
             }
         }
 
+        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.Inverted();
+
         public Vector3 TransformPoint(Vector3 position) => localToWorldMatrix.MultiplyPoint3x4(position);
 
         public Vector3 InverseTransformPoint(Vector3 position)

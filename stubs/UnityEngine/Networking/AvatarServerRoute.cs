@@ -43,7 +43,6 @@ namespace UnityEngine.Networking
         public byte[] Body;
         public string Error;
         public bool NetworkError;
-        public Dictionary<string, string> ResponseHeaders = new Dictionary<string, string>();
     }
 
     internal static class AvatarServerRoute
@@ -51,7 +50,8 @@ namespace UnityEngine.Networking
         /// <summary>Environment variable naming the game-server stand-in, e.g. http://127.0.0.1:PORT.</summary>
         public const string EnvVar = "AVATAR_SERVER_URL";
 
-        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true })
+        // fully qualified: the project has its own global HttpClient class
+        static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient(new HttpClientHandler { AllowAutoRedirect = true })
         {
             Timeout = System.Threading.Timeout.InfiniteTimeSpan
         };
@@ -151,8 +151,6 @@ namespace UnityEngine.Networking
                         {
                             ex.Body = await resp.Content.ReadAsByteArrayAsync(cts.Token).ConfigureAwait(false);
                             ex.ResponseCode = (long)resp.StatusCode;
-                            foreach (var h in resp.Headers) ex.ResponseHeaders[h.Key] = string.Join(",", h.Value);
-                            foreach (var h in resp.Content.Headers) ex.ResponseHeaders[h.Key] = string.Join(",", h.Value);
                             if (ex.ResponseCode >= 400)
                                 ex.Error = "HTTP/1.1 " + ex.ResponseCode + " " + resp.ReasonPhrase;
                         }

@@ -20,10 +20,9 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
             : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
+
             this.url = url;
             string ct = null;
             var hs = headers == null ? null : new Dictionary<string, string>(headers);
@@ -35,8 +34,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
 
         public bool isDone { get { return exchange.Done; } }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
 
         public string error
         {
@@ -50,8 +47,6 @@ namespace UnityEngine
 
         public byte[] bytes { get { return isDone ? exchange.Body : null; } }
 
-        public int bytesDownloaded { get { return bytes == null ? 0 : bytes.Length; } }
-
         public string text
         {
             get
@@ -61,11 +56,6 @@ namespace UnityEngine
                 int start = d.Length >= 3 && d[0] == 0xEF && d[1] == 0xBB && d[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(d, start, d.Length - start);
             }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return isDone ? new Dictionary<string, string>(exchange.ResponseHeaders) : new Dictionary<string, string>(); }
         }
 
         /// <summary>A new texture decoded from the answer each time, as Unity's.</summary>
@@ -82,20 +72,12 @@ namespace UnityEngine
         }
 
         public AudioClip GetAudioClip() { return AudioClip.FromFileBytes(Path.GetFileNameWithoutExtension(url), bytes); }
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(); }
-        public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(); }
-        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return GetAudioClip(); }
         public AudioClip GetAudioClipCompressed() { return GetAudioClip(); }
-        public AudioClip GetAudioClipCompressed(bool threeD) { return GetAudioClip(); }
 
         public void Dispose()
         {
             if (!isDone) cancel.Cancel();
         }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
-
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s.Replace("+", " ")); }
     }
 
     /// <summary>Form fields; url-encoded, or multipart when binary data is added.</summary>

@@ -27,18 +27,6 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) m |= 1 << l;
-            }
-            return m;
-        }
     }
 
     public struct RaycastHit
@@ -175,9 +163,8 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        const float mass = 1f; // the code never sets a mass
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public float mass { get; set; } = 1f;
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
@@ -199,25 +186,21 @@ namespace UnityEngine
             }
         }
 
-        public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
+        public void Sleep() { velocity = Vector3.zero; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Vector3 moveDirection { get; internal set; }
         public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         Shader() { }
 
-        public bool isSupported { get { return true; } }
-
         /// <summary>The shader of that name (a placeholder; the same object for the same name).</summary>
         public static Shader Find(string name)
         {
@@ -58,7 +56,6 @@ namespace UnityEngine
 
         public static void EnableKeyword(string keyword) { globalKeywords.Add(keyword); }
         public static void DisableKeyword(string keyword) { globalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return globalKeywords.Contains(keyword); }
     }
 
     public class Material : Object
@@ -77,29 +74,26 @@ namespace UnityEngine
             if (source == null) return;
             shader = source.shader;
             name = source.name;
-            CopyPropertiesFromMaterial(source);
+            foreach (var kv in source.props) props[kv.Key] = kv.Value;
+            foreach (var k in source.keywords) keywords.Add(k);
+            renderQueue = source.renderQueue;
+            enableInstancing = source.enableInstancing;
+        }
+
+        /// <summary>Instantiate gives a material with its own properties.</summary>
+        internal override Object CloneObject(Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        {
+            var m = new Material(this);
+            m.name = name + "(Clone)";
+            return m;
         }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public bool enableInstancing { get; set; }
 
-        public string[] shaderKeywords
-        {
-            get { return new List<string>(keywords).ToArray(); }
-            set { keywords.Clear(); if (value != null) foreach (var k in value) keywords.Add(k); }
-        }
-
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            foreach (var kv in mat.props) props[kv.Key] = kv.Value;
-            foreach (var k in mat.keywords) keywords.Add(k);
-            renderQueue = mat.renderQueue;
-            enableInstancing = mat.enableInstancing;
-        }
 
         /// <summary>The stand-in's shaders take every property.</summary>
         public bool HasProperty(string name) { return true; }
@@ -128,11 +122,6 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) { props[name] = value; }
         public void SetVector(int nameID, Vector4 value) { SetVector(Shader.NameOf(nameID), value); }
-        public Vector4 GetVector(string name) { return Get(name, new Vector4(0f, 0f, 0f, 0f)); }
-        public Vector4 GetVector(int nameID) { return GetVector(Shader.NameOf(nameID)); }
-
-        public void SetMatrix(string name, Matrix4x4 value) { props[name] = value; }
-        public void SetMatrix(int nameID, Matrix4x4 value) { SetMatrix(Shader.NameOf(nameID), value); }
 
         public void SetTexture(string name, Texture value)
         {
@@ -149,6 +138,5 @@ namespace UnityEngine
 
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 }

@@ -107,11 +107,6 @@ namespace UnityEngine
 
         public string GetBlendShapeName(int shapeIndex) { return Shape(shapeIndex).Name; }
 
-        public int GetBlendShapeIndex(string blendShapeName)
-        {
-            return shapes.FindIndex(s => s.Name == blendShapeName);
-        }
-
         public int GetBlendShapeFrameCount(int shapeIndex) { return Shape(shapeIndex).Frames.Count; }
 
         public float GetBlendShapeFrameWeight(int shapeIndex, int frameIndex) { return Frame(shapeIndex, frameIndex).Weight; }
@@ -150,8 +145,6 @@ namespace UnityEngine
                 Tangents = deltaTangents == null ? null : (Vector3[])deltaTangents.Clone()
             });
         }
-
-        public void ClearBlendShapes() { shapes.Clear(); }
 
         BlendShape Shape(int i)
         {
@@ -290,7 +283,14 @@ namespace UnityEngine
                 m.m20 * p.x + m.m21 * p.y + m.m22 * p.z + m.m23);
         }
 
-        /// <summary>A deep copy (Instantiate of a mesh).</summary>
+        /// <summary>Instantiate gives a mesh with its own data.</summary>
+        internal override Object CloneObject(Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        {
+            var m = CopyData();
+            m.name = name + "(Clone)";
+            return m;
+        }
+
         internal Mesh CopyData(Vector3[] replaceVertices = null)
         {
             var m = new Mesh();
@@ -303,7 +303,7 @@ namespace UnityEngine
             m.weights = (BoneWeight[])weights.Clone();
             m.binds = (Matrix4x4[])binds.Clone();
             m.subMeshes = subMeshes.Select(s => (int[])s.Clone()).ToList();
-            m.shapes = shapes.ToList();
+            m.shapes = shapes.Select(x => new BlendShape { Name = x.Name, Frames = x.Frames.ToList() }).ToList();
             m.meshBounds = meshBounds;
             return m;
         }

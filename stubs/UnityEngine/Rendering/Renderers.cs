@@ -8,33 +8,29 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] shared = new Material[0];
-        bool[] instanced = new bool[0];
+        // The materials this renderer made or was given as its own; a clone starts with none, so its first
+        // .material/.materials makes its own copies (as Unity does for instantiated renderers).
+        readonly HashSet<Material> owned = new HashSet<Material>();
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Material sharedMaterial
         {
             get { return shared.Length > 0 ? shared[0] : null; }
             set
             {
-                if (shared.Length == 0) { shared = new Material[1]; instanced = new bool[1]; }
+                if (shared.Length == 0) shared = new Material[1];
                 shared[0] = value;
-                instanced[0] = false;
             }
         }
 
         public Material[] sharedMaterials
         {
             get { return (Material[])shared.Clone(); }
-            set
-            {
-                shared = value == null ? new Material[0] : (Material[])value.Clone();
-                instanced = new bool[shared.Length];
-            }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
         /// <summary>This renderer's own copy of its first material (made on first use, as Unity).</summary>
@@ -49,7 +45,7 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                if (instanced.Length > 0) instanced[0] = true;
+                if (value != null) owned.Add(value);
             }
         }
 
@@ -64,17 +60,17 @@ namespace UnityEngine
             set
             {
                 sharedMaterials = value;
-                for (int i = 0; i < instanced.Length; i++) instanced[i] = true;
+                foreach (var m in shared) if (m != null) owned.Add(m);
             }
         }
 
         void Instance(int i)
         {
-            if (instanced[i] || shared[i] == null) return;
+            if (shared[i] == null || owned.Contains(shared[i])) return;
             var copy = new Material(shared[i]);
             copy.name = shared[i].name + " (Instance)";
             shared[i] = copy;
-            instanced[i] = true;
+            owned.Add(copy);
         }
 
         protected virtual Mesh BoundsMesh { get { return null; } }
@@ -116,7 +112,6 @@ namespace UnityEngine
 
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
 
         protected override Mesh BoundsMesh { get { return sharedMesh; } }
 
@@ -155,8 +150,5 @@ namespace UnityEngine
             if (positions == null) return;
             for (int i = 0; i < positions.Length && i < points.Length; i++) points[i] = positions[i];
         }
-
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.SceneManagement: there are no scene files, so loading a scene by name makes an empty active scene of that name and completes.
+// Stand-in for UnityEngine.SceneManagement: there are no scene files, so loading a scene by name makes an active scene of that name (empty, or with the objects a loaded stand-in bundle lists for it) and completes.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -33,6 +34,8 @@ namespace UnityEngine.SceneManagement
     {
         static int nextHandle = 2;
         static Scene active = new Scene("Boot", 1);
+        // objects built for the scenes loaded here; a Single load destroys them (unless kept with DontDestroyOnLoad)
+        static readonly List<GameObject> sceneObjects = new List<GameObject>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
@@ -40,10 +43,22 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 
+        /// <summary>
+        /// Makes the scene (active, for Single): its objects come from a scene entry of a loaded bundle, if one holds it;
+        /// otherwise it is empty (there are no scene files).
+        /// </summary>
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (var go in sceneObjects)
+                    if (go != null && !go.m_DontDestroyOnLoad) Object.Destroy(go);
+                sceneObjects.Clear();
+            }
             var s = new Scene(sceneName, nextHandle++);
             if (mode == LoadSceneMode.Single) active = s;
+            var roots = AssetBundle.BuildScene(sceneName);
+            if (roots != null) sceneObjects.AddRange(roots);
             var h = sceneLoaded;
             if (h != null) h(s, mode);
         }

@@ -50,7 +50,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public virtual Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (transform as RectTransform) ?? GetComponent<RectTransform>(); } }
     }
 
@@ -59,20 +58,16 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
     }
 
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
     }
 
     public class Selectable : Behaviour
@@ -95,9 +90,6 @@ namespace UnityEngine.UI
 
     public class AspectRatioFitter : Behaviour
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
-
-        public AspectMode aspectMode { get; set; }
         public float aspectRatio { get; set; } = 1f;
     }
 }

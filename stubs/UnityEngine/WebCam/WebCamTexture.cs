@@ -39,7 +39,6 @@ namespace UnityEngine
         public float requestedFPS { get; set; }
         public Vector2? autoFocusPoint { get; set; }
         public bool isPlaying { get { return playing; } }
-        public bool didUpdateThisFrame { get { return playing; } }
         public int videoRotationAngle { get { return 0; } }
         public bool videoVerticallyMirrored { get { return false; } }
 

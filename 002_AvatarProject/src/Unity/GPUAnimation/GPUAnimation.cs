@@ -450,16 +450,16 @@ namespace Unity.GPUAnimation
                 //当前的播放时间 大于总动画时间 归0
                 character.CurPlayTime += Time.deltaTime; //每个character都持有自己的播放时间
 
-                //保证最后一帧的动作能播放 即上一种情况 当每个角色上的Animation的动作播放时间不一样 一个播2帧 另一个4帧时 会出现一瞬间没有动作的情况
-                if (character.CurPlayTime * character.Speed >=
-                    mBakedAnimationClips[character.CurPlayAnimationIndex]
-                        .AnimationLength) //在时间轴到最后一刻
-                {
-                    character.CurPlayTime = 0;
-                }
-
                 if (mBakedAnimationClips != null && character.CurPlayAnimationIndex < mBakedAnimationClips.Length)
                 {
+                    //保证最后一帧的动作能播放 即上一种情况 当每个角色上的Animation的动作播放时间不一样 一个播2帧 另一个4帧时 会出现一瞬间没有动作的情况
+                    if (character.CurPlayTime * character.Speed >=
+                        mBakedAnimationClips[character.CurPlayAnimationIndex]
+                            .AnimationLength) //在时间轴到最后一刻
+                    {
+                        character.CurPlayTime = 0;
+                    }
+
                     float normalizedTime =
                         mBakedAnimationClips[character.CurPlayAnimationIndex]
                             .ComputeNormalizedTime(character.CurPlayTime);

@@ -29,7 +29,7 @@ namespace Unity.GPUAnimation
         }
 
         /// <summary>
-        /// Bakes the clips for the renderer named rendererName among renderers (its names in rendererNames).
+        /// Bakes the clips for the renderer named rendererName (found in renderers by rendererNames, else under root).
         /// Returns data with no animations when that renderer or its mesh is missing.
         /// </summary>
         public static BakedData BakeClips(GameObject root, List<string> rendererNames, SkinnedMeshRenderer[] renderers,
@@ -37,11 +37,23 @@ namespace Unity.GPUAnimation
         {
             var bakedData = new BakedData { lods = lods, Framerate = framerate };
             int index = rendererNames.IndexOf(rendererName);
-            if (index < 0 || index >= renderers.Length || renderers[index].sharedMesh == null || clips == null)
+            SkinnedMeshRenderer smr = index >= 0 && index < renderers.Length ? renderers[index] : null;
+            if (smr == null)
+            {
+                // The lists come from an inactive copy and may be empty: look the renderer up by name.
+                foreach (var r in root.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+                {
+                    if (r.name == rendererName)
+                    {
+                        smr = r;
+                        break;
+                    }
+                }
+            }
+            if (smr == null || smr.sharedMesh == null || clips == null)
             {
                 return bakedData;
             }
-            SkinnedMeshRenderer smr = renderers[index];
             Mesh mesh = smr.sharedMesh;
             Transform[] bones = smr.bones ?? new Transform[0];
             Matrix4x4[] bindposes = mesh.bindposes;
@@ -65,7 +77,7 @@ namespace Unity.GPUAnimation
             var textures = new Texture2D[3];
             for (int i = 0; i < 3; i++)
             {
-                textures[i] = new Texture2D(width, boneCount, TextureFormat.RGBAFloat, false);
+                textures[i] = new Texture2D(width, boneCount, TextureFormat.RGBAHalf, false);
                 textures[i].wrapMode = TextureWrapMode.Clamp;
                 textures[i].filterMode = FilterMode.Point;
             }

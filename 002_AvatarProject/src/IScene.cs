@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a screen (BaseScene).
+/// </summary>
+public interface IScene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Queued when joining a conversation succeeds.
+/// </summary>
+public class JoinSuccessNetEvent : ChatNetEvent
+{
+}

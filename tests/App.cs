@@ -1,0 +1,38 @@
+// Boots the app once per test run as the start does (server stand-in, boot scene, player loop) and steps frames.
+using System;
+using ServerStandIn;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class App
+{
+    public static GameServer Server { get; private set; }
+    public static AvatarManager Manager { get; private set; }
+
+    public static AvatarManager Boot()
+    {
+        if (Manager == null)
+        {
+            Server = GameServer.Start();
+            Manager = BootScene.Load();
+            Assert.True(StepUntil(() => Manager.IsAppInited), "the app did not finish its boot");
+        }
+        return Manager;
+    }
+
+    public static void Step(int frames = 1) => PlayerLoopStandIn.Run(frames);
+
+    /// <summary>Steps frames until the condition holds, giving the server's background answers time to come in.</summary>
+    public static bool StepUntil(Func<bool> condition, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition()) return true;
+            PlayerLoopStandIn.Step();
+            System.Threading.Thread.Sleep(2);
+        }
+        return condition();
+    }
+}
