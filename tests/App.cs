@@ -10,6 +10,7 @@ public static class App
 {
     public static GameServer Server { get; private set; }
     public static AvatarManager Manager { get; private set; }
+    public const string UserJson = "{\"uid\":10001,\"token\":\"t1\",\"name\":\"Avery\",\"gender\":1}";
 
     public static AvatarManager Boot()
     {
@@ -17,6 +18,9 @@ public static class App
         {
             Server = GameServer.Start();
             Manager = BootScene.Load();
+            // the Android app hands over the signed-in user once Unity is up; the boot finishes after it
+            Assert.True(StepUntil(() => AndroidHostStandIn.UnityInterface != null), "no UnityInterface registered");
+            AndroidHostStandIn.SendToUnity("selfInfoChanged", UserJson);
             Assert.True(StepUntil(() => Manager.IsAppInited), "the app did not finish its boot");
         }
         return Manager;

@@ -49,14 +49,15 @@ public class AvatarDataController
         }
         else
         {
+            // No saved face: the local file is checked the same way; none at all takes the default.
             var local = PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData);
-            if (local != null && local.Length > 0)
-                PFDataManager.JudgeFaceDataVersion(local, OnFaceDataReady);
+            PFDataManager.JudgeFaceDataVersion(local ?? new byte[0], OnFaceDataReady);
         }
     }
 
     /// <summary>
-    /// The local face file is current: the local user's avatar, if built, takes it.
+    /// The local face file is current: the local user's avatar, if built, takes it, and the face
+    /// pinch reads it again.
     /// </summary>
     private void OnFaceDataReady()
     {
@@ -66,5 +67,6 @@ public class AvatarDataController
             return;
         main.mFaceData = PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData);
         PitchFaceManager.ChangeAvatarWithJson(main);
+        AvatarManager.Manager<SceneManager>().GetPanel<FaceChangeScene>().UpdatePF();
     }
 }

@@ -79,8 +79,8 @@ public struct Color32Array
     public Color32[] colors;
 }
 
-// A camera frame and how it must be turned before detection.
-public class CapturedFrame
+// A camera frame and how it must be turned before detection (a value type: a field of it needs no construction).
+public struct CapturedFrame
 {
     public WebCamTexture m_CapturedFrameRef;
     public bool m_ShouldFlipUpDown;

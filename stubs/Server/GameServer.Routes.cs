@@ -29,7 +29,6 @@ namespace ServerStandIn
             Route("/sys/feedback", r => Ok());
 
             Route("/user/profile/detail", r => Ok(Profile(r.Form.TryGetValue("uid", out var uid) ? uid : r.Uid, r.Uid)));
-            Route("/user/profile/batch", r => Ok((r.Form.TryGetValue("uids", out var list) ? list : "").Split(',', StringSplitOptions.RemoveEmptyEntries).Where(users.ContainsKey).Select(u => Profile(u, r.Uid)).ToList()));
             Route("/user/profile/edit", r => Ok(Save(r)));
             Route("/user/name/check", r => users.Values.Any(u => u.Keys.Contains("name") && (string)u["name"] == (r.Form.TryGetValue("name", out var n) ? n : null)) ? Fail(500, "用户名已存在") : Ok());
             Route("/user/avatar/save", r => Ok(Save(r)));
@@ -74,7 +73,7 @@ namespace ServerStandIn
 
         JsonData Profile(string uid, string viewer)
         {
-            var profile = JsonMapper.ToObject(User(uid).ToJson());
+            var profile = JsonMapper.ToObject(Text(User(uid)));
             profile["followed"] = follows.TryGetValue(viewer, out var f) && f.Contains(uid);
             profile["fansCount"] = follows.Count(kv => kv.Value.Contains(uid));
             profile["focusCount"] = follows.TryGetValue(uid, out var mine) ? mine.Count : 0;

@@ -98,7 +98,12 @@ namespace ServerStandIn
             {
                 HttpListenerContext ctx;
                 try { ctx = listener.GetContext(); } catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    // a fault in one exchange must not end the process (it runs on a pool thread)
+                    try { Handle(ctx); }
+                    catch (Exception e) { Console.Error.WriteLine("GameServer: " + e); try { ctx.Response.Abort(); } catch (Exception) { } }
+                });
             }
         }
 
@@ -126,7 +131,7 @@ namespace ServerStandIn
                     var file = System.IO.Path.Combine(FilesDir, name);
                     Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
                     File.WriteAllBytes(file, req.Files.Count > 0 ? new List<byte[]>(req.Files.Values)[0] : req.Body);
-                    body = Encoding.UTF8.GetBytes(JsonMapper.ToJson(Ok(new Dictionary<string, object> { ["url"] = Url + "/files/" + name })));
+                    body = Encoding.UTF8.GetBytes(Text(ToData(Ok(new Dictionary<string, object> { ["url"] = Url + "/files/" + name }))));
                 }
                 else if (!routes.ContainsKey(req.Path) && File.Exists(System.IO.Path.Combine(FilesDir, req.Path.TrimStart('/'))))
                 {
@@ -136,9 +141,12 @@ namespace ServerStandIn
                 }
                 else if (routes.TryGetValue(req.Path, out var handler))
                 {
-                    object answer;
-                    lock (gate) answer = handler(req);
-                    body = Encoding.UTF8.GetBytes(answer as string ?? JsonMapper.ToJson(answer));
+                    // answers share the store's JsonData, so they are written out while the store is held
+                    lock (gate)
+                    {
+                        var answer = handler(req);
+                        body = Encoding.UTF8.GetBytes(answer as string ?? Text(ToData(answer)));
+                    }
                 }
                 else
                 {
@@ -149,7 +157,8 @@ namespace ServerStandIn
             catch (Exception e)
             {
                 status = 500;
-                body = Encoding.UTF8.GetBytes("{\"code\":500,\"message\":" + JsonMapper.ToJson(e.Message) + "}");
+                Console.Error.WriteLine("GameServer " + req.Path + ": " + e);
+                body = Encoding.UTF8.GetBytes(Text(ToData(Fail(500, e.Message))));
             }
             try
             {
@@ -246,6 +255,52 @@ namespace ServerStandIn
             }
             lines.Sort(StringComparer.Ordinal);
             return "#AvatarBundle 1\ndepend" + abType + "\tTextAsset\ttext:" + string.Join("\\n", lines) + "\n";
+        }
+
+        /// <summary>
+        /// An answer (dictionaries, lists, plain values and stored JsonData) as one JsonData tree. LitJson's
+        /// JsonMapper.ToJson writes a JsonData inside a dictionary as raw text and then refuses to close the object.
+        /// </summary>
+        public static JsonData ToData(object value)
+        {
+            switch (value)
+            {
+                case null: return null;
+                case JsonData d: return d;
+                case string s: return new JsonData(s);
+                case bool b: return new JsonData(b);
+                case int i: return new JsonData(i);
+                case long l: return new JsonData(l);
+                case float f: return new JsonData((double)f);
+                case double x: return new JsonData(x);
+                case System.Collections.IDictionary dict:
+                    {
+                        var o = new JsonData();
+                        o.SetJsonType(JsonType.Object);
+                        foreach (System.Collections.DictionaryEntry e in dict) o[(string)e.Key] = ToData(e.Value);
+                        return o;
+                    }
+                case System.Collections.IEnumerable list:
+                    {
+                        var a = new JsonData();
+                        a.SetJsonType(JsonType.Array);
+                        foreach (var item in list) a.Add(ToData(item));
+                        return a;
+                    }
+                default: return new JsonData(value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The JSON text of a JsonData as it is now (JsonData.ToJson() keeps the first text it made even after a
+        /// nested value changes, so stored users are always written afresh).
+        /// </summary>
+        public static string Text(JsonData data)
+        {
+            if (data == null) return "null";
+            var writer = new JsonWriter();
+            data.ToJson(writer);
+            return writer.ToString();
         }
 
         /// <summary>The usual answer: code 200 and the data the client reads.</summary>

@@ -302,7 +302,7 @@ namespace AvatarProject
 			//---删除旧记录
 			if (mOpenScenes.Contains(removeScene))
 			{
-				DebugHelper.Log("addCurrentPanel contain remove: " + removeScene.panelinfo.SceneName);
+				DebugHelper.Log("addCurrentPanel contain remove: " + removeScene.virtualScene.SceneName);
 				mOpenScenes.Remove(removeScene);
 			}
 			//---设置当前操作

@@ -239,6 +239,7 @@ namespace AvatarProject
 
         public override void ShowPage()
         {
+            base.ShowPage();
             m_recordValue = 0;
             recordMask.visible = false;
 

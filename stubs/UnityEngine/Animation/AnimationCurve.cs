@@ -33,20 +33,12 @@ namespace UnityEngine
 
         public AnimationCurve() { }
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get { return (Keyframe[])m_Curve.Clone(); }
-            set
-            {
-                var k = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
-                m_Curve = k;
-            }
+            var k = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
+            Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
+            m_Curve = k;
         }
-
-        public int length { get { return m_Curve == null ? 0 : m_Curve.Length; } }
 
         /// <summary>The curve's value at time (clamped outside the keys), cubic Hermite between keys.</summary>
         public float Evaluate(float time)

@@ -118,9 +118,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => TryGet(key, "int", out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => TryGet(key, "float", out float v) ? v : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => TryGet(key, "string", out string v) ? v : defaultValue;

@@ -18,8 +18,7 @@ namespace UnityEngine
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public sealed class RangeAttribute : PropertyAttribute

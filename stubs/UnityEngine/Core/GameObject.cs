@@ -133,17 +133,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
             => SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.m_GameObject.activeInHierarchy) continue;
-                T c = t.m_GameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
         internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) yield break;
@@ -279,13 +268,10 @@ namespace UnityEngine
         public bool CompareTag(string tag) => m_GameObject.tag == tag;
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
 
         internal override void DestroyNow()
         {
@@ -323,7 +309,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -344,13 +330,11 @@ namespace UnityEngine
             return PlayerLoopStandIn.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
+            var routine = m.Invoke(this, null) as IEnumerator;
             if (routine == null) return null;
             if (m_GameObject == null || !m_GameObject.activeInHierarchy)
             {
@@ -362,7 +346,5 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => PlayerLoopStandIn.StopCoroutines(this, c => c.Routine == routine);
         public void StopCoroutine(Coroutine routine) => PlayerLoopStandIn.StopCoroutines(this, c => c == routine);
-        public void StopCoroutine(string methodName) => PlayerLoopStandIn.StopCoroutines(this, c => c.MethodName == methodName);
-        public void StopAllCoroutines() => PlayerLoopStandIn.StopCoroutines(this, c => true);
     }
 }

@@ -52,7 +52,7 @@ namespace UnityEngine
         // ---- writing ----
         public static string ToJson(object obj) => ToJson(obj, false);
 
-        public static string ToJson(object obj, bool prettyPrint)
+        static string ToJson(object obj, bool prettyPrint)
         {
             if (obj == null) return "";
             Type t = obj.GetType();
@@ -172,7 +172,7 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
-        public static object FromJson(string json, Type type)
+        static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             if (!IsObjectType(type)) throw new ArgumentException("JSON must represent an object type.");

@@ -85,7 +85,7 @@ namespace UnityEngine
         // ---- finding ----
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
-        public static Object FindObjectOfType(Type type)
+        static Object FindObjectOfType(Type type)
         {
             foreach (var go in GameObject.AllLive())
             {
@@ -104,32 +104,15 @@ namespace UnityEngine
             return original.CloneObject(null, false, null, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return original.CloneObject(parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             return original.CloneObject(null, true, position, rotation);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            return original.CloneObject(parent, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Instantiate((Object)original, position, rotation, parent);
 
         // Plain objects (assets) are copied field by field; GameObject and Component override this.
         internal virtual Object CloneObject(Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)

@@ -2,11 +2,9 @@
 // Time, and the yield instructions. Tests and host/ step it with PlayerLoopStandIn.Step/Run.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -39,68 +37,17 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_End;
-        public WaitForSecondsRealtime(float time) { m_End = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < m_End;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting => m_Predicate();
-    }
-
     // Coroutines wait on any AsyncOperation by polling isDone each frame.
     public class AsyncOperation : YieldInstruction
     {
         volatile bool m_IsDone;
-        Action<AsyncOperation> m_Completed;
-        readonly object m_Lock = new object();
 
         public AsyncOperation() { }
 
         public virtual bool isDone => m_IsDone;
-        public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
-        // Added after the operation ended, a handler is called at once.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                bool now;
-                lock (m_Lock) { now = isDone; if (!now) m_Completed += value; }
-                if (now) value?.Invoke(this);
-            }
-            remove { lock (m_Lock) m_Completed -= value; }
-        }
-
-        // Engine stand-ins finish their operations through this, from any thread: the completed handlers run on the
-        // player loop's thread (at once there, else at the start of the next frame), as Unity's do.
-        internal protected void SetDone()
-        {
-            m_IsDone = true;
-            if (PlayerLoopStandIn.IsMainThread) InvokeCompleted();
-            else PlayerLoopStandIn.Post(InvokeCompleted);
-        }
-
-        protected void InvokeCompleted()
-        {
-            Action<AsyncOperation> c;
-            lock (m_Lock) { c = m_Completed; m_Completed = null; }
-            c?.Invoke(this);
-        }
+        // Engine stand-ins finish their operations through this (from any thread).
+        internal protected void SetDone() { m_IsDone = true; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -132,12 +79,6 @@ namespace UnityEngine
         /// <summary>Runs one frame: Start for new behaviours, Update, coroutines, LateUpdate, end of frame, destroys.</summary>
         public static void Step(float deltaSeconds = 1f / 30f)
         {
-            s_MainThread = Thread.CurrentThread;
-            while (s_Posted.TryDequeue(out var posted))
-            {
-                try { posted(); }
-                catch (Exception e) { LogException(e); }
-            }
             Time.frameCount++;
             Time.deltaTime = deltaSeconds;
             Time.time += deltaSeconds;
@@ -169,13 +110,6 @@ namespace UnityEngine
         {
             foreach (var mb in Live()) Call(mb, "OnApplicationQuit");
         }
-
-        static Thread s_MainThread;
-        static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
-
-        // The thread that steps the loop (before the first step: any thread counts).
-        internal static bool IsMainThread => s_MainThread == null || s_MainThread == Thread.CurrentThread;
-        internal static void Post(Action action) => s_Posted.Enqueue(action);
 
         static List<MonoBehaviour> Live() => s_Behaviours.Where(b => !b.m_Destroyed).ToList();
 

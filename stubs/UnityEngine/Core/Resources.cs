@@ -23,7 +23,6 @@ namespace UnityEngine
     {
         readonly byte[] m_Bytes;
 
-        public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
 
         public string text
@@ -45,10 +44,9 @@ namespace UnityEngine
         Sprite() { }
 
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-            => new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+            => new Sprite { texture = texture, name = texture != null ? texture.name : "" };
     }
 
     public sealed class ResourceRequest : AsyncOperation
@@ -101,7 +99,7 @@ namespace UnityEngine
 
         public static Object Load(string path) => Load(path, typeof(Object));
 
-        public static Object Load(string path, Type systemTypeInstance)
+        internal static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;
             // One asset per path: a later load of the same path and a fitting type gives the same object.
@@ -201,7 +199,7 @@ namespace UnityEngine
 
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
 
-        public static ResourceRequest LoadAsync(string path, Type type)
+        static ResourceRequest LoadAsync(string path, Type type)
         {
             var req = new ResourceRequest { asset = Load(path, type) };
             req.SetDone();

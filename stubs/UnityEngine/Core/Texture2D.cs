@@ -78,7 +78,7 @@ namespace UnityEngine
 
         public override int width { get => m_Width; set => throw new UnityException("Can't set width of a Texture2D"); }
         public override int height { get => m_Height; set => throw new UnityException("Can't set height of a Texture2D"); }
-        public TextureFormat format { get; private set; }
+        internal TextureFormat format { get; private set; }
         public bool isReadable => true;
 
         static Texture2D s_White;
@@ -202,7 +202,6 @@ namespace UnityEngine
 
         public byte[] EncodeToPNG() => Encode(false, 0);
         public byte[] EncodeToJPG() => Encode(true, 75);
-        public byte[] EncodeToJPG(int quality) => Encode(true, quality);
 
         byte[] Encode(bool jpg, int quality)
         {
@@ -228,9 +227,7 @@ namespace UnityEngine
         }
 
         // Decodes PNG/JPG (and what else StbImageSharp reads) into this texture, resizing it.
-        public bool LoadImage(byte[] data) => LoadImage(data, false);
-
-        public bool LoadImage(byte[] data, bool markNonReadable)
+        public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length == 0) return false;
             ImageResult img;

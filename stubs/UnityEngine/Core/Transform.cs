@@ -118,7 +118,7 @@ namespace UnityEngine
             set => SetParent(value, true);
         }
 
-        public Transform root
+        internal Transform root
         {
             get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; }
         }
@@ -189,11 +189,9 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 
-    public class UnityException : Exception
+    internal class UnityException : Exception
     {
         public UnityException(string message) : base(message) { }
     }

@@ -1,0 +1,39 @@
+using System.Linq;
+using AvatarProject;
+using UnityEngine;
+using Xunit;
+
+// J01 boot and J02 host messages, through the boot scene and the UnityInterface proxy the code registers.
+public class BootTests
+{
+    [Fact]
+    public void BootAsksTheResourceVersionThenRegistersManagersScreensAndTheNativeInterface()
+    {
+        var manager = App.Boot();
+        Assert.Contains("/sys/unity/res", App.Server.Log);
+        Assert.Equal("1", manager.ServerABVersion);
+        Assert.EndsWith("/files/NewAssetBundle/Android/", DownloadManager.DownloadRootUrl);
+        Assert.IsType<AndroidMessageListener>(AndroidHostStandIn.UnityInterface);
+        Assert.Equal(10001, manager.UserInfo.uid);
+        var scenes = AvatarManager.Manager<SceneManager>().GetAllScenes();
+        Assert.Contains((int)SceneData.ESceneName.FaceChangeScene, scenes.Keys);
+        Assert.Contains((int)SceneData.ESceneName.AvatarChangeDress, scenes.Keys);
+        // pages the Android host shows itself are turned away
+        Assert.DoesNotContain((int)SceneData.ESceneName.MainScene, scenes.Keys);
+        Assert.DoesNotContain((int)SceneData.ESceneName.AppLoginScene, scenes.Keys);
+    }
+
+    [Fact]
+    public void HostMessagesSetTheLogLevelSwitchScreensAndGoBack()
+    {
+        App.Boot();
+        AndroidHostStandIn.SendToUnity("setLogLevel", (int)DebugHelper.LogLevel.Error);
+        App.Step(2);
+        Assert.Equal(DebugHelper.LogLevel.Error, DebugHelper.CurLevel);
+        DebugHelper.CurLevel = DebugHelper.LogLevel.Max;
+
+        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)SceneData.ESceneName.PersonBg + "}");
+        var scenes = AvatarManager.Manager<SceneManager>();
+        Assert.True(App.StepUntil(() => scenes.CurrentOpenType == SceneData.ESceneName.PersonBg));
+    }
+}
