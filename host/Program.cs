@@ -17,11 +17,17 @@ public static class Program
         BootScene.Load();
         var lines = new BlockingCollection<string>();
         new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
-        while (!lines.IsCompleted)
+        while (!lines.IsCompleted && !PlayerLoopStandIn.QuitRequested)
         {
             PlayerLoopStandIn.Step();
+            // the Android app talks to Unity once Unity has registered its interface
+            if (AndroidHostStandIn.UnityInterface == null)
+                continue;
             if (lines.TryTake(out var line, 33) && line.Trim().Length > 0)
+            {
                 Deliver(line.Trim());
+                PlayerLoopStandIn.Run(30); // a second between messages, as a person taps
+            }
         }
         PlayerLoopStandIn.Run(30);
         return 0;

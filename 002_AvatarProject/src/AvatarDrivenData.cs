@@ -55,9 +55,9 @@ public class AvatarDrivenData
     /// </summary>
     public void DisPose()
     {
-        if (headData != null && headData.obj != null)
+        if (headData.obj != null)
             headData.obj.localEulerAngles = headData.objRot;
-        if (bodyData != null && bodyData.obj != null)
+        if (bodyData.obj != null)
             bodyData.obj.localEulerAngles = bodyData.objRot;
         if (avatarTrs != null)
             avatarTrs.localPosition = avatarPos;
@@ -69,9 +69,9 @@ public class AvatarDrivenData
 }
 
 /// <summary>
-/// A driven bone and its rest rotation.
+/// A driven bone and its rest rotation (empty until the drive starts).
 /// </summary>
-public class AvatarRotData
+public struct AvatarRotData
 {
     public Transform obj;
     public Vector3 objRot;

@@ -7,7 +7,6 @@ using UnityEngine;
 public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 {
     private static T mInstance;
-    private static bool mDestroyed;
 
     public static T instance
     {
@@ -47,7 +46,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     public static void ClearDestroy()
     {
         DestroyInstance();
-        mDestroyed = false;
     }
 
     public void DestroySelf()
@@ -72,7 +70,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
         if (mInstance == this)
         {
             mInstance = null;
-            mDestroyed = true;
         }
     }
 }

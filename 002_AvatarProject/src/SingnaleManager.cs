@@ -47,6 +47,7 @@ public class SingnaleManager : IManager
     private Dictionary<int, Type> mSignalTypes;
 
     private string mClipboard = "";
+    private string mPeerId;
 
     public void Init()
     {
@@ -82,7 +83,8 @@ public class SingnaleManager : IManager
 
     /// <summary>
     /// Sends a message: with a message type (MessageInfo.MSG_TYPE_*) an IM message whose content
-    /// is the event's data, else a signalling message (the event as JSON: ID, data ...).
+    /// is the event's data, else a signalling message (the event as JSON: ID, data) to its channel,
+    /// or its account, or the user of the conversation joined last.
     /// </summary>
     public void SendMsg(AvatarEvent e, int msgType = -1)
     {
@@ -109,7 +111,8 @@ public class SingnaleManager : IManager
             }
             else
             {
-                mAgora.CallStatic("sendInstantMessage", signal != null ? signal.Account : null, json);
+                // A message with no addressee goes to the user of the conversation joined last.
+                mAgora.CallStatic("sendInstantMessage", signal != null && !string.IsNullOrEmpty(signal.Account) ? signal.Account : mPeerId, json);
             }
         }
     }
@@ -117,6 +120,7 @@ public class SingnaleManager : IManager
     /// <summary>Joins a conversation of selfId with otherId (a user or a group).</summary>
     public void JoinDialog(string selfId, RoomType type, string otherId)
     {
+        mPeerId = otherId;
         mIM.CallStatic("joinDialog", selfId, (int)type, otherId);
     }
 

@@ -138,6 +138,12 @@ namespace UnityEngine
             if (Answers.TryGetValue(className + "." + method, out answer) || Answers.TryGetValue(method, out answer))
                 return Convert(answer(args), returnType);
 
+            if (HostMediaRecorder.Handles(className))
+            {
+                HostMediaRecorder.Call(method, args);
+                return Plain(returnType);
+            }
+
             switch (method)
             {
                 case "registeCallback":

@@ -13,10 +13,6 @@ public static class SavWav
         {
             return false;
         }
-        if (!filename.ToLower().EndsWith(".wav"))
-        {
-            filename += ".wav";
-        }
         string dir = Path.GetDirectoryName(filename);
         if (!string.IsNullOrEmpty(dir))
         {

@@ -16,6 +16,8 @@ namespace ServerStandIn
         readonly Dictionary<string, JsonData> users = new Dictionary<string, JsonData>();
         readonly Dictionary<string, HashSet<string>> follows = new Dictionary<string, HashSet<string>>();
         readonly Dictionary<string, int> deposits = new Dictionary<string, int>();
+        /// <summary>Material keys each user has won (blind-box prizes), shown as owned in later lists.</summary>
+        readonly Dictionary<string, HashSet<string>> owned = new Dictionary<string, HashSet<string>>();
         readonly List<JsonData> addedMaterials = new List<JsonData>();
         readonly Random random = new Random();
 
@@ -26,14 +28,12 @@ namespace ServerStandIn
             // resource version: the CDN root (DownloadManager appends NewAssetBundle/Android/) and its version
             Route("/sys/unity/res", r => Ok(new Dictionary<string, object> { ["url"] = Url + "/files/", ["ver"] = (string)Catalog["resVersion"] }));
             Route("/sys/def/avatar", r => Ok(Catalog["defaultAvatars"][r.Form.TryGetValue("gender", out var g) && g == "0" ? "0" : "1"].ToJson()));
-            Route("/sys/feedback", r => Ok());
 
             Route("/user/profile/detail", r => Ok(Profile(r.Form.TryGetValue("uid", out var uid) ? uid : r.Uid, r.Uid)));
             Route("/user/profile/edit", r => Ok(Save(r)));
             Route("/user/name/check", r => users.Values.Any(u => u.Keys.Contains("name") && (string)u["name"] == (r.Form.TryGetValue("name", out var n) ? n : null)) ? Fail(500, "用户名已存在") : Ok());
             Route("/user/avatar/save", r => Ok(Save(r)));
             Route("/user/dress/edit", r => Ok(Save(r)));
-            Route("/user/face/draw", r => Ok(Save(r)));
             Route("/user/pose/edit", r => Ok(Save(r)));
             Route("/user/batch/random", r =>
             {
@@ -47,16 +47,28 @@ namespace ServerStandIn
 
             Route("/material/list/v1", r => MaterialList(r));
             Route("/material/check/new", r => Ok(new List<string>()));
-            Route("/material/avatar/defList", r => Ok(Materials().Where(m => (int)m["def"] == 1).ToList()));
             Route("/material/bg/add", r => AddMaterial(r, "BG"));
             Route("/material/music/add", r => AddMaterial(r, "MUSIC"));
 
             Route("/urge/account", r => Ok(new Dictionary<string, object> { ["deposit"] = Deposit(r.Uid) }));
             Route("/urge/lottery/list", r => Ok(Lotteries().Select(l => Without(l, "awards")).ToList()));
-            Route("/urge/lottery/awardList", r => Ok(Lottery(r)?["awards"] ?? new JsonData()));
+            Route("/urge/lottery/awardList", r => Ok(Lottery(r)?["awards"].Cast<JsonData>().Select(a => Owned(a, r.Uid)).ToList() ?? new List<JsonData>()));
             Route("/urge/lottery/draw", r => Draw(r));
 
-            Route("/room/getThirdToken", r => Ok(new Dictionary<string, object> { ["token"] = Guid.NewGuid().ToString("N"), ["channel"] = r.Form.TryGetValue("channel", out var ch) ? ch : r.Uid }));
+            // object-store upload credentials (OssManager.InitUnityPati): fresh for each ask, valid for an hour
+            Route("/oss/sts", r => new Dictionary<string, object>
+            {
+                ["StstusCode"] = "200", ["AccessKeyId"] = "STS." + Guid.NewGuid().ToString("N").Substring(0, 16),
+                ["AccessKeySecret"] = Guid.NewGuid().ToString("N"), ["SecurityToken"] = Guid.NewGuid().ToString("N"),
+                ["Expiration"] = DateTime.UtcNow.AddHours(1).ToString("yyyy-MM-ddTHH:mm:ssZ")
+            });
+
+            // voice-room tokens (VoiceManager.JoinChannel, roomId in the query): fresh for each ask
+            Route("/room/getThirdToken", r => r.Form.TryGetValue("roomId", out var room) && room != "" ? Ok(new Dictionary<string, object>
+            {
+                ["agoraRtcToken"] = "rtc-" + room + "-" + r.Uid + "-" + Guid.NewGuid().ToString("N"),
+                ["rcImToken"] = "im-" + r.Uid + "-" + Guid.NewGuid().ToString("N")
+            }) : Fail(400, "参数无效"));
         }
 
         public static Dictionary<string, object> Fail(int code, string message) => new Dictionary<string, object> { ["code"] = code, ["message"] = message };
@@ -110,7 +122,7 @@ namespace ServerStandIn
             int page = r.Form.TryGetValue("page", out var p) ? int.Parse(p) : 1;
             int limit = r.Form.TryGetValue("limit", out var l) ? int.Parse(l) : 20;
             var all = Materials().Where(m => type == "" || string.Equals((string)m["type"], type, StringComparison.OrdinalIgnoreCase)).ToList();
-            var answer = Ok(all.Skip((page - 1) * limit).Take(limit).ToList());
+            var answer = Ok(all.Skip((page - 1) * limit).Take(limit).Select(m => Owned(m, r.Uid)).ToList());
             answer["more"] = all.Count > page * limit;
             return answer;
         }
@@ -139,6 +151,16 @@ namespace ServerStandIn
 
         JsonData Lottery(ServerRequest r) => Lotteries().FirstOrDefault(l => r.Form.TryGetValue("lotteryId", out var id) && ((int)l["id"]).ToString() == id);
 
+        /// <summary>A copy of a catalogue material or prize with "has" set for this user (catalogue value or won).</summary>
+        JsonData Owned(JsonData item, string uid)
+        {
+            var copy = Without(item, null);
+            string key = item.Keys.Contains("res") ? (string)item["res"] : (string)item["key"];
+            if (owned.TryGetValue(uid, out var won) && won.Contains(key))
+                copy["has"] = copy["has"].IsBoolean ? new JsonData(true) : new JsonData(1);
+            return copy;
+        }
+
         static JsonData Without(JsonData item, string key)
         {
             var copy = new JsonData();
@@ -156,8 +178,12 @@ namespace ServerStandIn
             deposits[r.Uid] -= cost;
             var awards = box["awards"];
             var prize = awards[random.Next(awards.Count)];
-            if ((string)prize["type"] == "MATERIAL") User(r.Uid)["material"][((string)prize["materialType"]).ToLower()] = (string)prize["res"];
-            return Ok(prize);
+            if ((string)prize["type"] == "MATERIAL")
+            {
+                if (!owned.TryGetValue(r.Uid, out var won)) owned[r.Uid] = won = new HashSet<string>();
+                won.Add((string)prize["res"]);
+            }
+            return Ok(Owned(prize, r.Uid));
         }
     }
 }

@@ -16,6 +16,7 @@ namespace ServerStandIn
     public class ServerRequest
     {
         public string Path;
+        public string Method = "GET";
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
         public byte[] Body;
@@ -124,7 +125,14 @@ namespace ServerStandIn
                     else if (manifest != null) { body = Encoding.UTF8.GetBytes(manifest); type = "application/octet-stream"; }
                     else { status = 404; body = new byte[0]; }
                 }
-                else if (req.Path.StartsWith("/oss/"))
+                else if (req.Path.StartsWith("/oss/") && !routes.ContainsKey(req.Path) && req.Method == "GET")
+                {
+                    // an uploaded object read back at the address it was put to
+                    var file = System.IO.Path.Combine(FilesDir, req.Path.Substring(5).TrimStart('/'));
+                    if (File.Exists(file)) { body = File.ReadAllBytes(file); type = "application/octet-stream"; }
+                    else { status = 404; body = new byte[0]; }
+                }
+                else if (req.Path.StartsWith("/oss/") && !routes.ContainsKey(req.Path))
                 {
                     // object-store upload: kept under the files folder and served from there
                     var name = req.Path.Substring(5).TrimStart('/');
@@ -173,7 +181,7 @@ namespace ServerStandIn
 
         static ServerRequest Read(HttpListenerRequest r)
         {
-            var req = new ServerRequest { Path = r.Url.AbsolutePath };
+            var req = new ServerRequest { Path = r.Url.AbsolutePath, Method = r.HttpMethod };
             if (!string.IsNullOrEmpty(r.Headers["uid"]) && r.Headers["uid"] != "0") req.Uid = r.Headers["uid"];
             foreach (string key in r.QueryString.Keys)
                 if (key != null) req.Form[key] = r.QueryString[key];

@@ -38,6 +38,8 @@ namespace AvatarProject
 
         // "bone#FX" -> slider value, over every part shown or read from the face file.
         private readonly Dictionary<string, float> mSliderValues = new Dictionary<string, float>();
+        // The handle points of the parts shown; the pinch keeps their slider values up to date.
+        private readonly Dictionary<string, BoneHandlePoint> mShownPoints = new Dictionary<string, BoneHandlePoint>();
 
         public bool IsInCustom => mIsInCustom;
 
@@ -135,6 +137,11 @@ namespace AvatarProject
         public void ShowSliderPointers(PF_SetPointsEvent args)
         {
             mCurPoints = args;
+            if (args != null && args.PointInfo != null)
+            {
+                foreach (var pair in args.PointInfo)
+                    mShownPoints[pair.Key] = pair.Value;
+            }
             if (args == null || args.list == null)
                 return;
             for (int i = 0; i < args.list.Count; i++)
@@ -192,6 +199,13 @@ namespace AvatarProject
         public List<HandlePointInfo> SaveSliderInfo()
         {
             KeepCurSliderData();
+            foreach (var pair in mShownPoints)
+            {
+                KeepPointValue(pair.Key, pair.Value, EHandlePointFuncType.FX, pair.Value.FXVal);
+                KeepPointValue(pair.Key, pair.Value, EHandlePointFuncType.FY, pair.Value.FYVal);
+                KeepPointValue(pair.Key, pair.Value, EHandlePointFuncType.SX, pair.Value.SXVal);
+                KeepPointValue(pair.Key, pair.Value, EHandlePointFuncType.SY, pair.Value.SYVal);
+            }
             var byBone = new Dictionary<string, HandlePointInfo>();
             var result = new List<HandlePointInfo>();
             foreach (var pair in mSliderValues)
@@ -211,6 +225,12 @@ namespace AvatarProject
             return result;
         }
 
+        private void KeepPointValue(string boneName, BoneHandlePoint point, EHandlePointFuncType type, float value)
+        {
+            if (!string.IsNullOrEmpty(point.GetFuncName(type)))
+                mSliderValues[boneName + "#" + type] = value;
+        }
+
         public void update()
         {
         }
@@ -221,6 +241,7 @@ namespace AvatarProject
         public void ClearData()
         {
             mSliderValues.Clear();
+            mShownPoints.Clear();
             mCurPoints = null;
             mIsInCustom = false;
         }

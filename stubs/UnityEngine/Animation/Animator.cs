@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine's animation types (Animator, RuntimeAnimatorController, AnimatorOverrideController, AnimationClip, AnimationEvent, legacy Animation/AnimationState): they keep what is set and played; no pose is sampled.
+// Stand-in for UnityEngine's animation types (Animator, RuntimeAnimatorController, AnimatorOverrideController, AnimationClip, AnimationEvent, legacy Animation/AnimationState): they keep what is set and played and the Animator sends its clip's AnimationEvents as time passes; no pose is sampled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -29,6 +30,8 @@ namespace UnityEngine
 
         public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
 
+        internal AnimationEvent[] events { get { return clipEvents.ToArray(); } }
+
         // Bundles give a placeholder clip its length.
         internal void SetLength(float seconds) { clipLength = seconds; }
     }
@@ -48,6 +51,10 @@ namespace UnityEngine
     {
         readonly Dictionary<AnimationClip, AnimationClip> overrides = new Dictionary<AnimationClip, AnimationClip>();
 
+        /// <summary>The clip the code last put into the controller: the one its next played state or trigger runs
+        /// (the controller's state machine is not shipped, so this stands for it).</summary>
+        internal AnimationClip LastOverride { get; private set; }
+
         public AnimatorOverrideController() { }
 
         public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
@@ -66,6 +73,7 @@ namespace UnityEngine
                 if (originalClip == null) return;
                 if (value == null) overrides.Remove(originalClip);
                 else overrides[originalClip] = value;
+                LastOverride = value;
             }
         }
 
@@ -87,14 +95,29 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the controller, parameters, layer weights and the state last played per layer.</summary>
+    /// <summary>
+    /// Keeps the controller, parameters, layer weights and the state last played per layer. On the base layer a played
+    /// state or a trigger runs the clip last put into the override controller; each frame after Update its time
+    /// advances by deltaTime × speed and the clip's AnimationEvents whose time is passed call their function on the
+    /// scripts of this GameObject, as Unity does. No pose is sampled.
+    /// </summary>
     public class Animator : Behaviour
     {
+        static readonly List<Animator> all = new List<Animator>();
+
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly HashSet<int> triggers = new HashSet<int>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         readonly Dictionary<int, int> layerState = new Dictionary<int, int>();
         readonly Dictionary<int, float> layerTime = new Dictionary<int, float>();
+        AnimationClip clip;      // the clip the base layer runs
+        float clipTime;          // seconds into it
+        float firedUpTo;         // events at or before this time have been sent
+
+        public Animator()
+        {
+            lock (all) all.Add(this);
+        }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
@@ -119,23 +142,84 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer, float normalizedTime)
         {
             int l = layer < 0 ? 0 : layer;
+            float t = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             layerState[l] = stateNameHash;
-            layerTime[l] = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+            layerTime[l] = t;
+            if (l == 0) StartClip(t);
         }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { triggers.Add(id); }
+
+        public void SetTrigger(int id)
+        {
+            triggers.Add(id);
+            StartClip(0f);
+        }
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
 
-        /// <summary>Advances the played states; triggers are consumed.</summary>
+        void StartClip(float normalizedTime)
+        {
+            var over = runtimeAnimatorController as AnimatorOverrideController;
+            clip = over != null ? over.LastOverride : null;
+            clipTime = clip == null ? 0f : normalizedTime * clip.length;
+            firedUpTo = clipTime - 1e-6f;
+        }
+
+        /// <summary>Advances the played states; triggers are consumed; passed AnimationEvents are sent.</summary>
         public void Update(float deltaTime)
         {
             triggers.Clear();
             foreach (var l in layerTime.Keys.ToList()) layerTime[l] += deltaTime * speed;
+            if (clip == null) return;
+            clipTime += deltaTime * speed;
+            foreach (var e in clip.events)
+            {
+                if (e.time <= firedUpTo || e.time > clipTime) continue;
+                SendEvent(e);
+            }
+            if (clipTime > firedUpTo) firedUpTo = clipTime;
+        }
+
+        internal static void TickAll(float deltaTime)
+        {
+            List<Animator> live;
+            lock (all)
+            {
+                all.RemoveAll(a => a == null);
+                live = new List<Animator>(all);
+            }
+            foreach (var a in live)
+                if (a != null && a.enabled && a.gameObject.activeInHierarchy) a.Update(deltaTime);
+        }
+
+        /// <summary>Calls the event's function on every script of this GameObject that has it (private too).</summary>
+        void SendEvent(AnimationEvent e)
+        {
+            bool received = false;
+            foreach (var mb in gameObject.GetComponents<MonoBehaviour>())
+            {
+                for (var t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == e.functionName && x.GetParameters().Length <= 1);
+                    if (m == null) continue;
+                    var ps = m.GetParameters();
+                    object[] args = ps.Length == 0 ? new object[0]
+                        : ps[0].ParameterType == typeof(string) ? new object[] { e.stringParameter }
+                        : ps[0].ParameterType == typeof(int) ? new object[] { e.intParameter }
+                        : ps[0].ParameterType == typeof(float) ? new object[] { e.floatParameter }
+                        : new object[] { e };
+                    try { m.Invoke(mb, args); }
+                    catch (TargetInvocationException ex) { PlayerLoopStandIn.LogException(ex.InnerException ?? ex); }
+                    received = true;
+                    break;
+                }
+            }
+            if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' on object '" + name + "' has no receiver!");
         }
     }
 

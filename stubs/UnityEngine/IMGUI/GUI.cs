@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin), TextMesh, Font and Canvas: nothing is drawn and no button is ever pressed.
+// Stand-in for UnityEngine's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin), TextMesh and Canvas: nothing is drawn and no button is ever pressed.
 using System;
 
 namespace UnityEngine

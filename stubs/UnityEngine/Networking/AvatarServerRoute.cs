@@ -88,17 +88,9 @@ namespace UnityEngine.Networking
         /// <summary>A local path for file:// URLs and plain paths.</summary>
         public static string LocalPath(string url)
         {
-            string p = url;
-            if (p.StartsWith("jar:", StringComparison.OrdinalIgnoreCase)) p = p.Substring(4);
-            if (p.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-            {
-                p = p.Substring(7);
-                // file:///abs and file://C:/abs both mean a local absolute path
-                if (p.Length > 2 && p[0] == '/' && p[2] == ':') p = p.Substring(1);
-            }
-            int bang = p.IndexOf("!/", StringComparison.Ordinal);
-            if (bang >= 0) p = Application.streamingAssetsPath + p.Substring(bang + 1).Replace("/assets", "");
-            return Uri.UnescapeDataString(p);
+            if (!url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) return url;
+            // file:///abs/path (escaped, as Uri.AbsoluteUri gives it) or file://abs/path
+            return Uri.UnescapeDataString(url.Substring(7));
         }
 
         /// <summary>Starts the exchange on a background task; the returned object's Done flips when the answer is in.</summary>

@@ -1,0 +1,129 @@
+using System.IO;
+using System.Linq;
+using AvatarProject;
+using UnityEngine;
+using Xunit;
+
+// Requests through Client2ServerRequest and HttpClient to the server stand-in (issue 6), bundle versions (J24) and
+// local saves (J27).
+public class ResourcesTests
+{
+    static void Boot()
+    {
+        // the Android host hands the signed-in user at registration
+        if (string.IsNullOrEmpty(AndroidHostStandIn.UserInfo))
+            AndroidHostStandIn.UserInfo = "{\"uid\":10001,\"token\":\"t-10001\",\"name\":\"Avery\",\"gender\":1}";
+        App.Boot();
+    }
+
+    static T Answer<T>(Client2ServerRequest<T> request) where T : S2CBaseData
+    {
+        T answer = null;
+        bool done = false;
+        request.OnSuccess = a => { answer = a; done = true; };
+        request.OnFailed = a => { answer = a; done = true; };
+        request.Request();
+        Assert.True(App.StepUntil(() => done), request.GetType().Name + " was never answered");
+        return answer;
+    }
+
+    static PersonInfoS2CData Profile(string uid) => Answer(new PersonInfoRequest { uid = uid }).data;
+
+    [Fact]
+    public void AFollowIsKeptAndReadBackInTheProfileUntilItIsUndone()
+    {
+        Boot();
+        Assert.Equal(200, Answer(new FollowRequest(true) { fUid = 10003 }).code);
+        var followed = Profile("10003");
+        Assert.Equal("Casey", followed.name);
+        Assert.True(followed.followed);
+        Assert.Equal(1, followed.fansCount);
+
+        Assert.Equal(200, Answer(new FollowRequest(false) { fUid = 10003 }).code);
+        Assert.False(Profile("10003").followed);
+
+        // the server's refusal goes to OnFailed with its code and message
+        var self = Answer(new FollowRequest(true) { fUid = AvatarManager.instance.UserInfo.uid });
+        Assert.Equal(700, self.code);
+        Assert.Contains(MessageResult.USER_CANT_FOLLOW_SELF, self.message);
+    }
+
+    [Fact]
+    public void ANewAppVersionFetchesItsManifestAndDropsTheOldOne()
+    {
+        Boot();
+        Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
+        string root = AvatarManager.Manager<DownloadManager>().ProjectRootABUrl;
+        string served = Path.Combine(App.Server.FilesDir, "version.txt");
+        string versions = File.ReadAllText(served);
+        try
+        {
+            File.WriteAllText(served, versions.Replace("res/App=1", "res/App=2"));
+            AbTypeVersion.TryToGetABAllAbTypeVersion();
+            Assert.True(App.StepUntil(() => App.Server.Log.Any(p => p.EndsWith("/App/assets/dependapp.bytes_2"))
+                && File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_2"))), "the new manifest was not fetched");
+            Assert.False(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
+            Assert.Equal("2", AbTypeVersion.GetProjectVersion("App"));
+            Assert.Contains("res/App=2", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
+        }
+        finally
+        {
+            // back to the served version and its manifest, as a next start would find them
+            File.WriteAllText(served, versions);
+            ProjectVersionHandler.WriteProjectVersion(versions);
+            if (File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_2")))
+                File.Move(Path.Combine(root, "App/assets/dependapp.bytes_2"), Path.Combine(root, "App/assets/dependapp.bytes_1"), true);
+        }
+    }
+
+    [Fact]
+    public void ABundleTheCdnLacksIsTriedThreeTimesThenAnsweredWithNothing()
+    {
+        Boot();
+        Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
+        var res = AvatarManager.Manager<ResourcesManager>();
+        string served = Path.Combine(App.Server.FilesDir, "NewAssetBundle/Android/App/hi_15_ab");
+        string kept = served + ".kept";
+        File.Move(served, kept);
+        try
+        {
+            Object asset = null;
+            string name = null;
+            res.LoadAsset<Object>("hi_15", (a, n) => { asset = a; name = n; });
+            Assert.True(App.StepUntil(() => name != null), "the failed load never answered");
+            Assert.Null(asset);
+            Assert.Equal(ResourcesManager.ERROR, name);
+            Assert.Equal(3, App.Server.Log.Count(p => p.EndsWith("/NewAssetBundle/Android/App/hi_15_ab")));
+            Assert.False(File.Exists(AssetBundlePathUtils.GetLocalAbPath("hi_15_ab", "App")));
+        }
+        finally
+        {
+            File.Move(kept, served);
+        }
+    }
+
+    [Fact]
+    public void SavesComeBackFromPlayerPrefsAndFilesAndEncryptedOnesAreNotPlain()
+    {
+        SaveDataHelper.SetString("res-test-plain", "hello", ESaveType.PlayerPrefs);
+        Assert.Equal("hello", SaveDataHelper.GetString("res-test-plain", "", ESaveType.PlayerPrefs));
+
+        SaveDataHelper.SetString("res-test-secret", "秘密 text", ESaveType.PlayerPrefs, true);
+        Assert.NotEqual("秘密 text", PlayerPrefs.GetString("res-test-secret"));
+        Assert.Equal("秘密 text", SaveDataHelper.GetString("res-test-secret", "", ESaveType.PlayerPrefs, true));
+
+        var bean = new NativeSwitchSceneParam { scene = 15, uid = 10002, type = "game" };
+        SaveDataHelper.SetJson("res-test-file", bean, ESaveType.FileStream, true);
+        Assert.True(SaveDataHelper.HasKey("res-test-file", ESaveType.FileStream));
+        Assert.False(SaveDataHelper.HasKey("res-test-file", ESaveType.PlayerPrefs));
+        var back = SaveDataHelper.GetJson<NativeSwitchSceneParam>("res-test-file", ESaveType.FileStream, true);
+        Assert.Equal(15, back.scene);
+        Assert.Equal(10002, back.uid);
+        Assert.Equal("game", back.type);
+
+        SaveDataHelper.SetInt("res-test-count", 7, ESaveType.FileStream);
+        Assert.Equal(7, SaveDataHelper.GetInt("res-test-count", 0, ESaveType.FileStream));
+        SaveDataHelper.RemoveKey("res-test-count", ESaveType.FileStream);
+        Assert.Equal(3, SaveDataHelper.GetInt("res-test-count", 3, ESaveType.FileStream));
+    }
+}
