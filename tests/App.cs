@@ -16,6 +16,8 @@ public static class App
     {
         if (Manager == null)
         {
+            // a fresh working folder per run, as on a new install (nothing saved or downloaded before)
+            System.Environment.SetEnvironmentVariable("AVATAR_DATA_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "avatar-data-" + System.Guid.NewGuid().ToString("N")));
             Server = GameServer.Start();
             Manager = BootScene.Load();
             // the Android app hands over the signed-in user once Unity is up; the boot finishes after it

@@ -8,14 +8,6 @@ using Xunit;
 // local saves (J27).
 public class ResourcesTests
 {
-    static void Boot()
-    {
-        // the Android host hands the signed-in user at registration
-        if (string.IsNullOrEmpty(AndroidHostStandIn.UserInfo))
-            AndroidHostStandIn.UserInfo = "{\"uid\":10001,\"token\":\"t-10001\",\"name\":\"Avery\",\"gender\":1}";
-        App.Boot();
-    }
-
     static T Answer<T>(Client2ServerRequest<T> request) where T : S2CBaseData
     {
         T answer = null;
@@ -32,7 +24,7 @@ public class ResourcesTests
     [Fact]
     public void AFollowIsKeptAndReadBackInTheProfileUntilItIsUndone()
     {
-        Boot();
+        App.Boot();
         Assert.Equal(200, Answer(new FollowRequest(true) { fUid = 10003 }).code);
         var followed = Profile("10003");
         Assert.Equal("Casey", followed.name);
@@ -51,7 +43,7 @@ public class ResourcesTests
     [Fact]
     public void ANewAppVersionFetchesItsManifestAndDropsTheOldOne()
     {
-        Boot();
+        App.Boot();
         Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
         string root = AvatarManager.Manager<DownloadManager>().ProjectRootABUrl;
         string served = Path.Combine(App.Server.FilesDir, "version.txt");
@@ -79,7 +71,7 @@ public class ResourcesTests
     [Fact]
     public void ABundleTheCdnLacksIsTriedThreeTimesThenAnsweredWithNothing()
     {
-        Boot();
+        App.Boot();
         Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
         var res = AvatarManager.Manager<ResourcesManager>();
         string served = Path.Combine(App.Server.FilesDir, "NewAssetBundle/Android/App/hi_15_ab");
@@ -87,13 +79,14 @@ public class ResourcesTests
         File.Move(served, kept);
         try
         {
+            int asked = App.Server.Log.Count(p => p.EndsWith("/NewAssetBundle/Android/App/hi_15_ab"));
             Object asset = null;
             string name = null;
             res.LoadAsset<Object>("hi_15", (a, n) => { asset = a; name = n; });
             Assert.True(App.StepUntil(() => name != null), "the failed load never answered");
             Assert.Null(asset);
             Assert.Equal(ResourcesManager.ERROR, name);
-            Assert.Equal(3, App.Server.Log.Count(p => p.EndsWith("/NewAssetBundle/Android/App/hi_15_ab")));
+            Assert.Equal(asked + 3, App.Server.Log.Count(p => p.EndsWith("/NewAssetBundle/Android/App/hi_15_ab")));
             Assert.False(File.Exists(AssetBundlePathUtils.GetLocalAbPath("hi_15_ab", "App")));
         }
         finally

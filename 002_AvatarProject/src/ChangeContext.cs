@@ -394,8 +394,8 @@ public class ChangeContext
     /// </summary>
     public void DressByEntry(DressDataEntry[] entries)
     {
-        // Each recognised entry adds one here. Loads that finish later add one more through
-        // AddCurDressCount, and every completion check uses >=.
+        // An entry with nothing to load counts here; one that loads counts once, when its load
+        // ends (ExcuteLoaded / AddCurDressCount), so the dress is over once, after every part.
         dressCount = entries.Length;
         curDressCount = 0;
         for (int i = 0; i < dressCount; i++)
@@ -405,20 +405,22 @@ public class ChangeContext
                 int index = DressDataMgr.Instance.GetTypeIndex(entries[i].partName);
                 if (index != -1)
                 {
-                    // Counted even when no model is given. A part whose type index is -1 is never
-                    // counted.
-                    curDressCount++;
+                    // A part whose type index is -1 is never counted.
                     if (!string.IsNullOrEmpty(entries[i].specificModel))
                     {
                         DressToExcuteLoaded(index, entries[i], true, ChangeType.Combine, ChangeType.Texture);
+                    }
+                    else
+                    {
+                        curDressCount++;
                     }
                 }
             }
             else if ("hair".Equals(entries[i].partName) || "glasses".Equals(entries[i].partName) || "headwear".Equals(entries[i].partName))
             {
-                curDressCount++;
                 if (string.IsNullOrEmpty(entries[i].specificModel))
                 {
+                    curDressCount++;
                     // An empty hair, glasses or headwear entry can end the dress here if it is the
                     // last one counted.
                     if (curDressCount >= dressCount && needEvent == true)

@@ -114,31 +114,37 @@ namespace ServerStandIn
             return Ok();
         }
 
-        IEnumerable<JsonData> Materials() => Catalog["materials"].Cast<JsonData>().Concat(addedMaterials);
+        IEnumerable<JsonData> Materials(string uid) => Catalog["materials"].Cast<JsonData>().Concat(addedMaterials.Where(m => (string)m["uid"] == uid));
 
         object MaterialList(ServerRequest r)
         {
             string type = r.Form.TryGetValue("type", out var t) ? t : "";
             int page = r.Form.TryGetValue("page", out var p) ? int.Parse(p) : 1;
             int limit = r.Form.TryGetValue("limit", out var l) ? int.Parse(l) : 20;
-            var all = Materials().Where(m => type == "" || string.Equals((string)m["type"], type, StringComparison.OrdinalIgnoreCase)).ToList();
+            var all = Materials(r.Uid).Where(m => type == "" || string.Equals((string)m["type"], type, StringComparison.OrdinalIgnoreCase)).ToList();
             var answer = Ok(all.Skip((page - 1) * limit).Take(limit).Select(m => Owned(m, r.Uid)).ToList());
             answer["more"] = all.Count > page * limit;
             return answer;
         }
 
+        /// <summary>
+        /// A user's own background or music (the uploaded file's address in "value" or "url"), listed with the
+        /// catalogue's for that user; the answer's data is the new material's id.
+        /// </summary>
         object AddMaterial(ServerRequest r, string type)
         {
             var m = new JsonData();
             m["id"] = 1000 + addedMaterials.Count;
             m["type"] = type;
-            m["key"] = r.Form.TryGetValue("url", out var url) ? url : (r.Form.TryGetValue("key", out var k) ? k : "");
+            m["value"] = r.Form.TryGetValue("value", out var v) ? v : (r.Form.TryGetValue("url", out var url) ? url : "");
+            m["key"] = m["value"];
             m["name"] = r.Form.TryGetValue("name", out var n) ? n : "";
-            m["icon"] = r.Form.TryGetValue("icon", out var i) ? i : "";
+            m["icon"] = m["value"];
             m["level"] = 1; m["order"] = 0; m["price"] = 0; m["def"] = 0; m["has"] = true; m["obtainType"] = 2;
-            foreach (var kv in r.Form) if (!m.Keys.Contains(kv.Key)) m[kv.Key] = kv.Value;
+            m["status"] = 1; m["dataType"] = 0; m["style"] = 0;
+            m["uid"] = r.Uid;
             addedMaterials.Add(m);
-            return Ok(m);
+            return Ok((int)m["id"]);
         }
 
         int Deposit(string uid)

@@ -123,8 +123,8 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// A menu type by its name as saved in the json; an unknown name gives bgcolor's neighbour
-        /// default (the enum's default value).
+        /// A menu type by its name as saved in the json (any case); an unknown name gives the
+        /// enum's default value (face).
         /// </summary>
         public EMenuType ConvertEMenuType(string type)
         {

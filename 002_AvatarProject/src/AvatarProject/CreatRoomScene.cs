@@ -7,7 +7,7 @@ using LitJson;
 
 namespace AvatarProject
 {
-    [SceneHandler(SceneData.ESceneName.CreatRoomScence, "CreatRoomPackage", "CreatRoomComponent", SceneData.SceneMode.DontUseCommoneScene)]
+    [SceneHandler(SceneData.ESceneName.CreatRoomScence, "HomePackage", "CreatRoomComponent", SceneData.SceneMode.DontUseCommoneScene)]
     public class CreatRoomScene : BaseScene
     {
         GList list;

@@ -12,7 +12,7 @@ namespace AvatarProject
     /// This is the notice feed: comments, replies and likes fetched from /notice/list in pages of
     /// 5. Every page received is reported back as read.
     /// </summary>
-    [SceneHandler(SceneData.ESceneName.DynamicMessgeScene, "DynamicMessgePackage", "DynamicMessgeComponent")]
+    [SceneHandler(SceneData.ESceneName.DynamicMessgeScene, "FriendPackage", "DynamicMessgeComponent")]
     public class DynamicMessgeScene : BaseScene
     {
         private GList list1;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine audio (AudioClip holding PCM samples, AudioSource, AudioSettings, AudioType, Microphone recording silence on the wall clock): nothing is heard.
+// Stand-in for UnityEngine audio (AudioClip holding PCM samples — WAV read here, other formats decoded by Debian's ffmpeg —, AudioSource, AudioSettings, AudioType, Microphone recording silence on the wall clock): nothing is heard.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -93,7 +93,44 @@ namespace UnityEngine
                 }
             }
             catch (Exception) { }
-            return Create(name, 44100, 1, 44100, false);
+            return DecodeWithFfmpeg(name, bytes) ?? Create(name, 44100, 1, 44100, false);
+        }
+
+        /// <summary>Other formats (mp3, ogg, aac …) decoded by Debian's ffmpeg to 44.1 kHz stereo PCM; null without it.</summary>
+        static AudioClip DecodeWithFfmpeg(string name, byte[] bytes)
+        {
+            if (bytes == null || bytes.Length == 0) return null;
+            string input = Path.Combine(Path.GetTempPath(), "avatar-audio-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                File.WriteAllBytes(input, bytes);
+                var psi = new ProcessStartInfo("ffmpeg", "-v error -i \"" + input + "\" -f s16le -acodec pcm_s16le -ac 2 -ar 44100 pipe:1")
+                {
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false
+                };
+                using (var proc = Process.Start(psi))
+                {
+                    var ms = new MemoryStream();
+                    var err = proc.StandardError.ReadToEndAsync();
+                    proc.StandardOutput.BaseStream.CopyTo(ms);
+                    proc.WaitForExit();
+                    byte[] pcm = ms.ToArray();
+                    if (proc.ExitCode != 0 || pcm.Length < 4) return null;
+                    int frames = pcm.Length / 4;
+                    var clip = Create(name, frames, 2, 44100, false);
+                    var f = new float[frames * 2];
+                    for (int i = 0; i < f.Length; i++) f[i] = BitConverter.ToInt16(pcm, i * 2) / 32768f;
+                    clip.SetData(f, 0);
+                    return clip;
+                }
+            }
+            catch (Exception) { return null; }
+            finally
+            {
+                try { File.Delete(input); } catch (Exception) { }
+            }
         }
     }
 

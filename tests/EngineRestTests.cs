@@ -1,0 +1,72 @@
+using System.IO;
+using System.Linq;
+using AvatarProject;
+using UnityEngine;
+using Xunit;
+
+// J24 asset bundles through the project's own chain (ProjectVersionHandler → AbTypeVersion → LocalAssetBundleManifest →
+// ResourcesManager/AssetBundleInfo → DownloadManager), on the engine's WWW and AssetBundle stand-ins and the server's CDN.
+public class EngineRestTests
+{
+    static ResourcesManager BootedResources()
+    {
+        App.Boot();
+        Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded), "the App dependency manifest never loaded");
+        return AvatarManager.Manager<ResourcesManager>();
+    }
+
+    static T Load<T>(ResourcesManager res, string name) where T : Object
+    {
+        T asset = null;
+        bool answered = false;
+        res.LoadAsset<T>(name, (obj, ab) => { asset = obj; answered = true; });
+        Assert.True(App.StepUntil(() => answered), "the bundle load of " + name + " never answered");
+        return asset;
+    }
+
+    [Fact]
+    public void TheVersionFileAndManifestLeadToADownloadedLoadedAndUnloadedBundle()
+    {
+        var res = BootedResources();
+        // the server's version list is saved, and the App manifest named for that version is on disk
+        Assert.Contains("res/App=1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
+        string root = AvatarManager.Manager<DownloadManager>().ProjectRootABUrl;
+        Assert.True(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
+        Assert.Equal("car_ab", res.ReturnRealName("Car"));
+
+        var car = Load<GameObject>(res, "car");
+        Assert.Equal("Car", car.name);
+        Assert.True(File.Exists(AssetBundlePathUtils.GetLocalAbPath("car_ab", "App")));
+        Assert.Contains(App.Server.Log, p => p.EndsWith("/files/NewAssetBundle/Android/App/car_ab"));
+
+        res.UnloadBundle("car", true);
+        Assert.True(App.StepUntil(() => res.GetLoadedAssetBundle("car_ab") == null), "the bundle stayed loaded");
+        Assert.True(car == null, "unloading the bundle left its asset alive");
+    }
+
+    [Fact]
+    public void ABundleStaysLoadedUntilEveryLoadOfItIsUnloaded()
+    {
+        var res = BootedResources();
+        var held = res.GetLoadedAssetBundle("clickbutton_ab");
+        int heldElsewhere = held == null ? 0 : held.RefCount;
+        var first = Load<AudioClip>(res, "clickbutton");
+        var second = Load<AudioClip>(res, "clickbutton");
+        Assert.Same(first, second);
+        Assert.Equal(heldElsewhere + 2, res.GetLoadedAssetBundle("clickbutton_ab").RefCount);
+
+        res.UnloadBundle("clickbutton", false);
+        App.Step(3);
+        Assert.NotNull(res.GetLoadedAssetBundle("clickbutton_ab"));
+        Assert.True(first != null);
+
+        res.UnloadBundle("clickbutton", false);
+        App.Step(3);
+        if (heldElsewhere == 0)
+        {
+            Assert.True(App.StepUntil(() => res.GetLoadedAssetBundle("clickbutton_ab") == null), "the bundle stayed loaded");
+            Assert.True(first == null);
+        }
+        else Assert.Equal(heldElsewhere, res.GetLoadedAssetBundle("clickbutton_ab").RefCount);
+    }
+}
