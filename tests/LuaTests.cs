@@ -47,6 +47,21 @@ public class LuaTests
     }
 
     [Fact]
+    public void ALuaListenerAddedTwiceRunsOnceAndStopsWhenRemoved()
+    {
+        var lua = Lua();
+        lua.DoString(@"
+            calls = 0
+            onPause = function(e) calls = calls + 1 end
+            EventManager.instance:AddListener(eSimpleEventID.AR_ApplicationPause, onPause)
+            EventManager.instance:AddListener(eSimpleEventID.AR_ApplicationPause, onPause)");
+        PlayerLoopStandIn.ApplicationPause(true);
+        lua.DoString("EventManager.instance:RemoveListener(eSimpleEventID.AR_ApplicationPause, onPause)");
+        PlayerLoopStandIn.ApplicationPause(true);
+        Assert.Equal(1, lua.DoString<int>("return calls"));
+    }
+
+    [Fact]
     public void NativeImCallbacksReachTheirLuaHandlers()
     {
         var lua = Lua();

@@ -21,11 +21,6 @@ public class OssManager : IManager
 
     private OSSConfig mConfig;
 
-    public bool IsReady
-    {
-        get { return mConfig != null; }
-    }
-
     public void Init()
     {
     }

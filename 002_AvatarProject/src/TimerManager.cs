@@ -140,18 +140,6 @@ public class TimerManager : IManager
         }
     }
 
-    public bool HasTimer(int seq)
-    {
-        for (int i = 0; i < mTimers.Count; i++)
-        {
-            if (mTimers[i].seq == seq && !mTimers[i].finished)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
-
     public void Init()
     {
     }
