@@ -1,11 +1,11 @@
 using System.IO;
-using System.Linq;
 using AvatarProject;
 using UnityEngine;
 using Xunit;
 
-// J24 asset bundles through the project's own chain (ProjectVersionHandler → AbTypeVersion → LocalAssetBundleManifest →
-// ResourcesManager/AssetBundleInfo → DownloadManager), on the engine's WWW and AssetBundle stand-ins and the server's CDN.
+// J24 asset bundles: the bundle a loaded manifest names is downloaded, loaded and unloaded (ref-counted) through the
+// project's own ResourcesManager/AssetBundleInfo/DownloadManager, on the engine's WWW and AssetBundle stand-ins and the
+// server's CDN. (Version files and manifest replacement are ResourcesTests'.)
 public class EngineRestTests
 {
     static ResourcesManager BootedResources()
@@ -25,19 +25,17 @@ public class EngineRestTests
     }
 
     [Fact]
-    public void TheVersionFileAndManifestLeadToADownloadedLoadedAndUnloadedBundle()
+    public void ABundleNamedByTheManifestIsDownloadedLoadedAndUnloadedWithItsAsset()
     {
         var res = BootedResources();
-        // the server's version list is saved, and the App manifest named for that version is on disk
-        Assert.Contains("res/App=1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
-        string root = AvatarManager.Manager<DownloadManager>().ProjectRootABUrl;
-        Assert.True(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
         Assert.Equal("car_ab", res.ReturnRealName("Car"));
 
+        string local = AssetBundlePathUtils.GetLocalAbPath("car_ab", "App");
+        bool alreadyOnDisk = File.Exists(local);
         var car = Load<GameObject>(res, "car");
         Assert.Equal("Car", car.name);
-        Assert.True(File.Exists(AssetBundlePathUtils.GetLocalAbPath("car_ab", "App")));
-        Assert.Contains(App.Server.Log, p => p.EndsWith("/files/NewAssetBundle/Android/App/car_ab"));
+        Assert.True(File.Exists(local));
+        if (!alreadyOnDisk) Assert.Contains(App.Server.Log, p => p.EndsWith("/files/NewAssetBundle/Android/App/car_ab"));
 
         res.UnloadBundle("car", true);
         Assert.True(App.StepUntil(() => res.GetLoadedAssetBundle("car_ab") == null), "the bundle stayed loaded");

@@ -53,15 +53,17 @@ public class FairyguiTests
     }
 
     [Fact]
-    public void AToastShowsItsTextUntilItsTransitionEndsThenHidesAndCallsBack()
+    public void AToastPlaysItsTransitionTheGivenNumberOfTimesBeforeItHidesAndCallsBack()
     {
         App.Boot();
         bool done = false;
-        Tips.Ins.Show("Saved", 1, 0f, () => done = true);
-        var toast = OnRoot(c => c.visible && c.GetChild("n1") != null && c.GetChild("n1").text == "Saved");
-        App.Step(3);
+        Tips.Ins.Show("Saved twice", 2, 0f, () => done = true);
+        var toast = OnRoot(c => c.visible && c.GetChild("n1") != null && c.GetChild("n1").text == "Saved twice");
+        // 2.5 s: past one play of the 2 s transition "t0", not past two
+        App.Step(75);
         Assert.False(done);
-        Assert.True(App.StepUntil(() => done, 120));
+        Assert.True(toast.visible);
+        Assert.True(App.StepUntil(() => done, 60));
         Assert.False(toast.visible);
     }
 }

@@ -25,11 +25,12 @@ public class ResourcesTests
     public void AFollowIsKeptAndReadBackInTheProfileUntilItIsUndone()
     {
         App.Boot();
+        int fans = Profile("10003").fansCount;
         Assert.Equal(200, Answer(new FollowRequest(true) { fUid = 10003 }).code);
         var followed = Profile("10003");
         Assert.Equal("Casey", followed.name);
         Assert.True(followed.followed);
-        Assert.Equal(1, followed.fansCount);
+        Assert.Equal(fans + 1, followed.fansCount);
 
         Assert.Equal(200, Answer(new FollowRequest(false) { fUid = 10003 }).code);
         Assert.False(Profile("10003").followed);
@@ -41,22 +42,32 @@ public class ResourcesTests
     }
 
     [Fact]
-    public void ANewAppVersionFetchesItsManifestAndDropsTheOldOne()
+    public void AFailedVersionFetchKeepsTheSavedListAndANewVersionReplacesTheManifest()
     {
         App.Boot();
         Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
         string root = AvatarManager.Manager<DownloadManager>().ProjectRootABUrl;
         string served = Path.Combine(App.Server.FilesDir, "version.txt");
         string versions = File.ReadAllText(served);
+        string saved = Path.Combine(Application.persistentDataPath, "version.txt");
         try
         {
+            // the version file can't be had: after DownloadManager's 3 attempts the saved list stays as it was
+            File.Delete(served);
+            int asked = App.Server.Log.Count(p => p.EndsWith("/version.txt"));
+            AbTypeVersion.TryToGetABAllAbTypeVersion();
+            Assert.True(App.StepUntil(() => App.Server.Log.Count(p => p.EndsWith("/version.txt")) == asked + 3));
+            App.Step(10);
+            Assert.Contains("res/App=1", File.ReadAllText(saved));
+            Assert.Equal("1", AbTypeVersion.GetProjectVersion("App"));
+
             File.WriteAllText(served, versions.Replace("res/App=1", "res/App=2"));
             AbTypeVersion.TryToGetABAllAbTypeVersion();
             Assert.True(App.StepUntil(() => App.Server.Log.Any(p => p.EndsWith("/App/assets/dependapp.bytes_2"))
                 && File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_2"))), "the new manifest was not fetched");
             Assert.False(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
             Assert.Equal("2", AbTypeVersion.GetProjectVersion("App"));
-            Assert.Contains("res/App=2", File.ReadAllText(Path.Combine(Application.persistentDataPath, "version.txt")));
+            Assert.Contains("res/App=2", File.ReadAllText(saved));
         }
         finally
         {
@@ -98,6 +109,7 @@ public class ResourcesTests
     [Fact]
     public void SavesComeBackFromPlayerPrefsAndFilesAndEncryptedOnesAreNotPlain()
     {
+        App.Boot(); // the run's working folder
         SaveDataHelper.SetString("res-test-plain", "hello", ESaveType.PlayerPrefs);
         Assert.Equal("hello", SaveDataHelper.GetString("res-test-plain", "", ESaveType.PlayerPrefs));
 

@@ -60,7 +60,7 @@ public class AvatarCreater : IManager
 
     /// <summary>
     /// Resolved lazily by matching the current user's uid and then cached, so later changes to the
-    /// user or to mAvatars are not seen until DestroyMainAvatar clears the cache.
+    /// user or to mAvatars are not seen until DestroyMainAvatar or RemoveAvatar clears the cache.
     /// </summary>
     public sAvatar MainAvatarProperty
     {
@@ -176,6 +176,8 @@ public class AvatarCreater : IManager
                     }
                 }
                 mAvatars[uid].go = null;
+                if (mAvatars[uid] == mMainAvatarProperty)
+                    mMainAvatarProperty = null;
                 mAvatars.Remove(uid);
             }
         }

@@ -323,7 +323,7 @@ class PersonBgScene : BaseScene
     public override void OnClose()
     {
         base.OnClose();
-        AnimCom.ResetAnim();
+        AnimCom?.ResetAnim(); // null when closed before the avatar came (OpenAfterDressOver)
         NativeMsgManager.Instance.OnBackPress.Remove(OnBackPressed);
         ClearData();
         EventManager.instance.RemoveListener<DressOverEvent>(OnDressOver);

@@ -44,7 +44,8 @@ public class ProjectVersionHandler
         string versionUrl = string.Format("{0}/version.txt?a={1}", DownloadManager.OssRootURL , CommonTools.GetTimeStamp(DateTime.Now));
         AvatarManager.Manager<DownloadManager>().StartDownload(versionUrl, -1, (www, loadedURL, version) =>
         {
-            WriteProjectVersion(Encoding.UTF8.GetString(www.bytes));
+            if (string.IsNullOrEmpty(www.error))
+                WriteProjectVersion(Encoding.UTF8.GetString(www.bytes));
             if (callBack != null)
                 callBack();
         }, "", false);

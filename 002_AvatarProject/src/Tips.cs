@@ -60,9 +60,12 @@ public class Tips
         {
             mainView.GetChild("n1").text = content;
         }
+        // Each toast hides its own view: mainView already names the next one when an earlier
+        // toast ends.
+        var view = mainView;
         baseOnComplete = () =>
         {
-            mainView.visible = false;
+            view.visible = false;
             onComplete?.Invoke();
         };
         t.Play(times, delay, baseOnComplete);

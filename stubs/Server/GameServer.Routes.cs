@@ -29,12 +29,16 @@ namespace ServerStandIn
             Route("/sys/unity/res", r => Ok(new Dictionary<string, object> { ["url"] = Url + "/files/", ["ver"] = (string)Catalog["resVersion"] }));
             Route("/sys/def/avatar", r => Ok(Catalog["defaultAvatars"][r.Form.TryGetValue("gender", out var g) && g == "0" ? "0" : "1"].ToJson()));
 
-            Route("/user/profile/detail", r => Ok(Profile(r.Form.TryGetValue("uid", out var uid) ? uid : r.Uid, r.Uid)));
-            Route("/user/profile/edit", r => Ok(Save(r)));
-            Route("/user/name/check", r => users.Values.Any(u => u.Keys.Contains("name") && (string)u["name"] == (r.Form.TryGetValue("name", out var n) ? n : null)) ? Fail(500, "用户名已存在") : Ok());
-            Route("/user/avatar/save", r => Ok(Save(r)));
-            Route("/user/dress/edit", r => Ok(Save(r)));
-            Route("/user/pose/edit", r => Ok(Save(r)));
+            Route("/user/profile/detail", r =>
+            {
+                var uid = r.Form.TryGetValue("uid", out var asked) && asked != "" ? asked : r.Uid;
+                return uid != r.Uid && !users.ContainsKey(uid) ? Fail(500, "用户不存在") : Ok(Profile(uid, r.Uid));
+            });
+            Route("/user/profile/edit", r => Save(r));
+            Route("/user/name/check", r => users.Values.Any(u => (string)u["uid"] != r.Uid && u.Keys.Contains("name") && (string)u["name"] == (r.Form.TryGetValue("name", out var n) ? n : null)) ? Fail(500, "用户名已存在") : Ok());
+            Route("/user/avatar/save", r => Save(r));
+            Route("/user/dress/edit", r => Save(r));
+            Route("/user/pose/edit", r => Save(r));
             Route("/user/batch/random", r =>
             {
                 int count = r.Form.TryGetValue("count", out var c) ? int.Parse(c) : 1;
@@ -55,6 +59,10 @@ namespace ServerStandIn
             Route("/urge/lottery/awardList", r => Ok(Lottery(r)?["awards"].Cast<JsonData>().Select(a => Owned(a, r.Uid)).ToList() ?? new List<JsonData>()));
             Route("/urge/lottery/draw", r => Draw(r));
 
+            // the sticker service (SMManager, SDKConfig.SMUrl): hot list and keyword search over catalog.json's stickers
+            Route("/v1/hot", r => Stickers(r, s => true));
+            Route("/v1/search", r => Stickers(r, s => r.Form.TryGetValue("keyword", out var word) && s["tags"].Cast<JsonData>().Any(t => ((string)t).IndexOf(word, StringComparison.OrdinalIgnoreCase) >= 0)));
+
             // object-store upload credentials (OssManager.InitUnityPati): fresh for each ask, valid for an hour
             Route("/oss/sts", r => new Dictionary<string, object>
             {
@@ -69,6 +77,68 @@ namespace ServerStandIn
                 ["agoraRtcToken"] = "rtc-" + room + "-" + r.Uid + "-" + Guid.NewGuid().ToString("N"),
                 ["rcImToken"] = "im-" + r.Uid + "-" + Guid.NewGuid().ToString("N")
             }) : Fail(400, "参数无效"));
+
+            // notices (DynamicMessgeScene): the user's notices newest first, 'limit' a page; loadType 1 = older than
+            // startId (none: from the newest), 2 = newer than startId; read status set by /notice/update/status is kept
+            Route("/notice/list", r => Notices(r));
+            Route("/notice/update/status", r => NoticeStatus(r));
+        }
+
+        object Notices(ServerRequest r)
+        {
+            int limit = r.Form.TryGetValue("limit", out var l) && int.TryParse(l, out var n) && n > 0 ? n : 10;
+            bool newer = r.Form.TryGetValue("loadType", out var t) && t == "2";
+            int start = 0;
+            bool paged = r.Form.TryGetValue("startId", out var s) && int.TryParse(s, out start);
+            var mine = Catalog["notices"].Cast<JsonData>().Where(x => (string)x["to"] == r.Uid).OrderByDescending(x => (int)x["id"]);
+            var page = (paged ? mine.Where(x => newer ? (int)x["id"] > start : (int)x["id"] < start) : mine).ToList();
+            var answer = Ok(page.Take(limit).Select(x =>
+            {
+                var u = User((string)x["sender"]);
+                var notice = JsonMapper.ToObject(Text(x));
+                notice.Remove("to");
+                notice["sender"] = ToData(new Dictionary<string, object>
+                {
+                    ["uid"] = int.Parse((string)u["uid"]), ["name"] = u["name"], ["icon"] = u["icon"], ["gender"] = u["gender"], ["birth"] = u["birth"],
+                    ["province"] = u["province"], ["city"] = u["city"], ["sign"] = u["sign"], ["bgColor"] = u["bgColor"]
+                });
+                if ((string)x["moment"]["image"] != "") notice["moment"]["image"] = Url + "/files/" + (string)x["moment"]["image"];
+                return notice;
+            }).ToList());
+            answer["more"] = page.Count > limit;
+            return answer;
+        }
+
+        /// <summary>Sets 'status' on each of the user's notices named by the repeated 'ids' form field.</summary>
+        object NoticeStatus(ServerRequest r)
+        {
+            if (!r.Form.TryGetValue("status", out var st) || !int.TryParse(st, out var status)) return Fail(400, "参数无效");
+            var ids = System.Text.Encoding.UTF8.GetString(r.Body ?? new byte[0]).Split('&').Select(p => p.Split('=', 2))
+                .Where(kv => kv.Length == 2 && kv[0] == "ids").Select(kv => kv[1]).ToHashSet();
+            if (r.Form.TryGetValue("ids", out var last)) ids.Add(last);
+            foreach (JsonData x in Catalog["notices"])
+                if ((string)x["to"] == r.Uid && ids.Contains(((int)x["id"]).ToString())) x["status"] = status;
+            return Ok();
+        }
+
+        /// <summary>A page (offset, limit) of the matching stickers, in the sticker service's own answer shape.</summary>
+        object Stickers(ServerRequest r, Func<JsonData, bool> match)
+        {
+            int offset = r.Form.TryGetValue("offset", out var o) && int.TryParse(o, out var oi) ? oi : 0;
+            int limit = r.Form.TryGetValue("limit", out var l) && int.TryParse(l, out var li) ? li : 20;
+            var all = Catalog["stickers"].Cast<JsonData>().Where(match).ToList();
+            var page = all.Skip(offset).Take(limit).Select(s => new Dictionary<string, object>
+            {
+                ["id"] = (string)s["id"],
+                ["thumb"] = new Dictionary<string, object> { ["gif"] = (string)s["gif"], ["webp"] = "" },
+                ["origin"] = new Dictionary<string, object> { ["gif"] = (string)s["gif"], ["webp"] = "" }
+            }).ToList();
+            return new Dictionary<string, object>
+            {
+                ["meta"] = new Dictionary<string, object> { ["status"] = 200, ["msg"] = "ok" },
+                ["pagination"] = new Dictionary<string, object> { ["totalCount"] = all.Count, ["totalPage"] = limit > 0 ? (all.Count + limit - 1) / limit : 0, ["count"] = page.Count, ["offset"] = offset },
+                ["data"] = page
+            };
         }
 
         public static Dictionary<string, object> Fail(int code, string message) => new Dictionary<string, object> { ["code"] = code, ["message"] = message };
@@ -77,7 +147,7 @@ namespace ServerStandIn
         {
             if (!users.TryGetValue(uid, out var u))
             {
-                u = JsonMapper.ToObject("{\"uid\":\"" + uid + "\",\"name\":\"\",\"gender\":1,\"material\":{\"uid\":" + (int.TryParse(uid, out var n) ? n : 0) + "}}");
+                u = JsonMapper.ToObject("{\"uid\":\"" + uid + "\",\"name\":\"\",\"gender\":1,\"birth\":0,\"province\":\"\",\"city\":\"\",\"desc\":\"\",\"sign\":\"\",\"icon\":\"\",\"face\":\"\",\"dress\":\"\",\"pose\":\"\",\"tex\":\"\",\"figure\":\"\",\"bgColor\":\"\",\"initState\":0,\"material\":{\"uid\":" + (int.TryParse(uid, out var n) ? n : 0) + "}}");
                 users[uid] = u;
             }
             return u;
@@ -92,18 +162,45 @@ namespace ServerStandIn
             return profile;
         }
 
-        /// <summary>Keeps each posted field: profile fields on the user, the rest on its material.</summary>
-        JsonData Save(ServerRequest r)
+        /// <summary>
+        /// Keeps each posted field: profile fields on the user, the rest on its material. Priced catalogue items the
+        /// saved look wears and the user does not own yet are bought with its coins (too few coins: code 400202,
+        /// nothing kept); a number field that is not a number is refused.
+        /// </summary>
+        object Save(ServerRequest r)
         {
             var user = User(r.Uid);
+            foreach (var key in new[] { "gender", "birth" })
+                if (r.Form.TryGetValue(key, out var number) && !int.TryParse(number, out _)) return Fail(400, "参数无效");
+            var worn = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (var kv in r.Form)
+            {
+                // a field's value, or the strings of a JSON look (dress), each also without a "_000"-like suffix
+                foreach (var value in kv.Value.TrimStart().StartsWith("{") ? System.Text.RegularExpressions.Regex.Matches(kv.Value, "\"([^\"]*)\"").Select(m => m.Groups[1].Value) : new[] { kv.Value })
+                {
+                    worn.Add(value);
+                    if (value.Contains('_')) worn.Add(value.Substring(0, value.IndexOf('_')));
+                }
+            }
+            if (!owned.TryGetValue(r.Uid, out var mine)) owned[r.Uid] = mine = new HashSet<string>();
+            var toBuy = Materials(r.Uid).Where(m => (int)m["price"] > 0 && !IsTrue(m["has"]) && !mine.Contains((string)m["key"]) && worn.Contains((string)m["key"])).ToList();
+            int cost = toBuy.Sum(m => (int)m["price"]);
+            if (cost > 0)
+            {
+                if (Deposit(r.Uid) < cost) return Fail(400202, "金币不足");
+                deposits[r.Uid] -= cost;
+                foreach (var m in toBuy) mine.Add((string)m["key"]);
+            }
             foreach (var kv in r.Form)
             {
                 if (kv.Key == "uid" || kv.Key == "token") continue;
                 if (ProfileKeys.Contains(kv.Key)) user[kv.Key] = kv.Key == "gender" || kv.Key == "birth" ? (JsonData)int.Parse(kv.Value) : kv.Value;
                 else user["material"][kv.Key] = kv.Value;
             }
-            return Profile(r.Uid, r.Uid);
+            return Ok(Profile(r.Uid, r.Uid));
         }
+
+        static bool IsTrue(JsonData value) => value.IsBoolean ? (bool)value : value.IsInt && (int)value != 0;
 
         object Follow(ServerRequest r, bool follow)
         {

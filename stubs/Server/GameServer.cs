@@ -240,7 +240,7 @@ namespace ServerStandIn
 
         /// <summary>
         /// The dependency manifest bundle of a bundle type (<c>NewAssetBundle/Android/&lt;Type&gt;/assets/depend&lt;type&gt;.bytes_&lt;ver&gt;</c>),
-        /// made from the bundle files under that type's folder: one <c>key:dep;dep</c> line each, the deps read from a
+        /// made from the bundle files under that type's folder: one <c>key:dep;dep</c> line each (a bare key without deps), the deps read from a
         /// <c># deps: a;b</c> line of the bundle file.
         /// </summary>
         string DependManifest(string file)
@@ -259,7 +259,8 @@ namespace ServerStandIn
                 string deps = "";
                 foreach (var line in File.ReadLines(bundle))
                     if (line.StartsWith("# deps:")) deps = line.Substring(7).Trim();
-                lines.Add(key + ":" + deps);
+                // a bundle without dependencies is a bare key (LocalAssetBundleManifest reads "key:" as one empty dependency)
+                lines.Add(deps == "" ? key : key + ":" + deps);
             }
             lines.Sort(StringComparer.Ordinal);
             return "#AvatarBundle 1\ndepend" + abType + "\tTextAsset\ttext:" + string.Join("\\n", lines) + "\n";

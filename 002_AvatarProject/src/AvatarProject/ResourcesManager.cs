@@ -294,7 +294,6 @@ namespace AvatarProject
 			if (string.IsNullOrEmpty(abName))
 			{
 				DebugHelper.LogError(string.Format("LoadAssetBundle abName is IsNullOrEmpty"));
-System.Console.WriteLine("PROBESTACK " + System.Environment.StackTrace);
 
 				completehandler.Invoke(null);
 				return;

@@ -443,17 +443,22 @@ namespace AvatarProject
             AvatarManager.Manager<AvatarCreater>().FaceRecgnizeOn = false;
             //魔法电影场景关闭时,释放录屏管理器ReleaseRECManager
             AvatarManager.Manager<FantasticShowManager>().ReleaseRECManager();
-            // The render image must stop rendering before it is disposed.
-            m_renderImg.EndRender();
-            m_renderImg.Dispose();
-            m_commonPage.Clear();
-            m_musicPage.Clear();
-            m_actionPage.Clear();
-            m_videoRECPage.Clear();
-            m_virtualBgPage.Clear();
-            m_textEffectPage.Clear();
+            // The render image must stop rendering before it is disposed. Both it and the pages'
+            // content exist only once the avatar was shown (showAllPage).
+            if (m_renderImg != null)
+            {
+                m_renderImg.EndRender();
+                m_renderImg.Dispose();
+                m_commonPage.Clear();
+                m_musicPage.Clear();
+                m_actionPage.Clear();
+                m_videoRECPage.Clear();
+                m_virtualBgPage.Clear();
+                m_textEffectPage.Clear();
+            }
 
             //防止前后场景切换产生错误
+            m_renderImg = null;
             m_commonPage = null;
             m_actionPage = null;
             m_musicPage = null;

@@ -32,6 +32,16 @@ namespace BumperCar
             }
         }
 
+        /// <summary>The agent lets go before the car is released, so its tree stops driving at once.</summary>
+        public override void Release()
+        {
+            if (mAgent != null)
+            {
+                mAgent.Dead();
+            }
+            base.Release();
+        }
+
         public override void Die()
         {
             base.Die();

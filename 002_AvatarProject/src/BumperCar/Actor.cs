@@ -365,7 +365,7 @@ namespace BumperCar{
             Release();
         }
         
-        public void Release(){
+        public virtual void Release(){
             if (mActorShadowRes != null)
             {
                 GameManager.GetGameSystem<GameResourcesManager>().Release(mActorShadowRes);

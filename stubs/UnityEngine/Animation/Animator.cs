@@ -97,7 +97,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Keeps the controller, parameters, layer weights and the state last played per layer. On the base layer a played
-    /// state or a trigger runs the clip last put into the override controller; each frame after Update its time
+    /// state, or a trigger when that clip is not already running, runs the clip last put into the override controller; each frame after Update its time
     /// advances by deltaTime × speed and the clip's AnimationEvents whose time is passed call their function on the
     /// scripts of this GameObject, as Unity does. No pose is sampled.
     /// </summary>
@@ -150,10 +150,12 @@ namespace UnityEngine
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
 
+        /// <summary>A trigger starts the clip last put into the controller, if it is not the one already running.</summary>
         public void SetTrigger(int id)
         {
             triggers.Add(id);
-            StartClip(0f);
+            var over = runtimeAnimatorController as AnimatorOverrideController;
+            if (over != null && over.LastOverride != clip) StartClip(0f);
         }
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
