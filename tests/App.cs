@@ -1,10 +1,25 @@
 // Boots the app once per test run as the start does (server stand-in, boot scene, player loop) and steps frames.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ServerStandIn;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+// the app is one process-wide state, so every run takes the tests in the same order
+[assembly: TestCollectionOrderer("ByName", "Tests")]
+[assembly: TestCaseOrderer("ByName", "Tests")]
+
+public class ByName : ITestCollectionOrderer, ITestCaseOrderer
+{
+    // the boot's tests first, as the app starts
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections) =>
+        collections.OrderBy(c => c.DisplayName.EndsWith(" BootTests") ? 0 : 1).ThenBy(c => c.DisplayName, StringComparer.Ordinal);
+    public IEnumerable<T> OrderTestCases<T>(IEnumerable<T> cases) where T : ITestCase => cases.OrderBy(c => c.TestMethod.Method.Name, StringComparer.Ordinal);
+}
 
 public static class App
 {

@@ -32,8 +32,14 @@ public class BootTests
         Assert.Equal(DebugHelper.LogLevel.Error, DebugHelper.CurLevel);
         DebugHelper.CurLevel = DebugHelper.LogLevel.Max;
 
-        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)SceneData.ESceneName.PersonBg + "}");
+        // opened from the host's homepage, the screen's back press goes back to the host
+        int backs = AndroidHostStandIn.CallsTo("onBackPressed").Count;
+        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)SceneData.ESceneName.PersonBg + ",\"fromScene\":" + (int)SceneData.NativeSceneName.homePage + "}");
         var scenes = AvatarManager.Manager<SceneManager>();
         Assert.True(App.StepUntil(() => scenes.CurrentOpenType == SceneData.ESceneName.PersonBg));
+        App.Step(60);
+        AndroidHostStandIn.SendToUnity("onBackPressed");
+        Assert.True(App.StepUntil(() => AndroidHostStandIn.CallsTo("onBackPressed").Count > backs));
+        Assert.NotEqual(SceneData.ESceneName.PersonBg, scenes.CurrentOpenType);
     }
 }

@@ -20,9 +20,9 @@ public class ScreensTests
     }
 
     /// <summary>The host's switchScene message, as the Android app sends it.</summary>
-    static void SwitchFromHost(SceneData.ESceneName scene)
+    static void SwitchFromHost(SceneData.ESceneName scene, int uid = 10001)
     {
-        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)scene + ",\"uid\":10001,\"fromScene\":0}");
+        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)scene + ",\"uid\":" + uid + ",\"fromScene\":0}");
         Assert.True(App.StepUntil(() => Scenes.CurrentOpenType == scene), scene + " did not open");
     }
 

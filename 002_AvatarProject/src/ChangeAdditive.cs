@@ -170,7 +170,7 @@ public class ChangeAdditive : Change
             // An explicitly set colour wins over the menu colour and is applied to any actor.
             if (hairColor != Color.clear)
             {
-                Renderer renderer = obj.GetComponentInChildren<Renderer>();
+                Renderer renderer = obj.GetComponentInChildren<Renderer>(true);
                 Material[] mats = renderer.materials;
                 for (int i = 0; i < mats.Length; i++)
                 {
@@ -184,7 +184,7 @@ public class ChangeAdditive : Change
             {
                 if (Actor.CompareTag("Player"))
                 {
-                    Renderer renderer = obj.GetComponentInChildren<Renderer>();
+                    Renderer renderer = obj.GetComponentInChildren<Renderer>(true);
                     Material[] mats = renderer.materials;
                     for (int i = 0; i < mats.Length; i++)
                     {

@@ -92,8 +92,8 @@ namespace FairyGUI
         // ------------------------------------------------------------------------------------------ urls
 
         /// <summary>
-        /// "ui://Package/Item" for an item url given by name or by id ("ui://" + package id + item id);
-        /// null when it names no loaded item.
+        /// "ui://Package/Item" for an item url given by name ("ui://Package/Item", "//Package/Item") or by id
+        /// ("ui://" + package id + item id); null when it names no loaded item.
         /// </summary>
         internal static string NormalizeURL(string url)
         {
@@ -106,12 +106,14 @@ namespace FairyGUI
         static bool ResolveURL(string url, out string pkgName, out string resName)
         {
             pkgName = resName = null;
-            if (string.IsNullOrEmpty(url) || !url.StartsWith("ui://"))
+            // As FairyGUI does, the url is read from its "//", so "//Package/Item" names the item too.
+            int at = string.IsNullOrEmpty(url) ? -1 : url.IndexOf("//");
+            if (at == -1)
                 return false;
-            int pos = url.IndexOf('/', 5);
+            int pos = url.IndexOf('/', at + 2);
             if (pos != -1)
             {
-                pkgName = url.Substring(5, pos - 5);
+                pkgName = url.Substring(at + 2, pos - at - 2);
                 resName = url.Substring(pos + 1);
                 return true;
             }

@@ -164,7 +164,7 @@ namespace ServerStandIn
 
         /// <summary>
         /// Keeps each posted field: profile fields on the user, the rest on its material. Priced catalogue items the
-        /// saved look wears and the user does not own yet are bought with its coins (too few coins: code 400202,
+        /// saved look wears that the user neither owns nor already wears are bought with its coins (too few coins: code 400202,
         /// nothing kept); a number field that is not a number is refused.
         /// </summary>
         object Save(ServerRequest r)
@@ -183,6 +183,9 @@ namespace ServerStandIn
                 }
             }
             if (!owned.TryGetValue(r.Uid, out var mine)) owned[r.Uid] = mine = new HashSet<string>();
+            // what the user already wears (its starting look included) is paid for
+            var current = user.ToJson();
+            foreach (var m in Materials(r.Uid)) if (current.Contains("\"" + (string)m["key"])) mine.Add((string)m["key"]);
             var toBuy = Materials(r.Uid).Where(m => (int)m["price"] > 0 && !IsTrue(m["has"]) && !mine.Contains((string)m["key"]) && worn.Contains((string)m["key"])).ToList();
             int cost = toBuy.Sum(m => (int)m["price"]);
             if (cost > 0)

@@ -1,0 +1,273 @@
+// Avatar build, face file, textures (issue 8: J19, J20, J21), face pinch and dress-up screens (issue 9: J06, J07),
+// and the bone, dress and colour rules they rest on.
+using System.Linq;
+using AvatarProject;
+using FairyGUI;
+using Google.Protobuf;
+using UnityEngine;
+using Xunit;
+
+public class AvatarTests
+{
+    // as the avatar screens do: the user's avatar is asked for only when there is none
+    static sAvatar MainAvatar()
+    {
+        App.Boot();
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        if (creater.MainAvatar != null)
+            return creater.MainAvatarProperty;
+        sAvatar got = null;
+        creater.GetAvatar(EAvatarType.APP_AVATAR, s => got = s);
+        Assert.True(App.StepUntil(() => got != null && creater.IsDressLoadedOver, 900), "the main avatar was not built");
+        return got;
+    }
+
+    [Fact]
+    public void J19_GetAvatarGivesAPooledAvatarOnceItsDressIsOver()
+    {
+        App.Boot();
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        var overs = new System.Collections.Generic.List<GameObject>();
+        EventManager.EventDelegate<DressOverEvent> onOver = e => overs.Add(e.AvatarObj);
+        EventManager.instance.AddListener(onOver);
+        sAvatar got = null;
+        creater.GetAvatar(EAvatarType.APP_AVATAR, s => got = s, "10002");
+        Assert.True(App.StepUntil(() => got != null, 900), "GetAvatar never called back");
+        App.Step(30);
+        EventManager.instance.RemoveListener(onOver);
+
+        Assert.NotNull(got.go.transform.Find("body").GetComponent<SkinnedMeshRenderer>());
+        Assert.NotNull(got.go.transform.FindChildWithName("nose_01_p_L"));
+        // the dress of one avatar is over once, after all its parts have loaded
+        Assert.Equal(1, overs.Count(o => o == got.go));
+        creater.RemoveAvatar("10002");
+    }
+
+    [Fact]
+    public void AfterTheUsersAvatarIsRemovedGetAvatarBuildsANewMainAvatar()
+    {
+        var old = MainAvatar().go;
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        // as a video call's Reset removes the user's expression avatar
+        creater.RemoveAvatar(AvatarManager.instance.UserInfo.uid.ToString());
+        App.Step();
+        Assert.True(creater.MainAvatar == null);
+        var again = MainAvatar();
+        Assert.NotSame(old, again.go);
+        Assert.Same(again.go, creater.MainAvatar);
+    }
+
+    [Fact]
+    public void J20_TheFaceFileRoundTripsMovesNamedBonesAndAnOutdatedOneIsReplacedByTheDefault()
+    {
+        var go = MainAvatar().go;
+        var nose = go.transform.FindChildWithName("nose_01_p_L");
+        var before = nose.localPosition;
+        nose.localPosition = new Vector3(0.01f, 0.02f, 0.03f);
+        PFDataManager.SaveBoneDataToPath(go.transform, AssetsDataPath.STBoneBytesData);
+        var bytes = PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData);
+        var data = PFDataManager.ReadProtoBufferData(bytes);
+        Assert.Equal(AbTypeVersion.GetAbTypeVersion("FaceData"), data.Verson);
+        Assert.Equal(0.02f, data.BoneCustomDataList.First(b => b.BoneName == "nose_01_p_L").PositionValue.Y, 4);
+
+        nose.localPosition = before;
+        PitchFaceManager.ChangeAvatarWithJson(go, bytes);
+        Assert.Equal(new Vector3(0.01f, 0.02f, 0.03f), nose.localPosition);
+
+        // an outdated face file is dropped and the default one downloaded in its place
+        data.Verson = "0";
+        bool done = false;
+        PFDataManager.JudgeFaceDataVersion(data.ToByteArray(), () => done = true);
+        Assert.True(App.StepUntil(() => done, 300), "the default face file never came");
+        var def = PFDataManager.ReadProtoBufferData(PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData));
+        Assert.Equal(AbTypeVersion.GetAbTypeVersion("FaceData"), def.Verson);
+        Assert.NotEqual(0.02f, def.BoneCustomDataList.First(b => b.BoneName == "nose_01_p_L").PositionValue.Y);
+        PitchFaceManager.ChangeAvatarWithJson(go, PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData));
+    }
+
+    [Fact]
+    public void J21_TexturesAndColoursLandOnTheAvatarsMaterialsAndTheGameAvatarIsMerged()
+    {
+        var go = MainAvatar().go;
+        var faceMat = AvatarTextureManager.instance.GetFaceTextureInMat(go, EMenuType.lipstick);
+        // the avatar was built wearing the user's makeup
+        string lipstick = AvatarTextureManager.instance[EMenuType.lipstick].TextureName;
+        Assert.False(string.IsNullOrEmpty(lipstick));
+        Assert.Equal(lipstick, faceMat.GetTexture(AvatarTexture.GetPropertyID(EMenuType.lipstick))?.name);
+        var tex = new Texture2D(8, 8) { name = "lipstick_test" };
+        AvatarTexture.ChangeTexture(go, EMenuType.lipstick, tex);
+        Assert.Same(tex, faceMat.GetTexture(AvatarTexture.GetPropertyID(EMenuType.lipstick)));
+        AvatarTexture.ChangeColor(go, EMenuType.lipstick, Color.red);
+        var body = go.transform.Find("body").GetComponent<SkinnedMeshRenderer>();
+        Assert.Equal(Color.red, body.materials[1].GetColor("_LipColor"));
+
+        // the gradient runs between the colours it is given
+        var grad = AvatarTexture.CreateTextureGradient(4, 8, "#FF0000-#0000FF");
+        var top = grad.GetPixel(0, 7);
+        var bottom = grad.GetPixel(0, 0);
+        Assert.True(top.r > 0.8f && top.b < 0.2f, "top " + top);
+        Assert.True(bottom.b > 0.8f && bottom.r < 0.2f, "bottom " + bottom);
+
+        // a game avatar's face and body textures are merged into new materials
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        creater.RegieelroLor(EAvatarType.GAME_AVATAR, null);
+        App.Step(30);
+        sAvatar game = null;
+        creater.GetAvatar(EAvatarType.GAME_AVATAR, s => game = s, "10003");
+        Assert.True(App.StepUntil(() => game != null, 600), "no game avatar");
+        Assert.True(App.StepUntil(() => game.go.transform.Find("body").GetComponent<SkinnedMeshRenderer>().sharedMaterials.All(m => m != null && m.GetTexture("_Blush") != null), 300), "not merged");
+    }
+
+    [Fact]
+    public void J06_ADragMovesABoneAndItsMirrorUndoRestoresAndSaveWritesTheFaceFile()
+    {
+        var main = MainAvatar().go;
+        var sm = AvatarManager.Manager<SceneManager>();
+        sm.SwitchScene(SceneData.ESceneName.FaceChangeScene, new FaceChangeScene.PitchFaceParam());
+        var scene = sm.GetPanel<FaceChangeScene>();
+        Assert.True(App.StepUntil(() => scene != null && scene.MIsRunning, 300), "the face pinch did not open");
+
+        var left = main.transform.FindChildWithName("nose_01_p_L");
+        var right = main.transform.FindChildWithName("nose_01_p_R");
+        float l0 = left.localPosition.x, r0 = right.localPosition.x;
+        EventManager.instance.Raise(new PF_RecordDragEvent { DataType = EModuleDataType.nose });
+        EventManager.instance.Raise(new PF_DragPointerEvent { Name = "nose_01_p_L", Delta = new Vector2(0.02f, 0f), SliderValue = 0.5f });
+        Assert.True(left.localPosition.x > l0, "the dragged bone did not move");
+        Assert.Equal(l0 - left.localPosition.x, right.localPosition.x - r0, 4);
+
+        EventManager.instance.Raise(eSimpleEventID.PitchFace_UndoDrag);
+        App.Step(10);
+        Assert.Equal(l0, left.localPosition.x, 4);
+        Assert.Equal(r0, right.localPosition.x, 4);
+
+        EventManager.instance.Raise(new PF_RecordDragEvent { DataType = EModuleDataType.nose });
+        EventManager.instance.Raise(new PF_DragPointerEvent { Name = "nose_01_p_L", Delta = new Vector2(0.03f, 0f), SliderValue = 0.7f });
+        float moved = left.localPosition.x;
+        PF_SaveDataToSvrEvent saved = null;
+        EventManager.EventDelegate<PF_SaveDataToSvrEvent> onSave = e => saved = e;
+        EventManager.instance.AddListener(onSave);
+        int logBefore = App.Server.Log.Count;
+        scene.CurrentCom.GetChild("SaveBtn").asButton.onClick.Call();
+        bool raised = App.StepUntil(() => saved != null, 300);
+        EventManager.instance.RemoveListener(onSave);
+        Assert.True(raised, "no save event");
+        var file = PFDataManager.ReadProtoBufferData(PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData));
+        Assert.Equal(moved, file.BoneCustomDataList.First(b => b.BoneName == "nose_01_p_L").PositionValue.X, 4);
+        // the face file goes up to the object store, then its address to the user's profile
+        Assert.Equal(EUploadDataType.OnlyFace, saved.type);
+        Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/avatar/save"), 300), "the face was not uploaded");
+    }
+
+    [Fact]
+    public void J07_APaidItemGoesInTheCartSavingThroughItSendsTheDressAndCancelKeepsTheSavedDress()
+    {
+        MainAvatar();
+        var sm = AvatarManager.Manager<SceneManager>();
+        var model = DressDataMgr.Instance.DressModel;
+        GList shirts = OpenDressUpOnShirts(sm);
+        // a shirt the user neither wears nor owns, with a price
+        var items = Enumerable.Range(0, shirts.numChildren).Select(i => shirts.GetChildAt(i)).ToList();
+        var paid = AvatarManager.Manager<BackDataMgr>().GetBackData(SERVERMATTYPE.SHIRT)
+            .First(d => !d.has && d.price > 0 && d.key != model.GetCurDressName("shirt") && items.Any(c => c.name == d.key));
+        var item = items.First(c => c.name == paid.key);
+        string tried = paid.key;
+        item.onClick.Call();
+        App.Step(60);
+        Assert.StartsWith(tried, WornShirt());
+        Assert.Equal(paid.price, ShoppingMgr.Instance.Cost());
+
+        // saving opens the cart; buying from it saves the dress to the server and leaves the screen
+        var screen = sm.GetPanel<AvatarChangeDress>();
+        screen.CurrentCom.GetChild("btnOK").asButton.onClick.Call();
+        App.Step(30);
+        GComponent cart = null;
+        for (int i = 0; i < GRoot.inst.numChildren; i++)
+            if (GRoot.inst.GetChildAt(i)?.asCom?.GetChild("SBWarning") != null) cart = GRoot.inst.GetChildAt(i).asCom;
+        Assert.True(cart.GetChild("SBWarning").visible, "the balance does not cover the cart");
+        cart.GetChild("SBWarning").asButton.onClick.Call();
+        Assert.True(App.StepUntil(() => !screen.MIsRunning, 600), "the saved dress-up did not close");
+        var stored = App.Server.Catalog["users"].Cast<LitJson.JsonData>().First(u => u["uid"].ToString() == "10001")["material"];
+        Assert.Equal(tried, (string)stored["shirt"]);
+        Assert.Equal(tried, model.GetCurDressName("shirt"));
+
+        // a try-on closed without saving goes back to the saved dress
+        shirts = OpenDressUpOnShirts(sm);
+        Enumerable.Range(0, shirts.numChildren).Select(i => shirts.GetChildAt(i)).First(c => c.name != tried).onClick.Call();
+        App.Step(60);
+        Assert.False(WornShirt().StartsWith(tried));
+        screen.CurrentCom.GetChild("btnClose").onClick.Call();
+        Assert.True(App.StepUntil(() => !screen.MIsRunning, 600), "the dress-up did not close");
+        App.Step(60);
+        Assert.StartsWith(tried, WornShirt());
+        Assert.Equal(tried, model.GetCurDressName("shirt"));
+    }
+
+    static string WornShirt() => DressDataMgr.Instance.GetDressSkinnedMesh("shirt", "10001")[0].name;
+
+    // as the host opens it: switchScene with the tab to show
+    static GList OpenDressUpOnShirts(SceneManager sm)
+    {
+        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)SceneData.ESceneName.AvatarChangeDress + ",\"type\":\"shirt\",\"fromScene\":1005}");
+        Assert.True(App.StepUntil(() => sm.CurrentOpenType == SceneData.ESceneName.AvatarChangeDress && sm.GetPanel<AvatarChangeDress>().MIsRunning, 300), "the dress-up did not open");
+        App.Step(60);
+        var com = sm.GetPanel<AvatarChangeDress>().CurrentCom;
+        return com.GetChild("n19").asList.GetChildAt(com.GetController("c1").selectedIndex).asCom.GetChild("n2").asList;
+    }
+
+    [Fact]
+    public void BoneStrategiesMirrorRightBonesInvertInverseZAndRunEveryAxisOfACombinedType()
+    {
+        var strategy = new BoneTransformStrategy();
+        strategy.Init();
+        var origin = new BoneData("nose_01_p_L");
+        SetBoneTransParams Drag(string name, bool inverse, float value)
+        {
+            var bone = new BoneData(name) { Bone = new GameObject(name).transform };
+            var args = new SetBoneTransParams();
+            args.SetParams(bone, origin, new BoneHandlePoint { InverseMoveDir = inverse }, value);
+            return args;
+        }
+
+        var left = Drag("nose_01_p_L", false, 0.1f);
+        strategy.SetBoneTransform(EModifyType.MoveX | EModifyType.MoveY, left);
+        Assert.Equal(new Vector3(0.1f, 0.1f, 0f), left.BoneData.Bone.localPosition);
+
+        // a right-side bone moves mirrored in X; a point marked inverse moves back in Z
+        var right = Drag("nose_01_p_R", true, 0.1f);
+        strategy.SetBoneTransform(EModifyType.MoveX | EModifyType.MoveZ, right);
+        Assert.Equal(new Vector3(-0.1f, 0f, -0.1f), right.BoneData.Bone.localPosition);
+
+        var none = Drag("nose_01_p_N", false, 0.1f);
+        strategy.SetBoneTransform(EModifyType.None, none);
+        Assert.Equal(Vector3.zero, none.BoneData.Bone.localPosition);
+    }
+
+    [Fact]
+    public void TheGameAvatarMergeBlendsAHalfTransparentLayerOverTheOneBelow()
+    {
+        App.Boot();
+        Texture2D Layer(Color32 c)
+        {
+            var t = new Texture2D(8, 8);
+            t.SetPixels32(Enumerable.Repeat(c, 64).ToArray());
+            t.Apply();
+            return t;
+        }
+        var face = new Material(Shader.Find("Standard"));
+        face.SetTexture("_EyeLash", Layer(new Color32(200, 100, 50, 255)));
+        face.SetColor("_EyelashColor", Color.white);
+        face.SetTexture("_EyeBrowMap", Layer(new Color32(0, 0, 200, 128)));
+        face.SetColor("_EyebrowColor", Color.white);
+        var body = new Material(Shader.Find("Standard"));
+        var smr = new GameObject("merge-test").AddComponent<SkinnedMeshRenderer>();
+        Coroutines.Run(GameBodyTextureCombine.Combine(body, face, 8, 8, smr, "merge-test"));
+        Assert.True(App.StepUntil(() => smr.sharedMaterials.Length == 2, 60), "no merged materials");
+
+        // half of the blue layer over the orange one: (100, 50, 125), not a channel pushed to 255
+        var merged = ((Texture2D)smr.sharedMaterials[0].GetTexture("_Blush")).GetPixels32()[0];
+        Assert.InRange(merged.r, 98, 102);
+        Assert.InRange(merged.g, 48, 52);
+        Assert.InRange(merged.b, 123, 127);
+        GameBodyTextureCombine.RemoveDicMat("merge-test");
+    }
+}
