@@ -176,4 +176,32 @@ public class ScreensTests
         Assert.Contains("\"eventId\":" + (int)EAnalysisType.VirtualRecorderOpen, (string)call.Args[0]);
         Assert.Contains("unityVirtualRecorder", (string)call.Args[0]);
     }
+
+    [Fact]
+    public void AnotherUsersHomepageShowsTheServersProfileAndTheFollowButtonToggles()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.PersonAgeScene, 10002);
+            var com = Scenes.GetPanel<PersonAgeScene>().CurrentCom;
+            var name = com.GetChild("NameTxt").asTextField;
+            Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
+            var follow = com.GetChild("AttentionBtn").asButton;
+            var shown = follow.GetController("FollowDisplayController");
+            int before = shown.selectedIndex;
+
+            follow.onClick.Call();
+            Assert.True(App.StepUntil(() => shown.selectedIndex != before));
+            // unfollowing asks first: the confirm dialog's button sends it
+            follow.onClick.Call();
+            var confirm = GRoot.inst.GetChildren().OfType<GComponent>().Last(c => c.GetChild("func_btn") != null);
+            confirm.GetChild("func_btn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => shown.selectedIndex == before));
+        }
+        finally
+        {
+            Leave();
+        }
+    }
 }

@@ -40,6 +40,25 @@ public class LastMessage
     public bool self;
     public int status;
 }
+public class _UserInfo
+{
+    public string bgColor;
+    public long birth;
+    public string city;
+    public string desc;
+    public string dress;
+    public string face;
+    public bool focused;
+    public int gender;
+    public string icon;
+    public string name;
+    public string pose;
+    public string province;
+    public string sign;
+    public string tag;
+    public int uid;
+}
+
 /// <summary>
 /// A single chat message. msgType takes one of the MSG_TYPE constants below and status one of the
 /// MSG_STATUS constants.

@@ -143,11 +143,12 @@ class PersonBgScene : BaseScene
     }
 
     /// <summary>
-    /// Child 1 of each page dot is its highlight, and exactly one dot is lit.
+    /// Child 1 of each page dot is its highlight, and exactly one dot is lit. The dots exist only
+    /// once the presets loaded; closing earlier clears the pages (index -1) with none.
     /// </summary>
     void ChangePointColor(int index)
     {
-        for (int i = 0; i < points.Length; i++)
+        for (int i = 0; points != null && i < points.Length; i++)
         {
             if (i == index)
             {

@@ -1388,6 +1388,10 @@ namespace AvatarProject/*换装*/
                     return mLipstickColorID;
                 case EMenuType.eyelash:
                     return mEyelashColorID;
+                case EMenuType.eyelid:
+                    // Eyelid returns the texture ID `_EyeLid`, not a colour ID, so its colour is
+                    // written to that property.
+                    return mEyelidID;
                 case EMenuType.face:
                     return mBodyColorID;
                 case EMenuType.faceshadow:

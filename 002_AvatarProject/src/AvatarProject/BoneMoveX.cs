@@ -12,7 +12,7 @@ namespace AvatarProject
             {
                 return;
             }
-
+            
 
             mTrans = args.BoneData.Bone;
             mOriginPos = args.BoneOriginData.LocalPosition.X;

@@ -194,6 +194,7 @@ namespace AvatarProject
 
         public override void Dispose()
         {
+            NativeMsgManager.Instance.OnBackPress.Remove(OnBack);
             if (mRenderImage != null)
             {
                 mRenderImage.Dispose();

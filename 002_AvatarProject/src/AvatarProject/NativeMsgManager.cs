@@ -170,7 +170,7 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// Entering from source 1014 while a scene other than Home or None is open asks the host to
+        /// Entering from source 1014 while a scene other than LoadingScene or None is open asks the host to
         /// restart that scene. Leaving that login state replaces the user with an empty UserInfo,
         /// dropping its token.
         /// </summary>

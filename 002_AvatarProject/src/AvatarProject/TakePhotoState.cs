@@ -567,6 +567,7 @@ namespace AvatarProject
         {
             if (selector != null) selector.OnLoadedImage -= OnSeletedPhoto;
             EventManager.instance.RemoveListener<DressOverEvent>(OnAvatarDressOver);
+            NativeMsgManager.Instance.OnBackPress.Remove(OnBackClick);
         }
     }
 }
