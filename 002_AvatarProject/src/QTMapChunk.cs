@@ -53,9 +53,9 @@ public class QTMapChunk
     public static int BASE_DATA_SIZE = CHUNK_SIZE * CHUNK_SIZE * 3;
 
     /// <summary>
-    /// Seven UInt16 fields plus one mask byte: 7 * 2 + 1 = 14 bytes per interior node record.
+    /// Seven UInt16 fields plus one mask byte: 7 * 2 + 1 = 15 bytes per interior node record.
     /// </summary>
-    public static int SUBNODE_LEN = 14; //子节点长
+    public static int SUBNODE_LEN = 15; //子节点长
     /// <summary>
     /// Three UInt16 fields, one Int32 and one byte: 3 * 2 + 4 + 1 = 11 bytes per record.
     /// </summary>
@@ -164,7 +164,7 @@ public class QTMapChunk
                 int walkableCount = reader.ReadInt32();
                 int neighbourCount = reader.ReadInt32();
                 // For example, 10 sub nodes, 20 walkable nodes and 30 neighbours give 13 + 196608
-                // + 140 + 220 + 120 = 197101 bytes.
+                // + 150 + 220 + 120 = 197111 bytes.
                 int validDataLen = HEAD_SIZE +
                                    BASE_DATA_SIZE +
                                    subNodeCount * SUBNODE_LEN +

@@ -215,6 +215,8 @@ public class RecorderFactory
         switch (sta)
         {
             case REC_STATE.State_Default:
+            case REC_STATE.State_Remixed:
+            case REC_STATE.State_Remixed_Music:
                 mCurrentState = mDefaultState;
                 break;
             case REC_STATE.State_Playback:

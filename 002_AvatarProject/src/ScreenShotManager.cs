@@ -664,7 +664,12 @@ public class ScreenShotManager:IManager
             }
         }
 
-        UploadAllToSever();
+        // Without the special pose (the pose icons' first-install head and half body) there is no
+        // pos1.png: only the head and the still pose go up.
+        if (mShotInfoList.Exists(info => info.shotType == ScreenShotType.SpecialPos))
+            UploadAllToSever();
+        else
+            UploadHeadAndPosToSever();
     }
 
     string uid;

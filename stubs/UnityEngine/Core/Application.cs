@@ -55,7 +55,8 @@ namespace UnityEngine
         public static string persistentDataPath => Sub("persistent");
         public static string temporaryCachePath => Sub("cache");
         public static string dataPath => Sub("data");
-        public static string streamingAssetsPath => Sub("StreamingAssets");
+        // the app's shipped, read-only StreamingAssets: the Resources folder's StreamingAssets
+        public static string streamingAssetsPath => Resources.Root == null ? Sub("StreamingAssets") : Path.Combine(Resources.Root, "StreamingAssets");
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static bool isEditor => false;

@@ -88,6 +88,7 @@ namespace UnityEngine
             foreach (var mb in Live()) if (mb.m_Started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
             foreach (var mb in Live()) if (mb.m_Started && mb.isActiveAndEnabled) Call(mb, "Update");
             RunCoroutines(false);
+            Animator.TickAll(deltaSeconds); // animations advance between Update and LateUpdate, firing their events
             foreach (var mb in Live()) if (mb.m_Started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
             RunCoroutines(true);
             RunDestroys();
