@@ -10,7 +10,7 @@ public class BootTests
     public void BootAsksTheResourceVersionThenRegistersManagersScreensAndTheNativeInterface()
     {
         var manager = App.Boot();
-        Assert.Contains("/sys/unity/res", App.Server.Log);
+        lock (App.Server.Log) Assert.Contains("/sys/unity/res", App.Server.Log);
         Assert.Equal("1", manager.ServerABVersion);
         Assert.EndsWith("/files/NewAssetBundle/Android/", DownloadManager.DownloadRootUrl);
         Assert.IsType<AndroidMessageListener>(AndroidHostStandIn.UnityInterface);

@@ -1,0 +1,309 @@
+// The screens' jobs (issues 10-13): auto pinch behind the licence (J08), emoticon GIFs (J10), wonder camera (J12),
+// blind box (J15), web GIF playback (J25), analytics to the host (J26), video maker (J11), head and pose shots (J22).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using AvatarProject;
+using FairyGUI;
+using UnityEngine;
+using Xunit;
+
+public class ScreensTests
+{
+    static SceneManager Scenes => AvatarManager.Manager<SceneManager>();
+
+    /// <summary>Leaves the screen as the host's back does (to the loading scene), so the next test starts from there.</summary>
+    static void Leave()
+    {
+        NativeMsgManager.Instance.BackToNative();
+        App.Step(5);
+    }
+
+    /// <summary>The host's switchScene message, as the Android app sends it.</summary>
+    static void SwitchFromHost(SceneData.ESceneName scene, int uid = 10001)
+    {
+        AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)scene + ",\"uid\":" + uid + ",\"fromScene\":0}");
+        Assert.True(App.StepUntil(() => Scenes.CurrentOpenType == scene), scene + " did not open");
+    }
+
+    [Fact]
+    public void AutoPinchStopsAtTheRefusedLicenceAndSkipMakesTheDefaultAvatar()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.AutoPitchFaceScene);
+            var com = Scenes.GetPanel<AutoPitchFaceScene>().CurrentCom;
+            var takePhoto = com.GetChild("TakePhotoScene").asGroup;
+            Assert.True(App.StepUntil(() => takePhoto.visible));
+            Assert.Equal((int)STCommon.ResultCode.ST_E_INVALID_AUTH, STHumanActionManager.Instance.resultCode);
+
+            com.GetChildInGroup(takePhoto, "TakePhotoBtn").asButton.onClick.Call();
+            App.Step(30);
+            Assert.True(takePhoto.visible);
+            var createAvatar = com.GetChild("CreateAvatarScene");
+            Assert.False(createAvatar.visible);
+
+            // skip: the server's default dress, textures and face, saved as the user's bone file
+            if (File.Exists(AssetsDataPath.STBoneBytesData)) File.Delete(AssetsDataPath.STBoneBytesData);
+            com.GetChild("SkipBtn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => createAvatar.visible, 600), "the skip path did not reach the created avatar");
+            Assert.True(File.Exists(AssetsDataPath.STBoneBytesData));
+            Assert.False(takePhoto.visible);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void AnEmoticonIsRenderedToAGifOfItsFramesAndHandedToTheHostToSave()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.EmoticonShareScene);
+            var com = Scenes.GetPanel<EmoticonShareScene>().CurrentCom;
+            var list = com.GetChild("ContentList").asList;
+            Assert.True(App.StepUntil(() => list.numChildren > 0));
+            list.GetChildAt(0).onClick.Call();
+            App.Step(60);
+            string gif = EmoticonShareScene.GifInnerPath + string.Format(EmoticonShareScene.GifName, 0);
+            if (File.Exists(gif)) File.Delete(gif);
+            int calls = AndroidHostStandIn.Calls.Count;
+
+            com.GetChild("LocalSaveBtn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "saveGIF"), 900), "no GIF handed to the host");
+            Assert.True(File.Exists(gif));
+
+            // the action clip (2 s at 30 fps) is shot every second frame: 30 pictures in the GIF
+            List<UniGif.GifTexture> frames = null;
+            var decode = UniGif.GetTextureListCoroutine(File.ReadAllBytes(gif), (l, loop, w, h) => frames = l);
+            while (decode.MoveNext()) { }
+            Assert.Equal(30, frames.Count);
+            Assert.Equal(240, frames[0].m_texture2d.width);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheWonderCameraRecordsAVideoFileBetweenTwoTaps()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.WonderCameraScene);
+            var com = Scenes.GetPanel<WonderCameraScene>().CurrentCom;
+            App.Step(60);
+            string dir = AssetsDataPath.ARResPath;
+            var before = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.mp4").Length : 0;
+            var record = com.GetChild("btnRecord").asButton;
+
+            record.onClick.Call();
+            App.Step(40);
+            record.onClick.Call();
+            Assert.True(App.StepUntil(() => Directory.Exists(dir) && Directory.GetFiles(dir, "*.mp4").Length > before, 300), "no video written");
+            var video = Directory.GetFiles(dir, "*.mp4").OrderBy(File.GetLastWriteTime).Last();
+            Assert.True(new FileInfo(video).Length > 0);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ABlindBoxDrawShowsThePrizeAndTakesItsCost()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.SurpriseBoxScene);
+            var com = Scenes.GetPanel<SurpriseBoxScene>().CurrentCom;
+            var gold = com.GetChild("GoldenNum").asTextField;
+            Assert.True(App.StepUntil(() => com.GetChild("AwardList").asList.numItems > 0 && gold.text != ""));
+            int before = int.Parse(gold.text);
+            int cost = int.Parse(com.GetChild("CostGolden").asTextField.text);
+            App.Step(60); // the box model loads before it can be opened
+
+            com.GetChild("BtnOpen").asButton.onClick.Call();
+            var award = com.GetChild("AwardPanel").asCom;
+            if (before < cost)
+            {
+                // earlier tests may have spent the user's coins: too few coins show the tips, and nothing is drawn
+                Assert.True(com.GetChild("TipsPanel").visible);
+                App.Step(30);
+                Assert.False(award.visible);
+                Assert.Equal(before, int.Parse(gold.text));
+                return;
+            }
+            Assert.True(App.StepUntil(() => award.visible), "no prize shown");
+            Assert.NotEqual("", award.GetChild("LabelName").asTextField.text);
+            Assert.Equal(before - cost, int.Parse(gold.text));
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ADownloadedGifPlaysFrameByFrameOnItsLoader()
+    {
+        App.Boot();
+        var loader = new GLoader();
+        GRoot.inst.AddChild(loader);
+        AvatarManager.Manager<PictureManager>().SetPictureFromUrl("https://media.avatarcdn.example/image/gif/wave.gif", loader);
+
+        var shown = new HashSet<NTexture>();
+        App.StepUntil(() => { if (loader.texture != null) shown.Add(loader.texture); return shown.Count >= 3; }, 300);
+        Assert.True(shown.Count >= 3, "the GIF's frames did not play");
+        AvatarManager.Manager<PictureManager>().RemovePicture(loader);
+        GRoot.inst.RemoveChild(loader);
+    }
+
+    [Fact]
+    public void AnAnalyticsEventReachesTheHostStatsInterface()
+    {
+        App.Boot();
+        int calls = AndroidHostStandIn.Calls.Count;
+        UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.VirtualRecorderOpen, (int)SceneData.ESceneName.VirtualRecorder);
+        var call = AndroidHostStandIn.Calls.Skip(calls).Single(c => c.Method == "onEvent");
+        Assert.Contains("\"eventId\":" + (int)EAnalysisType.VirtualRecorderOpen, (string)call.Args[0]);
+        Assert.Contains("unityVirtualRecorder", (string)call.Args[0]);
+    }
+
+    [Fact]
+    public void AnotherUsersHomepageShowsTheServersProfileAndTheFollowButtonToggles()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.PersonAgeScene, 10002);
+            var com = Scenes.GetPanel<PersonAgeScene>().CurrentCom;
+            var name = com.GetChild("NameTxt").asTextField;
+            Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
+            var follow = com.GetChild("AttentionBtn").asButton;
+            var shown = follow.GetController("FollowDisplayController");
+            int before = shown.selectedIndex;
+
+            follow.onClick.Call();
+            Assert.True(App.StepUntil(() => shown.selectedIndex != before));
+            // unfollowing asks first: the confirm dialog's button sends it
+            follow.onClick.Call();
+            var confirm = GRoot.inst.GetChildren().OfType<GComponent>().Last(c => c.GetChild("func_btn") != null);
+            confirm.GetChild("func_btn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => shown.selectedIndex == before));
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void AClipRecordedInTheVideoMakerIsRemixedToAnMp4AndPublished()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.VirtualRecorder);
+            var recorder = Scenes.GetPanel<VirtualRecorder>();
+            Assert.True(App.StepUntil(() => recorder.m_videoRECPage != null), "the record tab was not built");
+            recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageRecordIndex).onClick.Call();
+            App.Step(10);
+            var record = recorder.CurrentCom.GetChild("RecordPanel").asCom.GetChild("record_btn");
+            record.onTouchBegin.Call();
+            App.Step(60);
+            record.onTouchEnd.Call();
+            App.Step(10);
+            Assert.Single(RecorderFactory.instance.MRecorderStruct.videoRECClipList);
+            int calls = AndroidHostStandIn.Calls.Count;
+
+            recorder.CurrentCom.GetChild("FinishBtn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "navigate"), 1500), "nothing published");
+            var publish = AndroidHostStandIn.Calls.Skip(calls).First(c => c.Method == "navigate");
+            string video = AvatarManager.Manager<FantasticShowManager>().videoUrl;
+            Assert.Contains(video, (string)publish.Args[1]);
+            Assert.True(new FileInfo(video).Length > 0);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheUsersOwnHomepageShootsTheMissingHeadAndPoseWritesAndUploadsThemAndSavesThePose()
+    {
+        App.Boot();
+        try
+        {
+            foreach (var f in new[] { AssetsDataPath.HeadTexLocalPath, AssetsDataPath.PoseTexLocalPath })
+                if (File.Exists(f)) File.Delete(f);
+            int logBefore = App.Server.Log.Count;
+            int calls = AndroidHostStandIn.Calls.Count;
+
+            SwitchFromHost(SceneData.ESceneName.PersonAgeScene);
+            Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/pose/edit"), 900), "the pose was not saved");
+            Assert.True(File.Exists(AssetsDataPath.HeadTexLocalPath) && File.Exists(AssetsDataPath.PoseTexLocalPath));
+            Assert.True(File.Exists(AssetsDataPath.PoseTexesLocalPath + "pos1.png"));
+            // the head went to the object store and the user's icon is its address
+            Assert.Contains("/HeadImages/", AvatarManager.instance.UserInfo.icon);
+            Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "refreshUserInfo")), "the host was not told to refresh");
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void ThePosePickerOpenedFromLuaShowsThePoseShotsAndPutsThePickedPoseOnTheAvatar()
+    {
+        App.Boot();
+        if (LuaClient.GetMainState() == null)
+        {
+            bool ready = false;
+            AvatarManager.GetInstance().LoadLuaMgr(() => ready = true);
+            Assert.True(App.StepUntil(() => ready), "LoadLuaMgr never called back");
+        }
+        // the picker is opened from the dress-up, over the user's avatar
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        if (creater.MainAvatar == null)
+        {
+            bool dressed = false;
+            EventManager.EventDelegate<DressOverEvent> onDressed = e => dressed |= e.AvatarObj.CompareTag("Player");
+            EventManager.instance.AddListener(onDressed);
+            creater.GetAvatar(EAvatarType.APP_AVATAR);
+            bool built = App.StepUntil(() => dressed, 900);
+            EventManager.instance.RemoveListener(onDressed);
+            Assert.True(built, "the main avatar was not dressed");
+        }
+        try
+        {
+            LuaClient.GetMainState().DoString(
+                "AvatarManager.Manager(typeof(AvatarProject.SceneManager)):SwitchScene(AvatarProject.SceneData.ESceneName.AvatarChangePose)");
+            Assert.True(App.StepUntil(() => Scenes.CurrentOpenType == SceneData.ESceneName.AvatarChangePose), "the pose picker did not open");
+            var com = Scenes.GetPanel<AvatarChangePose>().CurrentCom;
+            var list = com.GetChild("n13").asList;
+            Assert.True(App.StepUntil(() => list.numChildren > 1, 900), "no pose shots listed");
+            var item = list.GetChildAt(1).asButton;
+            Assert.NotNull(item.GetChild("icon").asLoader.texture);
+
+            list.onClickItem.Call(item);
+            var animator = creater.MainAvatar.GetComponent<Animator>();
+            Assert.True(App.StepUntil(() => animator.runtimeAnimatorController.animationClips.Any(c => c != null && c.name.Contains(item.name))), "the picked pose is not on the avatar");
+            com.GetChild("btnOK").onClick.Call();
+            Assert.True(App.StepUntil(() => !Scenes.IsContainPanel(SceneData.ESceneName.AvatarChangePose)), "OK did not close the picker");
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+}
