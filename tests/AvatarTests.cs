@@ -1,4 +1,5 @@
 // Avatar build, face file, textures (issue 8: J19, J20, J21), face pinch and dress-up screens (issue 9: J06, J07),
+// the expression relay (issue 12: J17),
 // and the bone, dress and colour rules they rest on.
 using System.Linq;
 using AvatarProject;
@@ -269,5 +270,37 @@ public class AvatarTests
         Assert.InRange(merged.g, 48, 52);
         Assert.InRange(merged.b, 123, 127);
         GameBodyTextureCombine.RemoveDicMat("merge-test");
+    }
+
+    [Fact]
+    public void J17_AnExpressionOnTheVoiceStreamSetsTheSendersAvatarsBlendShapesButNotFromTheUserItself()
+    {
+        App.Boot();
+        var creater = AvatarManager.Manager<AvatarCreater>();
+        sAvatar other = null;
+        creater.GetAvatar(EAvatarType.APP_AVATAR, s => other = s, "10004");
+        Assert.True(App.StepUntil(() => other != null, 900), "GetAvatar never called back");
+        var body = other.go.transform.Find("body").GetComponent<SkinnedMeshRenderer>();
+        var scene = AvatarManager.Manager<SceneManager>().GetPanel<ExpressionScene>();
+        Application.RequestUserAuthorization(UserAuthorization.WebCam);
+        scene.IsNeedOtherUserToMove = true;
+        AvatarManager.instance.ExpressionCom.SetExpState(true);
+        try
+        {
+            // as the other user's app sends it; the voice stream stand-in hands it back as received
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "70"}});
+            App.Step(2);
+            Assert.Equal(70f, body.GetBlendShapeWeight(5));
+
+            scene.SendExpressionData(AvatarManager.instance.UserInfo.uid.ToString(), 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "10"}});
+            App.Step(2);
+            Assert.Equal(70f, body.GetBlendShapeWeight(5));
+        }
+        finally
+        {
+            scene.IsNeedOtherUserToMove = false;
+            AvatarManager.instance.ExpressionCom.SetExpState(false);
+            creater.RemoveAvatar("10004");
+        }
     }
 }

@@ -81,16 +81,18 @@ public class LuaTests
     {
         string got = "";
         CallBackData clean = d => got += "cleanRemote;", getRemote = d => got += "getRemote;",
-            outgoing = d => got += "outgoing;", location = d => got += "location;";
+            outgoing = d => got += "outgoing;", location = d => got += "location;", received = d => got += "received;";
         RCEvent.cleanRemoteHistoryMessagesEvent += clean;
         RCEvent.getRemoteHistoryMessagesEvent += getRemote;
         RCEvent.insertOutgoingMessageEvent += outgoing;
         RCEvent.getRealTimeLocationCurrentStatusEvent += location;
+        RCEvent.setMessageReceivedStatusEvent += received;
         try
         {
             Listener().CommCallback("{\"callback\":\"cleanRemoteHistoryMessages\",\"data\":{}}");
             Listener().CommCallback("{\"callback\":\"insertOutgoingMessage\",\"data\":{}}");
-            Assert.Equal("cleanRemote;outgoing;", got);
+            Listener().CommCallback("{\"callback\":\"setMessageReceivedStatus\",\"data\":{}}");
+            Assert.Equal("cleanRemote;outgoing;received;", got);
         }
         finally
         {
@@ -98,6 +100,7 @@ public class LuaTests
             RCEvent.getRemoteHistoryMessagesEvent -= getRemote;
             RCEvent.insertOutgoingMessageEvent -= outgoing;
             RCEvent.getRealTimeLocationCurrentStatusEvent -= location;
+            RCEvent.setMessageReceivedStatusEvent -= received;
         }
     }
 

@@ -1,5 +1,7 @@
-// The screens' jobs (issues 10-13): auto pinch behind the licence (J08), emoticon GIFs (J10), wonder camera (J12),
-// blind box (J15), web GIF playback (J25), analytics to the host (J26), video maker (J11), head and pose shots (J22).
+// The screens' jobs (issues 10-13): auto pinch behind the licence (J08), profile background saved (J09, J23),
+// emoticon GIFs (J10), wonder camera (J12),
+// AR cameras (J13, J14), blind box (J15), web GIF playback (J25), analytics to the host (J26), video maker (J11),
+// head and pose shots (J22).
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -109,6 +111,55 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => Directory.Exists(dir) && Directory.GetFiles(dir, "*.mp4").Length > before, 300), "no video written");
             var video = Directory.GetFiles(dir, "*.mp4").OrderBy(File.GetLastWriteTime).Last();
             Assert.True(new FileInfo(video).Length > 0);
+        }
+        finally
+        {
+            Leave();
+        }
+    }
+
+    [Fact]
+    public void TheArCamerasOpenAndStopInTheirBlankWorldPrefabWhichLeavingDestroys()
+    {
+        App.Boot();
+        var camera = AvatarManager.instance.mMainCamera;
+        foreach (var (scene, world) in new[] {(SceneData.ESceneName.ARScene, "ARScene(Clone)"), (SceneData.ESceneName.ARScene_co, "ARScene_CO(Clone)")})
+        {
+            int calls = AndroidHostStandIn.Calls.Count;
+            SwitchFromHost(scene);
+            App.Step(5);
+            // the AR world is a prefab, loaded as a blank placeholder: the screen stops at the first object it looks for in it
+            Assert.NotNull(GameObject.Find(world));
+            Leave();
+            Assert.Null(GameObject.Find(world));
+            Assert.True(camera.enabled);
+            Assert.Contains(AndroidHostStandIn.Calls.Skip(calls), c => c.Method == "onEvent" && ((string)c.Args[0]).Contains("unity" + scene));
+        }
+    }
+
+    [Fact]
+    public void APresetBackgroundSavedThroughTheSaveCommandComesBackOnTheNextProfileRead()
+    {
+        App.Boot();
+        try
+        {
+            SwitchFromHost(SceneData.ESceneName.PersonBg);
+            var com = Scenes.GetAllScenes()[(int)SceneData.ESceneName.PersonBg].CurrentCom;
+            var list = com.GetChild("bgList").asList;
+            Assert.True(App.StepUntil(() => list.GetChildren().Any(c => c.name == "bg_jb05"), 900), "no preset backgrounds");
+            App.StepUntil(() => AvatarManager.Manager<AvatarCreater>().MainAvatar != null, 900);
+            App.Step(30);
+            list.GetChildren().First(c => c.name == "bg_jb05").onClick.Call();
+            App.Step(5);
+            com.GetChild("bgOK").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => Scenes.CurrentOpenType != SceneData.ESceneName.PersonBg, 300), "the save did not finish");
+
+            PersonInfoS2CDataNew read = null;
+            var request = new PersonInfoRequest {uid = "10001"};
+            request.OnSuccess += data => read = data;
+            request.Request();
+            Assert.True(App.StepUntil(() => read != null));
+            Assert.Equal("#EC407A-#F8BBD0", read.data.material.bgVal);
         }
         finally
         {

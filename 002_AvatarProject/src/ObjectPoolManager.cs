@@ -99,6 +99,9 @@ public class ObjectPoolManager : MonoSingleton<ObjectPoolManager>
         body.transform.SetParent(model.transform, false);
         var bodyRenderer = body.AddComponent<SkinnedMeshRenderer>();
         bodyRenderer.sharedMesh = new Mesh {name = AvatarTexture.AvatarBodyMeshName};
+        // One blend shape per tracked expression, which the expression relay sets by index.
+        for (int i = 0; i < STMobileAvatar.ExpressionCount; i++)
+            bodyRenderer.sharedMesh.AddBlendShapeFrame("expression_" + i, 100f, new Vector3[0], null, null);
         var faceMat = new Material(GetShader(16, "Avatar/BodyFaceTextureChanger"));
         faceMat.name = "Face";
         var bodyMat = new Material(GetShader(8, "Avatar/BodyNormal"));

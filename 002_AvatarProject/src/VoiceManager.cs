@@ -132,6 +132,9 @@ public class VoiceManager : IManager
         mRtcEngine.OnStreamMessage += (userId, streamId, data, length) =>
         {
             DebugHelper.Log("Receive  Stream Data----------from -------" + userId + "------streamid------" + streamId + "---------data--------" + data);
+            ExchangeModelDataNetEvent netEvent = new ExchangeModelDataNetEvent();
+            netEvent.data = data;
+            EventManager.instance.Raise(netEvent);
         };
         mRtcEngine.OnStreamMessageError += (userId, streamId, code, missed, cached) =>
         {

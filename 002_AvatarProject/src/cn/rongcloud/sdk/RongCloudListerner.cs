@@ -107,6 +107,9 @@ namespace cn.rongcloud.sdk
                 case "clearMessagesUnreadStatus":
                     RCEvent.GetInstance().clearMessagesUnreadStatus(jsonData);
                     break;
+                case "setMessageReceivedStatus":
+                    RCEvent.GetInstance().setMessageReceivedStatus(jsonData);
+                    break;
 
                 //会话管理
                 case "getUnreadCount":
