@@ -46,6 +46,8 @@ namespace AvatarProject
             samplesList.itemRenderer += samplesItemRenderer;
             samplesList.SetVirtual();
             samplesList.scrollPane.onScrollEnd.Add(onscrollEnd);
+            EventManager.instance.AddListener<MiniCropLeftDragEnd>(onMiniCropLeftDragEnd);
+            EventManager.instance.AddListener<MiniCropRightDragEnd>(onMiniCropRightDragEnd);
         }
 
         void onMiniCropLeftDragEnd(MiniCropLeftDragEnd _val)
