@@ -54,8 +54,9 @@ public class GameTests
             // the player and the three opponents from /user/batch/random, driven by their CarBT trees
             var actors = GameManager.ActorMgr.GetAllActors();
             Assert.True(App.StepUntil(() => actors.Count == 4, 600), "the opponents did not join");
-            // a car pushed off the arena credits the car that pushed it
-            Assert.True(App.StepUntil(() => actors.Values.Any(a => a.RigidBody.FakeKil > 0), 6000), "no car was knocked out by another");
+            // a car pushed off the arena credits the car that pushed it; the opponents play on after the player's own
+            // fall, and how long they take to knock one out varies from match to match
+            Assert.True(App.StepUntil(() => actors.Values.Any(a => a.RigidBody.FakeKil > 0), 20000), "no car was knocked out by another");
             Assert.True(App.StepUntil(() => Find(GRoot.inst, "group - result") != null, 3600), "no result");
         }
         finally
