@@ -54,7 +54,7 @@ public static class Program
             string text = raw != null ? (i < raw.Value.GetArrayLength() ? raw.Value[i].GetRawText() : null) : (i == 0 ? rest : null);
             args[i] = Convert(text, parameters[i]);
         }
-        proxy.Invoke(method, args);
+        AndroidHostStandIn.SendToUnity(method, args);
     }
 
     static object Convert(string text, ParameterInfo p)

@@ -260,6 +260,10 @@ public class AppCoreTests
         Assert.Equal("03", com.GetChild("MonthInput").text);
 
         int edits = App.Server.Log.Count(p => p == "/user/profile/edit");
+        // a first login's user has no face saved yet
+        var stored = App.Server.Catalog["users"].Cast<LitJson.JsonData>().First(u => (string)u["uid"] == "10001");
+        string face = (string)stored["face"];
+        stored["face"] = "";
         com.GetChild("MaleBtn").onClick.Call();
         // a user with no face data goes on to the automatic face pinch
         Assert.True(App.StepUntil(() => scenes.CurrentOpenType == SceneData.ESceneName.AutoPitchFaceScene));
@@ -272,6 +276,7 @@ public class AppCoreTests
         restore.OnSuccess = d => restored = true;
         restore.Request();
         Assert.True(App.StepUntil(() => restored));
+        stored["face"] = face;
     }
 
     [Fact]

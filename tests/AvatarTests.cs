@@ -157,6 +157,8 @@ public class AvatarTests
         // the face file goes up to the object store, then its address to the user's profile
         Assert.Equal(EUploadDataType.OnlyFace, saved.type);
         Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/avatar/save"), 300), "the face was not uploaded");
+        // the profile's face is that address, as the app reads it back
+        Assert.True(App.StepUntil(() => AvatarManager.instance.UserInfo.face?.StartsWith(App.Server.Url + "/files/PitchFaceData/") == true), "the profile's face is not the saved file");
     }
 
     [Fact]

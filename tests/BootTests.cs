@@ -41,5 +41,15 @@ public class BootTests
         AndroidHostStandIn.SendToUnity("onBackPressed");
         Assert.True(App.StepUntil(() => AndroidHostStandIn.CallsTo("onBackPressed").Count > backs));
         Assert.NotEqual(SceneData.ESceneName.PersonBg, scenes.CurrentOpenType);
+
+        // the host answers a refresh with the user it holds, dropped as the echo; the next user info it sends is taken
+        var user = AvatarManager.instance.UserInfo;
+        CallNative.Instance.RefreshUserInfo();
+        AndroidHostStandIn.SendToUnity("selfInfoChanged", App.UserJson.Replace("t1", "t2"));
+        App.Step(2);
+        Assert.Equal("t2", AvatarManager.instance.UserInfo.token);
+        AndroidHostStandIn.SendToUnity("selfInfoChanged", App.UserJson);
+        App.Step(2);
+        AvatarManager.instance.UserInfo = user;
     }
 }

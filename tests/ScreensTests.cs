@@ -17,8 +17,17 @@ public class ScreensTests
     /// <summary>Leaves the screen as the host's back does (to the loading scene), so the next test starts from there.</summary>
     static void Leave()
     {
+        System.Environment.SetEnvironmentVariable("AVATAR_GALLERY_IMAGE", null);
         NativeMsgManager.Instance.BackToNative();
         App.Step(5);
+    }
+
+    /// <summary>The picture a person picks in the host's gallery (AVATAR_GALLERY_IMAGE): 30x40 pixels.</summary>
+    static void PickInGallery()
+    {
+        string path = Path.Combine(Path.GetTempPath(), "gallery-pick.png");
+        File.WriteAllBytes(path, new Texture2D(30, 40).EncodeToPNG());
+        System.Environment.SetEnvironmentVariable("AVATAR_GALLERY_IMAGE", path);
     }
 
     /// <summary>The host's switchScene message, as the Android app sends it.</summary>
@@ -37,8 +46,15 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.AutoPitchFaceScene);
             var com = Scenes.GetPanel<AutoPitchFaceScene>().CurrentCom;
             var takePhoto = com.GetChild("TakePhotoScene").asGroup;
+            // the take-photo state hides its group until its buttons are set up
+            Assert.True(App.StepUntil(() => !takePhoto.visible));
             Assert.True(App.StepUntil(() => takePhoto.visible));
             Assert.Equal((int)STCommon.ResultCode.ST_E_INVALID_AUTH, STHumanActionManager.Instance.resultCode);
+
+            // a gallery picture goes to the same refused face detection, which tells the user
+            PickInGallery();
+            com.GetChildInGroup(takePhoto, "GalleryBtn").asButton.onClick.Call();
+            Assert.True(App.StepUntil(() => GRoot.inst.GetChildren().OfType<GComponent>().Any(c => c.visible && c.GetChild("n1")?.text.StartsWith("检测脸部特征失败") == true), 60));
 
             com.GetChildInGroup(takePhoto, "TakePhotoBtn").asButton.onClick.Call();
             App.Step(30);
@@ -52,6 +68,8 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => createAvatar.visible, 600), "the skip path did not reach the created avatar");
             Assert.True(File.Exists(AssetsDataPath.STBoneBytesData));
             Assert.False(takePhoto.visible);
+            // dressed in the server's default for the user's gender, not the built-in hair
+            Assert.Equal("F001H", DressDataMgr.Instance.DressModel.GetCurDressName("hair"));
         }
         finally
         {
@@ -101,6 +119,12 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.WonderCameraScene);
             var com = Scenes.GetPanel<WonderCameraScene>().CurrentCom;
             App.Step(60);
+            // the album's picture becomes the background
+            PickInGallery();
+            com.GetChild("btnBG").asButton.onClick.Call();
+            App.Step(10);
+            com.GetChild("colorList").asList.GetChildAt(0).onClick.Call();
+            Assert.True(App.StepUntil(() => com.GetChild("Bg").asLoader.texture?.width == 30, 60), "the album picture is not the background");
             string dir = AssetsDataPath.ARResPath;
             var before = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.mp4").Length : 0;
             var record = com.GetChild("btnRecord").asButton;
@@ -149,6 +173,12 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => list.GetChildren().Any(c => c.name == "bg_jb05"), 900), "no preset backgrounds");
             App.StepUntil(() => AvatarManager.Manager<AvatarCreater>().MainAvatar != null, 900);
             App.Step(30);
+            // a gallery picture shows as the photo background; close goes back to the presets
+            PickInGallery();
+            list.GetChildAt(0).onClick.Call();
+            Assert.True(App.StepUntil(() => com.GetChild("DragBg").visible && com.GetChild("BgContainer").asLoader.texture?.width == 30, 60), "the picture is not shown");
+            com.GetChild("bgClose").asButton.onClick.Call();
+            App.Step(5);
             list.GetChildren().First(c => c.name == "bg_jb05").onClick.Call();
             App.Step(5);
             com.GetChild("bgOK").asButton.onClick.Call();
@@ -238,6 +268,8 @@ public class ScreensTests
             var com = Scenes.GetPanel<PersonAgeScene>().CurrentCom;
             var name = com.GetChild("NameTxt").asTextField;
             Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
+            // born 2001-01-01 (yyyyMMdd)
+            Assert.Equal((System.DateTime.Now.Year - 2001) + "岁", com.GetChild("BaseInfoGroup").asCom.GetChild("AgeInfo").asButton.title);
             var follow = com.GetChild("AttentionBtn").asButton;
             var shown = follow.GetController("FollowDisplayController");
             int before = shown.selectedIndex;
@@ -249,6 +281,10 @@ public class ScreensTests
             var confirm = GRoot.inst.GetChildren().OfType<GComponent>().Last(c => c.GetChild("func_btn") != null);
             confirm.GetChild("func_btn").asButton.onClick.Call();
             Assert.True(App.StepUntil(() => shown.selectedIndex == before));
+
+            // the user's own page, opened over Blake's, takes the user the host holds
+            SwitchFromHost(SceneData.ESceneName.PersonAgeScene);
+            Assert.True(App.StepUntil(() => name.text == "Avery"), "the own page did not open");
         }
         finally
         {
@@ -265,6 +301,14 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.VirtualRecorder);
             var recorder = Scenes.GetPanel<VirtualRecorder>();
             Assert.True(App.StepUntil(() => recorder.m_videoRECPage != null), "the record tab was not built");
+            // the album's picture becomes the background and is uploaded as the user's
+            PickInGallery();
+            int logBefore = App.Server.Log.Count;
+            recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageBgIndex).onClick.Call();
+            App.Step(10);
+            recorder.CurrentCom.GetChild("ContentList").asList.GetChildAt(0).onClick.Call();
+            var bg = recorder.CurrentCom.GetChild("Bg").asLoader;
+            Assert.True(App.StepUntil(() => { lock (App.Server.Log) return bg.texture?.width == 30 && App.Server.Log.Skip(logBefore).Contains("/material/bg/add"); }, 300), "the album picture is not the background");
             recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageRecordIndex).onClick.Call();
             App.Step(10);
             var record = recorder.CurrentCom.GetChild("RecordPanel").asCom.GetChild("record_btn");

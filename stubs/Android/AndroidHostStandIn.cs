@@ -49,7 +49,8 @@ namespace UnityEngine
         /// <summary>Whether a permission request is granted; on by default, as a user who agrees.</summary>
         public static bool GrantOnRequest = true;
 
-        /// <summary>The user info JSON the host gives back from registeCallback and selfInfo.</summary>
+        /// <summary>The user info JSON the host gives back from registeCallback, selfInfo and refreshUserInfo: the one it
+        /// last sent (selfInfoChanged, mzSelfInfoChanged).</summary>
         public static string UserInfo = string.Empty;
 
         /// <summary>Result the recharge view hands to its callback: -1, cancelled (purchases answer unpaid).</summary>
@@ -75,6 +76,8 @@ namespace UnityEngine
             var p = UnityInterface;
             if (p == null)
                 throw new InvalidOperationException("no UnityInterface proxy registered");
+            if ((method == "selfInfoChanged" || method == "mzSelfInfoChanged") && args.Length > 0)
+                UserInfo = args[0] as string;
             return p.Invoke(method, args);
         }
 
@@ -149,6 +152,10 @@ namespace UnityEngine
                 case "registeCallback":
                 case "selfInfo":
                     return UserInfo;
+                case "refreshUserInfo":
+                    // the Android app sends its user info back, as selfInfoChanged
+                    SendToUnity("selfInfoChanged", UserInfo);
+                    return null;
                 case "requestPermission":
                     {
                         string permission = args.Length > 0 ? args[0] as string : null;
@@ -166,6 +173,17 @@ namespace UnityEngine
                         var cb = args.Length > 1 ? args[1] as AndroidJavaProxy : null;
                         if (cb != null)
                             cb.Invoke("onResult", new object[] { RechargeResult });
+                        return null;
+                    }
+                case "selectImage":
+                    {
+                        // the gallery: the picture a person picked is the file AVATAR_GALLERY_IMAGE names; none, cancelled
+                        var cb = args.Length > 0 ? args[0] as AndroidJavaProxy : null;
+                        string picked = Environment.GetEnvironmentVariable("AVATAR_GALLERY_IMAGE");
+                        if (cb != null && string.IsNullOrEmpty(picked))
+                            cb.Invoke("onCancelled", new object[0]);
+                        else if (cb != null)
+                            cb.Invoke("selected", new object[] { picked });
                         return null;
                     }
                 case "getNativeContext":

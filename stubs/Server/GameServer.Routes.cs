@@ -197,7 +197,8 @@ namespace ServerStandIn
             foreach (var kv in r.Form)
             {
                 if (kv.Key == "uid" || kv.Key == "token") continue;
-                if (ProfileKeys.Contains(kv.Key)) user[kv.Key] = kv.Key == "gender" || kv.Key == "birth" ? (JsonData)int.Parse(kv.Value) : kv.Value;
+                // the face file's address is posted as faceData and read back as the profile's face
+                if (ProfileKeys.Contains(kv.Key)) user[kv.Key == "faceData" ? "face" : kv.Key] = kv.Key == "gender" || kv.Key == "birth" ? (JsonData)int.Parse(kv.Value) : kv.Value;
                 else user["material"][kv.Key] = kv.Value;
             }
             return Ok(Profile(r.Uid, r.Uid));
