@@ -240,6 +240,16 @@ public class AppCoreTests
         var com = scenes.GetPanel<CreateAvatarScene>().CurrentCom;
         var pages = com.GetController("PageShowController");
 
+        // focusing the name opens the keyboard: the next button rises by its height, kept for later, and falls when it closes
+        var name = com.GetChild("NicknameInput").asTextInput;
+        var next = com.GetChild("NextBtn");
+        float y = next.y;
+        name.onFocusIn.Call();
+        Assert.True(App.StepUntil(() => SaveDataHelper.GetInt("KeyBoardHeight", 0, ESaveType.PlayerPrefs) > 0));
+        Assert.True(App.StepUntil(() => next.y == y - SaveDataHelper.GetInt("KeyBoardHeight", 0, ESaveType.PlayerPrefs)));
+        name.onFocusOut.Call();
+        Assert.True(App.StepUntil(() => next.y == y));
+
         // the name is checked with the server, then the date page shows as a virtual screen
         com.GetChild("NicknameInput").text = "first-login-name";
         com.GetChild("NextBtn").onClick.Call();

@@ -147,16 +147,26 @@ public class AvatarTests
         PF_SaveDataToSvrEvent saved = null;
         EventManager.EventDelegate<PF_SaveDataToSvrEvent> onSave = e => saved = e;
         EventManager.instance.AddListener(onSave);
-        int logBefore = App.Server.Log.Count;
+        int logBefore = App.Server.Log.Count, calls = AndroidHostStandIn.Calls.Count, golds = Golds();
         scene.CurrentCom.GetChild("SaveBtn").asButton.onClick.Call();
         bool raised = App.StepUntil(() => saved != null, 300);
         EventManager.instance.RemoveListener(onSave);
         Assert.True(raised, "no save event");
         var file = PFDataManager.ReadProtoBufferData(PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData));
         Assert.Equal(moved, file.BoneCustomDataList.First(b => b.BoneName == "nose_01_p_L").PositionValue.X, 4);
-        // the face file goes up to the object store, then its address to the user's profile
+        // the face file goes up to the object store, then its address to the user's profile; nothing was bought
         Assert.Equal(EUploadDataType.OnlyFace, saved.type);
-        Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/avatar/save"), 300), "the face was not uploaded");
+        Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/avatar/save") && AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "refreshUserInfo"), 300), "the face was not saved");
+        Assert.Equal(golds, Golds());
+    }
+
+    // the gold balance, as the screens read it from the server's account
+    static int Golds()
+    {
+        int golds = -1;
+        ShoppingMgr.Instance.SetGolds(g => golds = g);
+        Assert.True(App.StepUntil(() => golds >= 0, 300));
+        return golds;
     }
 
     [Fact]
@@ -177,7 +187,8 @@ public class AvatarTests
         Assert.StartsWith(tried, WornShirt());
         Assert.Equal(paid.price, ShoppingMgr.Instance.Cost());
 
-        // saving opens the cart; buying from it saves the dress to the server and leaves the screen
+        // saving opens the cart; buying from it saves the dress to the server for the cart's cost and leaves the screen
+        int golds = Golds();
         var screen = sm.GetPanel<AvatarChangeDress>();
         screen.CurrentCom.GetChild("btnOK").asButton.onClick.Call();
         App.Step(30);
@@ -190,6 +201,7 @@ public class AvatarTests
         var stored = App.Server.Catalog["users"].Cast<LitJson.JsonData>().First(u => u["uid"].ToString() == "10001")["material"];
         Assert.Equal(tried, (string)stored["shirt"]);
         Assert.Equal(tried, model.GetCurDressName("shirt"));
+        Assert.Equal(golds - paid.price, Golds());
 
         // a try-on closed without saving goes back to the saved dress
         shirts = OpenDressUpOnShirts(sm);

@@ -139,6 +139,9 @@ public class GameTests
         Assert.Equal(64, changed.Count);
         // drawn in pixel space from the top-left: columns 10..17, rows 20..27 from the top (36..43 from the bottom)
         Assert.Equal((10, 17, 36, 43), (changed.Min(p => p.x), changed.Max(p => p.x), changed.Min(p => p.y), changed.Max(p => p.y)));
+        // by style index: the face base and the styles' stamps come from Resources
+        Assert.True(go.GetComponent<ElroLor.AssembleAvatarTexture>().ReplaceBodyTexture(r, 3, 24, 1, Color.red, Color.red));
+        Assert.NotSame(rt, r.material.mainTexture);
 
         // a 4x4 grid mesh; the head is the top-right quad (vertices 10, 11, 14, 15)
         var body = new GameObject("skin");

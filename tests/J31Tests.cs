@@ -45,6 +45,8 @@ public class J31Tests
             list.scrollPane.onPullUpRelease.Call();
             Assert.True(App.StepUntil(() => list.numItems == 7));
             Assert.Equal("好的，到时候见", list.GetChildAt(6).asCom.GetChild("msg").text);
+            // the newest notices' moment is a GIF: once decoded, its row shows the first frame (16x16)
+            Assert.Equal(16, list.GetChildAt(0).asCom.GetChild("Image").asCom.GetChild("icon").asLoader.texture?.nativeTexture.width);
             Assert.True(App.StepUntil(() => NoticeStatuses().All(s => s == 1)));
         }
         finally

@@ -71,6 +71,9 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => list.numChildren > 0));
             list.GetChildAt(0).onClick.Call();
             App.Step(60);
+            // both caption lines are set up over the avatar
+            var captions = Object.FindObjectOfType<TextAnim>().GetComponentsInChildren<MeshRenderer>();
+            Assert.Equal(new[] { 3100, 3100 }, captions.Select(c => c.sharedMaterial.renderQueue));
             string gif = EmoticonShareScene.GifInnerPath + string.Format(EmoticonShareScene.GifName, 0);
             if (File.Exists(gif)) File.Delete(gif);
             int calls = AndroidHostStandIn.Calls.Count;

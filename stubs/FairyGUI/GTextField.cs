@@ -1,5 +1,5 @@
 // Stand-in for FairyGUI (text objects): GTextField, GRichTextField, GTextInput, TextFormat and Emoji. Text is kept, not
-// drawn; focus and submit events fire when the code or a test calls them.
+// drawn; focus and submit events fire when the code or a test calls them, and an input's focus opens the soft keyboard.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -93,6 +93,13 @@ namespace FairyGUI
 
     public class GTextInput : GTextField
     {
+        public GTextInput()
+        {
+            // focus opens the device's soft keyboard, losing it closes it
+            onFocusIn.AddInternal(_ => TouchScreenKeyboard.visible = true);
+            onFocusOut.AddInternal(_ => TouchScreenKeyboard.visible = false);
+        }
+
         internal override DisplayObject CreateDisplayObject()
         {
             return new InputTextField();

@@ -234,13 +234,14 @@ namespace UnityEngine
             return roots;
         }
 
-        /// <summary>Adds the components named (short or full type names) that the object lacks.</summary>
+        /// <summary>Adds the components named (short or full type names) that the object lacks; a renderer carries its material, a blank one.</summary>
         static void AddComponents(GameObject go, string[] typeNames)
         {
             foreach (var cn in typeNames)
             {
                 Type ct = ResolveType(cn.Trim());
-                if (ct != null && typeof(Component).IsAssignableFrom(ct) && go.GetComponent(ct) == null) go.AddComponent(ct);
+                if (ct != null && typeof(Component).IsAssignableFrom(ct) && go.GetComponent(ct) == null && go.AddComponent(ct) is Renderer r)
+                    r.sharedMaterial = new Material(Shader.Find("Standard"));
             }
         }
 

@@ -220,11 +220,12 @@ namespace UnityEngine
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
 
-    // No soft keyboard on this device stand-in.
+    // The soft keyboard: open while a text input has focus (FairyGUI's input opens and closes it), covering the
+    // bottom two fifths of the screen as a phone's does.
     public static class TouchScreenKeyboard
     {
-        public static bool visible => false;
-        public static Rect area => new Rect(0f, 0f, 0f, 0f);
+        public static bool visible { get; internal set; }
+        public static Rect area => visible ? new Rect(0f, Screen.height * 0.6f, Screen.width, Screen.height * 0.4f) : new Rect(0f, 0f, 0f, 0f);
     }
 
     // No touches, mouse still; tests may feed touches through Input.SetTouchesForTest.

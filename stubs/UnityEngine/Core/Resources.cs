@@ -157,7 +157,8 @@ namespace UnityEngine
         }
 
         // An asset that names its engine type: <path>.<TypeName>.json (fields filled by JsonUtility) or an empty marker file
-        // <path>.<TypeName> (a blank one), for types with a parameterless constructor, e.g. "Skin.Mesh" or "Anim.MyAnimSO.json".
+        // <path>.<TypeName> (a blank one), for types with a parameterless constructor and Texture2D (4x4, as a bundle's blank
+        // texture), e.g. "Skin.Mesh", "face.Texture2D" or "Anim.MyAnimSO.json".
         static Object LoadTyped(string root, string path, Type wanted, string name)
         {
             string parent = Path.GetDirectoryName(path.Replace('\\', '/'));
@@ -171,8 +172,8 @@ namespace UnityEngine
                 bool json = rest.EndsWith(".json", StringComparison.OrdinalIgnoreCase);
                 string typeName = json ? rest.Substring(0, rest.Length - 5) : rest;
                 if (!AssetTypes.Value.TryGetValue(typeName, out Type t) || !wanted.IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) continue;
-                if (t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
-                var asset = typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t, true);
+                if (t != typeof(Texture2D) && t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
+                var asset = t == typeof(Texture2D) ? new Texture2D(4, 4) : typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t, true);
                 if (json) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
                 asset.name = fn.Substring(0, name.Length);
                 return asset;
