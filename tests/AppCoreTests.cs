@@ -319,8 +319,8 @@ public class AppCoreTests
         var scenes = AvatarManager.Manager<SceneManager>();
         var agora = AndroidHostStandIn.FindProxy("com.agora.IAgoraCallBack");
         var im = AndroidHostStandIn.FindProxy("com.unity.unityim.ICallBack");
-        // the call screen shows the user's picture
-        AvatarManager.instance.UserInfo.icon = App.Server.Url + "/files/HeadImages/10001.png";
+        // the call screen shows the user's picture: none yet, as the host signs a new user in without one
+        AvatarManager.instance.UserInfo.icon = null;
         // signalling message 2000 (ReqVideoEvent) from user 10002, as the host's Agora bridge passes it
         agora.Invoke("onMessageInstantReceiveAgora", new object[] { "10002", 10002,
             "{\"ID\":2000,\"data\":\"{\\\"isReq\\\":true,\\\"isReqEvent\\\":true,\\\"uid\\\":\\\"10002\\\"}\"}" });
@@ -332,6 +332,7 @@ public class AppCoreTests
         im.Invoke("onGetUsersProfileSuccess", new object[] { "[{\"uid\":10002,\"name\":\"Blake\"}]" });
         var com = scenes.GetPanel<VideoChatScene>().CurrentCom;
         Assert.True(App.StepUntil(() => com.GetController("tween_contrl").selectedIndex == 2));
+        Assert.Null(com.GetChild("head_img").asLoader.texture);
 
         // refusing answers the caller with signalling message 2002 (CancelVideoNetEvent)
         int sent = AndroidHostStandIn.CallsTo("sendInstantMessage").Count;

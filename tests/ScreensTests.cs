@@ -281,6 +281,10 @@ public class ScreensTests
             string video = AvatarManager.Manager<FantasticShowManager>().videoUrl;
             Assert.Contains(video, (string)publish.Args[1]);
             Assert.True(new FileInfo(video).Length > 0);
+            // leaving stops the recorder with the screen: nothing is left reading its pages
+            int errors = PlayerLoopStandIn.Exceptions.Count;
+            Leave();
+            Assert.Equal(errors, PlayerLoopStandIn.Exceptions.Count);
         }
         finally
         {
@@ -289,13 +293,14 @@ public class ScreensTests
     }
 
     [Fact]
-    public void TheUsersOwnHomepageShootsTheMissingHeadAndPoseWritesAndUploadsThemAndSavesThePose()
+    public void TheUsersOwnHomepageShootsTheMissingHeadAndPoseUploadsThemSavesThePoseAndEndsTheFirstInstall()
     {
         App.Boot();
         try
         {
             foreach (var f in new[] { AssetsDataPath.HeadTexLocalPath, AssetsDataPath.PoseTexLocalPath })
                 if (File.Exists(f)) File.Delete(f);
+            SaveDataHelper.SetInt(AvatarManager.FirstInstall, 0);
             int logBefore = App.Server.Log.Count;
             int calls = AndroidHostStandIn.Calls.Count;
 
@@ -306,6 +311,8 @@ public class ScreensTests
             // the head went to the object store and the user's icon is its address
             Assert.Contains("/HeadImages/", AvatarManager.instance.UserInfo.icon);
             Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "refreshUserInfo")), "the host was not told to refresh");
+            // once uploaded, the first install is over: later pose pickers shoot no head or half body
+            Assert.True(App.StepUntil(() => SaveDataHelper.GetInt(AvatarManager.FirstInstall) == 1), "the first install was not marked done");
         }
         finally
         {
@@ -356,5 +363,25 @@ public class ScreensTests
         {
             Leave();
         }
+    }
+}
+
+/// <summary>The coop AR screen's dress step (J14): its world is prefab art, so the build is followed from that step.</summary>
+public class CoopArDress : ARScene_co
+{
+    [Fact]
+    public void TheCoopArHeadIsDressedInTheUsersHairAndEveryDressStepReportsIn()
+    {
+        App.Boot();
+        GameObject head = null;
+        AvatarManager.Manager<AvatarCreater>().CreateAvatarNoInited(go => head = go);
+        bool dressed = false;
+        mConstructCount = new AvatarProject.CountRaiser(3); // headwear, hair, glasses
+        mConstructCount.AddTask(() => dressed = true);
+        typeof(ARScene_co).GetMethod("SetDress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, new object[] {head});
+        Assert.True(App.StepUntil(() => dressed), "a dress step never reported in");
+        Assert.Contains(head.transform.Find(ChangeContext.HairStr).GetComponentsInChildren<Transform>(), t => t.name.StartsWith("F"));
+        Object.Destroy(head);
+        App.Step(1);
     }
 }

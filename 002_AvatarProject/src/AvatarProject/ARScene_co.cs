@@ -23,6 +23,7 @@ namespace AvatarProject
         protected IARWorld mzWorldScript;
         protected bool mIsReset;
         private bool isRefresh;
+        private ChangeContext mChangeContext;
         #endregion
         /// <summary>
         /// Subclasses can override this to skip the listener for app-resume refreshes.
@@ -313,6 +314,7 @@ namespace AvatarProject
         }
         private void SetDress(GameObject avatar)
         {
+            mChangeContext = new ChangeContext(avatar, MonoSingleton<AvatarManager>.instance.UserInfo.uid.ToString(), EAvatarType.APP_AVATAR);
             SetHeadwear(avatar);
             SetHair(avatar);
             SetGlass(avatar);
@@ -338,6 +340,7 @@ namespace AvatarProject
                     // before the new headwear is added.
                     DestroyHair(avatar.transform, false);
                     var param = new ChangeAdditive(avatar);
+                    param.SetContext(mChangeContext);
                     // When the dress name differs from the prefab, it is passed on as the texture
                     // name.
                     if (!name.Equals(prefabName))
@@ -372,6 +375,7 @@ namespace AvatarProject
                     {
                         DestroyGlass(avatar.transform);
                         var param = new ChangeAdditive(avatar);
+                        param.SetContext(mChangeContext);
                         if (!name.Equals(prefabName))
                         {
                             param.tex = name;
@@ -420,6 +424,7 @@ namespace AvatarProject
                 }
                 DestroyHair(avatar.transform, true);
                 var param = new ChangeAdditive(avatar);
+                param.SetContext(mChangeContext);
                 // Applies the hair colour stored in the texture manager before dressing.
                 param.SetHairColor(MonoSingleton<AvatarTextureManager>.instance[EMenuType.hair].Color);
                 if (!name.Equals(prefabName))

@@ -453,11 +453,12 @@ namespace AvatarProject
             GetMainPlayer();
             SetAvatarAnim(mMainPlayer,true);
             
-            // Head and pose screenshots are taken only when either cached file is missing on disk.
+            // Head and pose screenshots are taken only when either cached file is missing on disk;
+            // once they are uploaded, SaveTex marks the first install done.
             if (!CFileManager.IsFileExist(AssetsDataPath.PoseTexLocalPath) ||
                 !CFileManager.IsFileExist(AssetsDataPath.HeadTexLocalPath))
             {
-                AvatarManager.Manager<ScreenShotManager>().ShotAll(isNeedUpdate);
+                AvatarManager.Manager<ScreenShotManager>().ShotAll(isNeedUpdate, SaveTex);
             }
             // The avatar is only framed after DressOverEvent has marked the player dressed.
             if (mMainPlayer != null&&isDressed )

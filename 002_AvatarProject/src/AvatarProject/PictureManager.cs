@@ -62,13 +62,13 @@ public class PictureManager : IManager
 
 
     /// <summary>
-    /// With isGif, the URL's extension is rewritten to .gif and the loader is registered for frame
-    /// playback. Otherwise any GIF entry for the loader is dropped and a still texture is fetched
-    /// through WebTexManager.
+    /// With isGif and a URL, the URL's extension is rewritten to .gif and the loader is registered for
+    /// frame playback. Otherwise any GIF entry for the loader is dropped and a still texture is
+    /// fetched through WebTexManager, which empties the loader when there is no URL.
     /// </summary>
     public void SetPictureFromUrl(string url, GLoader gLoader, bool autoPlay = true, bool isGif = true, int width = -1, int height = -1, ClippingType type = ClippingType.LeftTop)
     {
-        if (isGif)
+        if (isGif && !string.IsNullOrEmpty(url))
         {
             string noUseEx = Path.GetExtension(url);
             // A URL with no extension gives an empty noUseEx. Replace then throws, because the old

@@ -229,9 +229,9 @@ namespace AvatarProject
             AvatarManager.Manager<FantasticShowManager>().actionName = "";
             AvatarManager.instance.Rate = 60;
 
-            // The recorder component is destroyed before its GameObject, and both references are
-            // cleared.
-            GameObject.Destroy(ffmpegREC);
+            // The recorder component is destroyed at once, before its GameObject, so it stops driving
+            // the recorder states before the screen drops its pages; both references are cleared.
+            GameObject.DestroyImmediate(ffmpegREC);
             ffmpegREC = null;
             GameObject.Destroy(ffmpegGO);
             ffmpegGO = null;
