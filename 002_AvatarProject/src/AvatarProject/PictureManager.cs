@@ -71,11 +71,11 @@ public class PictureManager : IManager
         if (isGif && !string.IsNullOrEmpty(url))
         {
             string noUseEx = Path.GetExtension(url);
-            // A URL with no extension gives an empty noUseEx. Replace then throws, because the old
-            // value of String.Replace may not be empty.
+            // A URL with no extension gives an empty noUseEx, which String.Replace refuses: ".gif" is
+            // appended instead.
             if (!noUseEx.Contains(".gif"))
             {
-                url = url.Replace(noUseEx, ".gif");               
+                url = noUseEx.Length == 0 ? url + ".gif" : url.Replace(noUseEx, ".gif");               
             }
             GifData data = mGifDatas.Find(gd => gd.gLoader == gLoader);
             if (data == null)
