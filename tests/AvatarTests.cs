@@ -75,6 +75,25 @@ public class AvatarTests
         PitchFaceManager.ChangeAvatarWithJson(go, bytes);
         Assert.Equal(new Vector3(0.01f, 0.02f, 0.03f), nose.localPosition);
 
+        // a sign-in before version.txt is fetched (as at each start) keeps a current face file: it is judged once the
+        // version is known
+        var versions = (System.Collections.Generic.Dictionary<string, string>)typeof(AbTypeVersion)
+            .GetField("mNewAllAbTypeVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        versions.Clear();
+        int logBefore = App.Server.Log.Count;
+        // (the sign-in reads the user's makeup again: here the one the avatar wears, so the avatar stays as it is)
+        var user = AvatarManager.instance.UserInfo;
+        string tex = user.tex;
+        user.tex = JsonUtility.ToJson(AvatarTextureManager.instance.GetJsonList());
+        AvatarManager.Manager<AvatarCreater>().RequestConfig();
+        user.tex = tex;
+        App.Step(30);
+        ProjectVersionHandler.RefreshProjectVersion();
+        Assert.True(App.StepUntil(() => versions.Count > 0, 300), "no version.txt");
+        App.Step(60);
+        Assert.DoesNotContain(App.Server.Log.Skip(logBefore), p => p.EndsWith("DefaultPFData.bd"));
+        Assert.Equal(AbTypeVersion.GetAbTypeVersion("FaceData"), PFDataManager.ReadProtoBufferData(PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData)).Verson);
+
         // an outdated face file is dropped and the default one downloaded in its place
         data.Verson = "0";
         bool done = false;
@@ -97,9 +116,10 @@ public class AvatarTests
         Assert.Equal(lipstick, faceMat.GetTexture(AvatarTexture.GetPropertyID(EMenuType.lipstick))?.name);
         var tex = new Texture2D(8, 8) { name = "lipstick_test" };
         AvatarTexture.ChangeTexture(go, EMenuType.lipstick, tex);
-        Assert.Same(tex, faceMat.GetTexture(AvatarTexture.GetPropertyID(EMenuType.lipstick)));
         AvatarTexture.ChangeColor(go, EMenuType.lipstick, Color.red);
+        // the lip texture lies on the material its colour goes to, the one the game avatar's merge reads it from
         var body = go.transform.Find("body").GetComponent<SkinnedMeshRenderer>();
+        Assert.Same(tex, body.materials[1].GetTexture(AvatarTexture.GetPropertyID(EMenuType.lipstick)));
         Assert.Equal(Color.red, body.materials[1].GetColor("_LipColor"));
 
         // the gradient runs between the colours it is given
@@ -120,30 +140,68 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J06_ADragMovesABoneAndItsMirrorUndoRestoresAndSaveWritesTheFaceFile()
+    public void J06_APresetADragOnAHandlePointUndoRedoAndSaveWriteTheFaceFile()
     {
         var main = MainAvatar().go;
         var sm = AvatarManager.Manager<SceneManager>();
         sm.SwitchScene(SceneData.ESceneName.FaceChangeScene, new FaceChangeScene.PitchFaceParam());
         var scene = sm.GetPanel<FaceChangeScene>();
         Assert.True(App.StepUntil(() => scene != null && scene.MIsRunning, 300), "the face pinch did not open");
+        App.Step(60);
+        var com = scene.CurrentCom;
+
+        // the face menu lists the server's face presets; tapping one puts its bone data on the face
+        com.GetChild("MenuList").asList.GetChildAt(1).onClick.Call();
+        var presets = ((ContextList)com.GetChild("ContextList").asList.GetChildAt(1)).mContextList;
+        Assert.True(App.StepUntil(() => presets.numItems == 2, 300), "no face presets");
+        presets.GetChild("face_002").onClick.Call();
+        var cheek = main.transform.FindChildWithName("Cheek_p_L");
+        Assert.True(App.StepUntil(() => cheek.localScale.x > 1.05f, 300), "the preset was not put on");
+
+        // fine-tuning shows the part's handle points on the face; a touch drag on one moves bones, undo puts them back
+        com.GetChild("CustomPFBtn").onClick.Call();
+        Transform points = null;
+        Assert.True(App.StepUntil(() => (points = GameObject.Find("HandlePointsParent")?.transform) != null
+            && points.childCount > 0 && points.GetChild(0).gameObject.activeSelf, 300), "no handle points");
+        for (int i = 0; i < points.childCount; i++)
+        {
+            // as the HandlePoint prefab is: a collider on its layer
+            points.GetChild(i).gameObject.layer = LayerMask.NameToLayer("HandlePoint");
+            points.GetChild(i).gameObject.AddComponent<SphereCollider>().radius = 0.01f;
+        }
+        var bones = main.transform.FindChildsEndWithPatName("p_R", "p_L", "p_N");
+        var before = bones.Select(b => b.localPosition).ToArray();
+        Vector2 at = AvatarManager.instance.mMainCamera.WorldToScreenPoint(points.GetChild(0).position);
+        foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+        {
+            Input.mousePosition = phase == TouchPhase.Began ? at : at + new Vector2(2f, 0f);
+            Input.SetTouchesForTest(new Touch { phase = phase, position = at });
+            App.Step();
+        }
+        Input.SetTouchesForTest();
+        Assert.False(bones.Select(b => b.localPosition).SequenceEqual(before), "the drag moved no bone");
+        int thrown = PlayerLoopStandIn.Exceptions.Count;
+        com.GetChild("UndoBtn").onClick.Call();
+        App.Step(30);
+        Assert.True(bones.Select(b => b.localPosition).SequenceEqual(before), "undo did not put the bones back");
+        // redo takes the part back to how it was when fine-tuning began; the sliders are shown again on their page
+        com.GetChild("RedoBtn").onClick.Call();
+        App.Step(30);
+        Assert.True(cheek.localScale.x > 1.05f);
+        com.GetChild("SaveBtn").onClick.Call();
+        Assert.True(App.StepUntil(() => !points.GetChild(0).gameObject.activeSelf, 300), "fine-tuning did not close");
+        com.GetChild("CustomPFBtn").onClick.Call();
+        Assert.True(App.StepUntil(() => points.GetChild(0).gameObject.activeSelf, 300), "fine-tuning did not open again");
+        com.GetChild("CancelBtn").onClick.Call();
+        Assert.True(App.StepUntil(() => !points.GetChild(0).gameObject.activeSelf, 300), "fine-tuning did not close again");
+        Assert.Empty(PlayerLoopStandIn.Exceptions.Skip(thrown));
 
         var left = main.transform.FindChildWithName("nose_01_p_L");
         var right = main.transform.FindChildWithName("nose_01_p_R");
         float l0 = left.localPosition.x, r0 = right.localPosition.x;
-        EventManager.instance.Raise(new PF_RecordDragEvent { DataType = EModuleDataType.nose });
-        EventManager.instance.Raise(new PF_DragPointerEvent { Name = "nose_01_p_L", Delta = new Vector2(0.02f, 0f), SliderValue = 0.5f });
-        Assert.True(left.localPosition.x > l0, "the dragged bone did not move");
-        Assert.Equal(l0 - left.localPosition.x, right.localPosition.x - r0, 4);
-
-        EventManager.instance.Raise(eSimpleEventID.PitchFace_UndoDrag);
-        App.Step(10);
-        Assert.Equal(l0, left.localPosition.x, 4);
-        Assert.Equal(r0, right.localPosition.x, 4);
-
-        EventManager.instance.Raise(new PF_RecordDragEvent { DataType = EModuleDataType.nose });
         EventManager.instance.Raise(new PF_DragPointerEvent { Name = "nose_01_p_L", Delta = new Vector2(0.03f, 0f), SliderValue = 0.7f });
         float moved = left.localPosition.x;
+        Assert.Equal(l0 - moved, right.localPosition.x - r0, 4);
         PF_SaveDataToSvrEvent saved = null;
         EventManager.EventDelegate<PF_SaveDataToSvrEvent> onSave = e => saved = e;
         EventManager.instance.AddListener(onSave);
@@ -166,6 +224,13 @@ public class AvatarTests
         var sm = AvatarManager.Manager<SceneManager>();
         var model = DressDataMgr.Instance.DressModel;
         GList shirts = OpenDressUpOnShirts(sm);
+        // tapping a tab turns the page to it, and the page fills with the server's items
+        var tabs = sm.GetPanel<AvatarChangeDress>().CurrentCom;
+        tabs.GetChild("n10").asList.GetChildAt(3).onClick.Call();
+        Assert.Equal(3, tabs.GetController("c1").selectedIndex);
+        Assert.True(App.StepUntil(() => tabs.GetChild("n19").asList.GetChildAt(3).asCom.GetChild("n2").asList.numItems > 0, 300), "the hair tab is empty");
+        tabs.GetChild("n10").asList.GetChildAt(1).onClick.Call();
+        App.Step(30);
         // a shirt the user neither wears nor owns, with a price
         var items = Enumerable.Range(0, shirts.numChildren).Select(i => shirts.GetChildAt(i)).ToList();
         var paid = AvatarManager.Manager<BackDataMgr>().GetBackData(SERVERMATTYPE.SHIRT)

@@ -6,7 +6,7 @@ using AvatarProject;
 /// AvatarCreater's user data: the server data each user's avatar was built from, and the local
 /// user's configuration once its info arrives (dress configs and dress data, which also count
 /// towards the app's init, makeup, and the face file: the saved one is downloaded, checked against
-/// the current face-data version, and replaced by the default when outdated).
+/// the current face-data version once it is known, and replaced by the default when outdated).
 /// </summary>
 public class AvatarDataController
 {
@@ -44,15 +44,29 @@ public class AvatarDataController
         if (!string.IsNullOrEmpty(user.face))
         {
             PFDataManager.LoadConfigFromServer(user.face,
-                bytes => PFDataManager.JudgeFaceDataVersion(bytes, OnFaceDataReady),
+                bytes => JudgeFaceData(bytes),
                 () => DebugHelper.LogWarning("RequestConfig: face data download failed: " + user.face));
         }
         else
         {
             // No saved face: the local file is checked the same way; none at all takes the default.
             var local = PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData);
-            PFDataManager.JudgeFaceDataVersion(local ?? new byte[0], OnFaceDataReady);
+            JudgeFaceData(local ?? new byte[0]);
         }
+    }
+
+    /// <summary>
+    /// The face file is judged against the FaceData version of version.txt, which is fetched only
+    /// once a user is set: until it is known, the judgement waits, a few frames at a time.
+    /// </summary>
+    private void JudgeFaceData(byte[] bytes)
+    {
+        if (string.IsNullOrEmpty(AbTypeVersion.GetAbTypeVersion("FaceData")))
+        {
+            AvatarManager.Manager<TimerManager>().AddFramer(3, 1, (int seq) => JudgeFaceData(bytes));
+            return;
+        }
+        PFDataManager.JudgeFaceDataVersion(bytes, OnFaceDataReady);
     }
 
     /// <summary>

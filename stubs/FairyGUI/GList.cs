@@ -1,6 +1,7 @@
 // Stand-in for FairyGUI (GList, ScrollPane): a list of items made from the package's item views, filled through
-// itemRenderer / itemProvider, laid out in rows/columns, with single selection and a scroll pane whose pull and
-// scroll events fire when called. A virtual list here realises every item (ChildIndexToItemIndex is the identity).
+// itemRenderer / itemProvider, laid out in rows/columns, with single selection (a selection controller, bound in the
+// view, goes to the clicked item's page) and a scroll pane whose pull and scroll events fire when called. A virtual
+// list here realises every item (ChildIndexToItemIndex is the identity).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,6 +46,11 @@ namespace FairyGUI
         }
 
         public AlignType align { get; set; }
+
+        /// <summary>
+        /// The controller whose page follows the clicked item's index (the view's "selectionController").
+        /// </summary>
+        public Controller selectionController { get; set; }
 
         public VertAlignType verticalAlign { get; set; }
 
@@ -194,6 +200,9 @@ namespace FairyGUI
                         b.selected = b == button;
                 }
             }
+            int index = _children.IndexOf(item);
+            if (selectionController != null && index < selectionController.pageCount)
+                selectionController.selectedIndex = index;
             onClickItem.Call(item);
         }
 

@@ -260,6 +260,9 @@ namespace FairyGUI
                 {
                     GObject child = CreateChild(c);
                     com.AddChild(child);
+                    string sel = Str(c, "selectionController");
+                    if (sel != null && child is GList)
+                        ((GList)child).selectionController = com.GetController(sel);
                     string g = Str(c, "group");
                     if (g != null)
                         groups.Add(new KeyValuePair<GObject, string>(child, g));

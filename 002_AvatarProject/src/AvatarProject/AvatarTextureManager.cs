@@ -135,8 +135,9 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// The avatar's own material of its body mesh that holds the face makeup (the face-changer
-        /// material; the first material when there is none).
+        /// The avatar's own material of its body mesh that holds the type's texture, where its
+        /// colour goes too: eyelash, eyebrow and eyelid on the face-changer material, the other
+        /// makeup on the body-normal one (the first material when there is none).
         /// </summary>
         public Material GetFaceTextureInMat(GameObject avatar, EMenuType type)
         {
@@ -150,11 +151,12 @@ namespace AvatarProject
             if (mats == null || mats.Length == 0)
                 return null;
             var shaders = MonoSingleton<AvatarManager>.instance.shaderPreloader;
-            if (shaders != null && shaders.Count > 16 && shaders[16] != null)
+            int shader = type == EMenuType.eyelash || type == EMenuType.eyebrow || type == EMenuType.eyelid ? 16 : 8;
+            if (shaders != null && shaders.Count > shader && shaders[shader] != null)
             {
                 foreach (var mat in mats)
                 {
-                    if (mat != null && mat.shader != null && mat.shader.name == shaders[16].name)
+                    if (mat != null && mat.shader != null && mat.shader.name == shaders[shader].name)
                         return mat;
                 }
             }

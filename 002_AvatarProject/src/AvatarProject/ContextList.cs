@@ -292,14 +292,20 @@ namespace AvatarProject
         {
             if (listInfo != null && listInfo.Count > 0 && boneInfo != null && boneInfo.Count > 0)
             {
+                bool shown = mSliderData != null;
                 mBoneInfo = boneInfo;
                 mSliderData = listInfo;
                 mSliderList.numItems = listInfo.Count;
-                // Adds 2 to the page chosen by RenderColorList, so call it after RenderColorList.
-                mListController.selectedIndex += 2;
+                // Adds 2 to the page chosen by RenderColorList when the sliders come (a redraw keeps
+                // the page), so call it after RenderColorList.
+                if (!shown)
+                    mListController.selectedIndex += 2;
             }
             else
             {
+                // Clearing the sliders takes the page back to the one RenderColorList chose.
+                if (mSliderData != null)
+                    mListController.selectedIndex -= 2;
                 mSliderData = null;
                 mSliderList.numItems = 0;
             }

@@ -16,9 +16,10 @@ namespace AvatarProject
     /// <summary>
     /// The fine-tuning mode of the face-pinch screen (a virtual scene over it): for the chosen face
     /// part it asks the pitch-face manager for the part's handle points (PF_ShowPointerEvent), shows
-    /// their sliders in the part's list (sliders raise PF_DragPointerEvent), and keeps every slider
-    /// value, by "bone#function", for the face file (SaveSliderInfo). The avatar is shown in the
-    /// screen's role holder.
+    /// their sliders in the part's list (sliders raise PF_DragPointerEvent) and the points on the
+    /// face from its HandlePointPool (a touch drag on one is recorded for undo), and keeps every
+    /// slider value, by "bone#function", for the face file (SaveSliderInfo). The avatar is shown in
+    /// the screen's role holder.
     /// </summary>
     public class CustomPitchFace : VirtualScene
     {
@@ -34,7 +35,7 @@ namespace AvatarProject
         private bool mIsInCustom;
         private EShowType mShowType = EShowType.Front;
         private PF_SetPointsEvent mCurPoints;
-        private AssetBundleLoader mLoader = new AssetBundleLoader();
+        private HandlePointPool mPointPool;
 
         // "bone#FX" -> slider value, over every part shown or read from the face file.
         private readonly Dictionary<string, float> mSliderValues = new Dictionary<string, float>();
@@ -48,6 +49,7 @@ namespace AvatarProject
             mBG = bg;
             mRoleHolder = roleHolder;
             mMenuTweenVal = menuTweenVal;
+            mPointPool = new HandlePointPool(AvatarManager.instance.mMainCamera, null);
         }
 
         public override void Open(SceneParam sceneParam = null)
@@ -104,8 +106,9 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// The list page of the face part now shown (the sliders go in it); an empty page gets the
-        /// part's preset thumbnails from its atlas.
+        /// The list page of the face part now shown (the sliders go in it); an empty page asks the
+        /// server for the part's presets, which the screen's back-data handler shows with their
+        /// thumbnails, as for the other pages.
         /// </summary>
         public void SetCurContextList(ContextList list, string itemName)
         {
@@ -113,11 +116,8 @@ namespace AvatarProject
             mCurItemName = itemName;
             if (list == null || string.IsNullOrEmpty(itemName))
                 return;
-            mLoader.LoadTextures(itemName, sprites =>
-            {
-                if (sprites != null && list.mContextList.numItems <= 0)
-                    list.RenderContextList(sprites);
-            });
+            Enum.TryParse(itemName.ToUpper(), out SERVERMATTYPE key);
+            AvatarManager.Manager<BackDataMgr>().MaterialListReq(MODULETYPE.DRESS, key);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// The part's handle points and slider values arrived: the sliders are shown.
+        /// The part's handle points and slider values arrived: the sliders and the points are shown.
         /// </summary>
         public void ShowSliderPointers(PF_SetPointsEvent args)
         {
@@ -151,6 +151,17 @@ namespace AvatarProject
             if (mCurList != null)
             {
                 mCurList.RenderSliderList(args.PointInfo, args.list);
+            }
+            var bones = AvatarManager.Manager<SceneManager>().GetPanel<FaceChangeScene>().MPFMgr.MAvatarFaceBuilder.GetAvatarBoneData();
+            mPointPool.RecycleAll();
+            var points = mPointPool.Get(args.PointInfo.Count);
+            int n = 0;
+            foreach (var pair in args.PointInfo)
+            {
+                points[n].Bone = bones[pair.Key];
+                points[n].CommonData = pair.Value;
+                points[n].DataType = mShowPointArg.DataType;
+                points[n++].UpdatePos();
             }
         }
 
@@ -176,6 +187,7 @@ namespace AvatarProject
             KeepCurSliderData();
             mIsInCustom = false;
             mCurPoints = null;
+            mPointPool.RecycleAll();
             if (mCurList != null)
             {
                 mCurList.RenderSliderList(null, null);
@@ -233,6 +245,7 @@ namespace AvatarProject
 
         public void update()
         {
+            mPointPool.Update();
         }
 
         /// <summary>
@@ -265,7 +278,7 @@ namespace AvatarProject
             }
             mAvatar = null;
             mCurList = null;
-            mLoader.Dispose();
+            mPointPool.Dispose();
         }
     }
 }

@@ -4,9 +4,27 @@ namespace AvatarProject
 {
     /// <summary>
     /// Vector conversions of the face file's JsonVec3 message (generated from Proto/FaceData.proto).
+    /// Unity serializes it too, in the bone data of the face-part assets: through x, y and z.
     /// </summary>
-    public sealed partial class JsonVec3
+    [System.Serializable]
+    public sealed partial class JsonVec3 : ISerializationCallbackReceiver
     {
+        [SerializeField] private float x, y, z;
+
+        public void OnBeforeSerialize()
+        {
+            x = X;
+            y = Y;
+            z = Z;
+        }
+
+        public void OnAfterDeserialize()
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
         public Vector3 ToVec3()
         {
             return new Vector3(X, Y, Z);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine (engine core): JsonUtility with Unity's rules — public and [SerializeField] fields only (no
-// properties), [Serializable] nested classes and structs, arrays and List<T> fields, no dictionaries, no top-level arrays.
+// properties), [Serializable] nested classes and structs, arrays and List<T> fields, no dictionaries, no top-level arrays;
+// and ISerializationCallbackReceiver, told before an object is written and after it is read.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +72,7 @@ namespace UnityEngine
         // Nested objects are written as their declared type (no polymorphism), as Unity does.
         static void WriteObject(StringBuilder sb, object obj, Type type, bool pretty, int level)
         {
+            (obj as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             sb.Append('{');
             bool first = true;
             foreach (var f in Fields(type))
@@ -203,6 +205,7 @@ namespace UnityEngine
                 if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;   // object references are not restored
                 f.SetValue(target, ReadValue(v, f.FieldType, f.GetValue(target)));
             }
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         static object ReadValue(JsonElement v, Type type, object existing)
@@ -263,5 +266,11 @@ namespace UnityEngine
         }
 
         static object Empty(Type type) => type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type);
+    }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
     }
 }
