@@ -109,6 +109,10 @@ public class AppCoreTests
         scenes.CloseCurPanel();
         Assert.True(App.StepUntil(() => scenes.CurrentOpenType == SceneData.ESceneName.AutoPitchFaceScene && screen.MIsRunning));
         Assert.False(scenes.GetPanel<SettingScene>().MIsRunning);
+        // each open gets a fresh overlay: the one the closed screens' views took with them is not reused
+        var overlay = scenes.GetPanel<CommonScene>();
+        Assert.True(App.StepUntil(() => overlay.CurrentCom.parent == screen.CurrentCom), "parent " + overlay.CurrentCom.parent);
+        Assert.NotNull(overlay.CurrentCom.GetChild("back_btn"));
     }
 
     [Fact]

@@ -237,7 +237,11 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.PersonAgeScene, 10002);
             var com = Scenes.GetPanel<PersonAgeScene>().CurrentCom;
             var name = com.GetChild("NameTxt").asTextField;
+            // the homepage's own loading cover stays until the profile is in
+            var loading = AvatarManager.Manager<LoadingManager>();
+            Assert.True(loading.GetVisible());
             Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
+            Assert.True(App.StepUntil(() => !loading.GetVisible()));
             var follow = com.GetChild("AttentionBtn").asButton;
             var shown = follow.GetController("FollowDisplayController");
             int before = shown.selectedIndex;

@@ -12,7 +12,7 @@ using UnityEngine.Networking;
 /// Scene shown over the live avatar: picks a background (server image, color gradient, frame set or
 /// album photo) and records video with a running timer.
 /// </summary>
-[SceneHandler(ESceneName.WonderCameraScene, "WonderCamera", "Main", SceneMode.DontUseCommoneScene)]
+[SceneHandler(ESceneName.WonderCameraScene, "WonderCamera", "Main", SceneMode.DontUseCommoneScene | SceneMode.DontUseLoading)]
 public class WonderCameraScene : BaseScene
 {
 	// UI组件

@@ -7,7 +7,7 @@ using FairyGUI;
 
 namespace AvatarProject
 {
-    [SceneHandlerAttribute(SceneData.ESceneName.AutoPitchFaceScene, "AutoPitchFacePackage", "AutoPitchFaceComponent", SceneData.SceneMode.None)]
+    [SceneHandlerAttribute(SceneData.ESceneName.AutoPitchFaceScene, "AutoPitchFacePackage", "AutoPitchFaceComponent", SceneData.SceneMode.DontUseLoading)]
     public class AutoPitchFaceScene : BaseScene
     {
         public AutoPitchFaceData mAutoPitchFaceData = new AutoPitchFaceData();

@@ -8,7 +8,7 @@ namespace AvatarProject
 	using FairyGUI;
 	using UnityEngine;
 
-	[SceneHandler(SceneData.ESceneName.AvatarChangeDress, "DressUI", "Main", SceneData.SceneMode.DontUseCommoneScene)]
+	[SceneHandler(SceneData.ESceneName.AvatarChangeDress, "DressUI", "Main", SceneData.SceneMode.DontUseCommoneScene | SceneData.SceneMode.DontUseLoading)]
 	public class AvatarChangeDress : BaseScene
 	{
 		private AvatarChangeDress.AvatarChangeDressParams mParams;

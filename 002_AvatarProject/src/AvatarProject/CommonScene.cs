@@ -16,7 +16,7 @@ namespace AvatarProject
         public string tilteStr;
     }
 
-    [SceneHandler(SceneData.ESceneName.CommonScene, "TipsPanel", "CommonPanel", SceneData.SceneMode.DontDestory | SceneData.SceneMode.DontUseSceneStack | SceneData.SceneMode.DontUseCommoneScene | SceneData.SceneMode.DontUseLoading)]
+    [SceneHandler(SceneData.ESceneName.CommonScene, "TipsPanel", "CommonPanel", SceneData.SceneMode.DontUseSceneStack | SceneData.SceneMode.DontUseCommoneScene | SceneData.SceneMode.DontUseLoading)]
     public class CommonScene : BaseScene
     {
         GObject backBtn;

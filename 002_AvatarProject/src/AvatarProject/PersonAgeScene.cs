@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace AvatarProject
 {
-    [SceneHandler(SceneData.ESceneName.PersonAgeScene, "HomepagePackage", "HomepageComponent",SceneData.SceneMode.DontDestory | SceneData.SceneMode.DontUseCommoneScene)]
+    [SceneHandler(SceneData.ESceneName.PersonAgeScene, "HomepagePackage", "HomepageComponent",SceneData.SceneMode.DontDestory | SceneData.SceneMode.DontUseCommoneScene | SceneData.SceneMode.DontUseLoading)]
     public class PersonAgeScene : BaseScene
     {
         private const int mMaxLocationStrLen = 5;
