@@ -107,6 +107,38 @@ public class ResourcesTests
     }
 
     [Fact]
+    public void AnAtlasNameAskedWhileANewAtlasManifestDownloadsAtAStartWaitsForIt()
+    {
+        App.Boot();
+        Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
+        string served = Path.Combine(App.Server.FilesDir, "version.txt");
+        string versions = File.ReadAllText(served);
+        var loader = new AssetBundleLoader();
+        try
+        {
+            // a start that finds a new Atlas version: the saved App manifest loads at once, the new Atlas one
+            // downloads, and a screen asks for an Atlas name in between
+            File.WriteAllText(served, versions.Replace("res/Atlas=1", "res/Atlas=2"));
+            AbTypeVersion.LocalAbManifest = new LocalAssetBundleManifest();
+            AbTypeVersion.GetDoneManifest().Clear();
+            AbTypeVersion.TryToGetABAllAbTypeVersion();
+            Assert.True(App.StepUntil(() => AbTypeVersion.LocalAbManifest.isLoaded));
+            Sprite[] sprites = null;
+            bool answered = false;
+            loader.LoadTextures("bgcolor", s => { sprites = s; answered = true; });
+            Assert.True(App.StepUntil(() => answered), "the Atlas load never answered");
+            Assert.True(sprites?.Length > 0, "the Atlas name resolved before its manifest was in");
+        }
+        finally
+        {
+            loader.Dispose();
+            File.WriteAllText(served, versions);
+            ProjectVersionHandler.WriteProjectVersion(versions);
+            AbTypeVersion.SetAllAbTypeVersion(versions);
+        }
+    }
+
+    [Fact]
     public void SavesComeBackFromPlayerPrefsAndFilesAndEncryptedOnesAreNotPlain()
     {
         App.Boot(); // the run's working folder

@@ -544,9 +544,14 @@ namespace AvatarProject
 
 		public bool CheckManifestAndRetryLoad(string abName, System.Action<AssetBundleInfo> completehandler, ELoadType loadType, string abType = "app")
 		{
-			if (!AbTypeVersion.LocalAbManifest.isLoaded)
+			// isLoaded comes with the first manifest (App); a name of a type whose own manifest is still
+			// downloading (Atlas) waits for it too, for as long as that download runs.
+			var downloads = AvatarManager.Manager<DownloadManager>();
+			string manifestName = AbTypeVersion.GetLocalManifestName(true, abType);
+			bool manifestComing = downloads.HasWaitingRequests(manifestName) || downloads.HasProcessingRequest(downloads.formatUrl(manifestName));
+			if (!AbTypeVersion.LocalAbManifest.isLoaded || manifestComing)
 			{
-				if (mRetryManifestTime < mRetryManifestTotalTime)
+				if (mRetryManifestTime < mRetryManifestTotalTime || manifestComing)
 				{
 					mRetryManifestTime++;
 					ReloadManifest rlm = new ReloadManifest();
