@@ -181,6 +181,16 @@ public class ScreensTests
             int cost = int.Parse(com.GetChild("CostGolden").asTextField.text);
             App.Step(60); // the box model loads before it can be opened
 
+            // an award's detail shows its model; closed and opened again, the cached model is shown again
+            var detailClose = com.GetChild("AwardDetailPanel").asCom.GetChild("BtnClose");
+            com.GetChild("AwardList").asList.GetChildAt(0).onClick.Call();
+            Assert.True(App.StepUntil(() => GameObject.Find("F002S(Clone)") != null), "the award model was not shown");
+            detailClose.onClick.Call();
+            Assert.Null(GameObject.Find("F002S(Clone)"));
+            com.GetChild("AwardList").asList.GetChildAt(0).onClick.Call();
+            Assert.NotNull(GameObject.Find("F002S(Clone)"));
+            detailClose.onClick.Call();
+
             com.GetChild("BtnOpen").asButton.onClick.Call();
             var award = com.GetChild("AwardPanel").asCom;
             if (before < cost)

@@ -1176,6 +1176,9 @@ namespace AvatarProject
 
             if (mCacheAwardDict.TryGetValue(data.res, out trans))
             {
+                // A cached model was hidden when its panel closed: it is shown again before its
+                // renderers are looked up, as StartRender shows it.
+                trans.gameObject.SetActive(true);
                 renderImage.StartRender(trans, GetDressOffsetPos(data.res, trans));
                 trans.localEulerAngles = GetDressOffsetEulerAngles(data.res);
 
