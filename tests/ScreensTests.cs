@@ -279,6 +279,13 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.VirtualRecorder);
             var recorder = Scenes.GetPanel<VirtualRecorder>();
             Assert.True(App.StepUntil(() => recorder.m_videoRECPage != null), "the record tab was not built");
+            // the background tab lists the album button, then every background the server has
+            int presets = App.Server.Catalog["materials"].Cast<LitJson.JsonData>().Count(m => (string)m["type"] == "BG");
+            var shown = recorder.CurrentCom.GetChild("Bg").asLoader;
+            Assert.True(App.StepUntil(() => shown.texture != null), "no first background");
+            recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageBgIndex).onClick.Call();
+            var bgs = recorder.CurrentCom.GetChild("ContentList").asList;
+            Assert.True(App.StepUntil(() => bgs.numItems == presets + 1 && bgs.GetChildAt(presets).name == presets.ToString()), "a background is missing");
             recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageRecordIndex).onClick.Call();
             App.Step(10);
             var record = recorder.CurrentCom.GetChild("RecordPanel").asCom.GetChild("record_btn");

@@ -423,7 +423,7 @@ public class VirtualBgPage : BasePage
             if (isShowBg())
             {
                 bgList = texList.ToArray();
-                m_commonPage.contentList.numItems = bgList.Length;
+                m_commonPage.contentList.numItems = bgList.Length + 1;
                 if (bgIndex <= bgList.Length && selectCount > 0)
                 {
                     m_commonPage.contentList.selectedIndex = bgIndex;
@@ -438,7 +438,7 @@ public class VirtualBgPage : BasePage
         bgList = texList.ToArray();
         if (isShowBg())
         {
-            m_commonPage.contentList.numItems = bgList.Length;
+            m_commonPage.contentList.numItems = bgList.Length + 1;
             m_commonPage.contentList.selectedIndex = bgIndex;
         }
         texList.Clear();
