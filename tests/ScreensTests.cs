@@ -214,6 +214,16 @@ public class ScreensTests
             int cost = int.Parse(com.GetChild("CostGolden").asTextField.text);
             App.Step(60); // the box model loads before it can be opened
 
+            // an award's detail shows its model; closed and opened again, the cached model is shown again
+            var detailClose = com.GetChild("AwardDetailPanel").asCom.GetChild("BtnClose");
+            com.GetChild("AwardList").asList.GetChildAt(0).onClick.Call();
+            Assert.True(App.StepUntil(() => GameObject.Find("F002S(Clone)") != null), "the award model was not shown");
+            detailClose.onClick.Call();
+            Assert.Null(GameObject.Find("F002S(Clone)"));
+            com.GetChild("AwardList").asList.GetChildAt(0).onClick.Call();
+            Assert.NotNull(GameObject.Find("F002S(Clone)"));
+            detailClose.onClick.Call();
+
             com.GetChild("BtnOpen").asButton.onClick.Call();
             var award = com.GetChild("AwardPanel").asCom;
             if (before < cost)
@@ -270,9 +280,13 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.PersonAgeScene, 10002);
             var com = Scenes.GetPanel<PersonAgeScene>().CurrentCom;
             var name = com.GetChild("NameTxt").asTextField;
+            // the homepage's own loading cover stays until the profile is in
+            var loading = AvatarManager.Manager<LoadingManager>();
+            Assert.True(loading.GetVisible());
             Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
             // born 2001-01-01 (yyyyMMdd)
             Assert.Equal((System.DateTime.Now.Year - 2001) + "岁", com.GetChild("BaseInfoGroup").asCom.GetChild("AgeInfo").asButton.title);
+            Assert.True(App.StepUntil(() => !loading.GetVisible()));
             var follow = com.GetChild("AttentionBtn").asButton;
             var shown = follow.GetController("FollowDisplayController");
             int before = shown.selectedIndex;
@@ -304,14 +318,18 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.VirtualRecorder);
             var recorder = Scenes.GetPanel<VirtualRecorder>();
             Assert.True(App.StepUntil(() => recorder.m_videoRECPage != null), "the record tab was not built");
+            // the background tab lists the album button, then every background the server has
+            int presets = App.Server.Catalog["materials"].Cast<LitJson.JsonData>().Count(m => (string)m["type"] == "BG");
+            var shown = recorder.CurrentCom.GetChild("Bg").asLoader;
+            Assert.True(App.StepUntil(() => shown.texture != null), "no first background");
+            recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageBgIndex).onClick.Call();
+            var bgs = recorder.CurrentCom.GetChild("ContentList").asList;
+            Assert.True(App.StepUntil(() => bgs.numItems == presets + 1 && bgs.GetChildAt(presets).name == presets.ToString()), "a background is missing");
             // the album's picture becomes the background and is uploaded as the user's
             PickInGallery();
             int logBefore = App.Server.Log.Count;
-            recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageBgIndex).onClick.Call();
-            App.Step(10);
-            recorder.CurrentCom.GetChild("ContentList").asList.GetChildAt(0).onClick.Call();
-            var bg = recorder.CurrentCom.GetChild("Bg").asLoader;
-            Assert.True(App.StepUntil(() => { lock (App.Server.Log) return bg.texture?.width == 30 && App.Server.Log.Skip(logBefore).Contains("/material/bg/add"); }, 300), "the album picture is not the background");
+            bgs.GetChildAt(0).onClick.Call();
+            Assert.True(App.StepUntil(() => { lock (App.Server.Log) return shown.texture?.width == 30 && App.Server.Log.Skip(logBefore).Contains("/material/bg/add"); }, 300), "the album picture is not the background");
             recorder.CurrentCom.GetChild("MenuList").asList.GetChildAt(VirtualRecorder.PageRecordIndex).onClick.Call();
             App.Step(10);
             var record = recorder.CurrentCom.GetChild("RecordPanel").asCom.GetChild("record_btn");
