@@ -149,6 +149,8 @@ public class AvatarTests
         Assert.True(App.StepUntil(() => scene != null && scene.MIsRunning, 300), "the face pinch did not open");
         App.Step(60);
         var com = scene.CurrentCom;
+        // nothing is recorded at open, so there is nothing to undo or redo
+        Assert.False(com.GetChild("UndoBtn").visible || com.GetChild("RedoBtn").visible);
 
         // the face menu lists the server's face presets; tapping one puts its bone data on the face
         com.GetChild("MenuList").asList.GetChildAt(1).onClick.Call();
@@ -180,10 +182,12 @@ public class AvatarTests
         }
         Input.SetTouchesForTest();
         Assert.False(bones.Select(b => b.localPosition).SequenceEqual(before), "the drag moved no bone");
+        Assert.True(com.GetChild("UndoBtn").visible, "a recorded drag did not show Undo");
         int thrown = PlayerLoopStandIn.Exceptions.Count;
         com.GetChild("UndoBtn").onClick.Call();
         App.Step(30);
         Assert.True(bones.Select(b => b.localPosition).SequenceEqual(before), "undo did not put the bones back");
+        Assert.True(com.GetChild("RedoBtn").visible && !com.GetChild("UndoBtn").visible);
         // redo takes the part back to how it was when fine-tuning began; the sliders are shown again on their page
         com.GetChild("RedoBtn").onClick.Call();
         App.Step(30);
@@ -195,6 +199,9 @@ public class AvatarTests
         com.GetChild("CancelBtn").onClick.Call();
         Assert.True(App.StepUntil(() => !points.GetChild(0).gameObject.activeSelf, 300), "fine-tuning did not close again");
         Assert.Empty(PlayerLoopStandIn.Exceptions.Skip(thrown));
+        // a hair the user does not own goes in the cart
+        com.GetChild("MenuList").asList.GetChildAt(0).onClick.Call();
+        ((ContextList)com.GetChild("ContextList").asList.GetChildAt(0)).mContextList.GetChild("M002H").onClick.Call();
 
         var left = main.transform.FindChildWithName("nose_01_p_L");
         var right = main.transform.FindChildWithName("nose_01_p_R");
@@ -206,19 +213,24 @@ public class AvatarTests
         EventManager.EventDelegate<PF_SaveDataToSvrEvent> onSave = e => saved = e;
         EventManager.instance.AddListener(onSave);
         int logBefore = App.Server.Log.Count, calls = AndroidHostStandIn.Calls.Count, golds = Golds();
+        // Save, back from the fine-tuning, shows the cart; buying from it saves
         scene.CurrentCom.GetChild("SaveBtn").asButton.onClick.Call();
+        App.Step(30);
+        Cart().GetChild("SBWarning").asButton.onClick.Call();
         bool raised = App.StepUntil(() => saved != null, 300);
         EventManager.instance.RemoveListener(onSave);
         Assert.True(raised, "no save event");
         var file = PFDataManager.ReadProtoBufferData(PFDataManager.ReadBytesFromFile(AssetsDataPath.STBoneBytesData));
         Assert.Equal(moved, file.BoneCustomDataList.First(b => b.BoneName == "nose_01_p_L").PositionValue.X, 4);
-        // the face file goes up to the object store, then its address to the user's profile; nothing was bought
-        Assert.Equal(EUploadDataType.OnlyFace, saved.type);
+        // the face file goes up to the object store, then its address to the user's profile, with the bought hair
+        Assert.Equal(EUploadDataType.FaceAndDress, saved.type);
         Assert.True(App.StepUntil(() => App.Server.Log.Skip(logBefore).Contains("/user/avatar/save") && AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "refreshUserInfo"), 300), "the face was not saved");
         // the profile's face is that address, as the app reads it back
         Assert.True(App.StepUntil(() => AvatarManager.instance.UserInfo.face?.StartsWith(App.Server.Url + "/files/PitchFaceData/") == true), "the profile's face is not the saved file");
-        Assert.Equal(golds, Golds());
+        Assert.Equal(golds - 20, Golds());
     }
+
+    static GComponent Cart() => GRoot.inst.GetChildren().OfType<GComponent>().Last(c => c.GetChild("SBWarning") != null);
 
     // the gold balance, as the screens read it from the server's account
     static int Golds()
@@ -259,9 +271,7 @@ public class AvatarTests
         var screen = sm.GetPanel<AvatarChangeDress>();
         screen.CurrentCom.GetChild("btnOK").asButton.onClick.Call();
         App.Step(30);
-        GComponent cart = null;
-        for (int i = 0; i < GRoot.inst.numChildren; i++)
-            if (GRoot.inst.GetChildAt(i)?.asCom?.GetChild("SBWarning") != null) cart = GRoot.inst.GetChildAt(i).asCom;
+        var cart = Cart();
         Assert.True(cart.GetChild("SBWarning").visible, "the balance does not cover the cart");
         cart.GetChild("SBWarning").asButton.onClick.Call();
         Assert.True(App.StepUntil(() => !screen.MIsRunning, 600), "the saved dress-up did not close");

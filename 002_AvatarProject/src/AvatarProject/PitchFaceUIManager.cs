@@ -458,8 +458,7 @@ namespace AvatarProject
 
         /// <summary>
         /// In custom mode, Cancel and Save only close the custom panel. Outside it, they leave or
-        /// save the whole screen. Note that the normal-mode Save is bound to OnSave directly, not
-        /// to OnClickSave as at setup.
+        /// save the whole screen; the normal-mode Save is OnClickSave, as at setup.
         /// </summary>
         private void ChangeBtnAction(bool isCustom)
         {
@@ -471,7 +470,7 @@ namespace AvatarProject
             else
             {
                 mCancelBtn.onClick.Set(OnClose);
-                mSaveBtn.onClick.Set(OnSave);
+                mSaveBtn.onClick.Set(OnClickSave);
                 
             }
         }
@@ -986,6 +985,8 @@ namespace AvatarProject
 
         private void ShowReOpButton(PF_RedoBtnVisableEvent e)
         {
+            mUndoBtn.visible = e.IsUndoBtnVisable;
+            mRedoBtn.visible = e.IsRedoBtnVisable;
         }
 
         private void OnUndo()
