@@ -11,7 +11,7 @@ using Xunit;
 // J28 Lua host, J29 IM facade, J30 long connection: through LuaClient as AvatarManager registers and starts it.
 public class LuaTests
 {
-    static LuaState Lua()
+    internal static LuaState Lua()
     {
         App.Boot();
         if (LuaClient.GetMainState() == null)

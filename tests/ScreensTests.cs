@@ -388,13 +388,7 @@ public class ScreensTests
     [Fact]
     public void ThePosePickerOpenedFromLuaShowsThePoseShotsAndPutsThePickedPoseOnTheAvatar()
     {
-        App.Boot();
-        if (LuaClient.GetMainState() == null)
-        {
-            bool ready = false;
-            AvatarManager.GetInstance().LoadLuaMgr(() => ready = true);
-            Assert.True(App.StepUntil(() => ready), "LoadLuaMgr never called back");
-        }
+        var lua = LuaTests.Lua();
         // the picker is opened from the dress-up, over the user's avatar
         var creater = AvatarManager.Manager<AvatarCreater>();
         if (creater.MainAvatar == null)
@@ -409,7 +403,7 @@ public class ScreensTests
         }
         try
         {
-            LuaClient.GetMainState().DoString(
+            lua.DoString(
                 "AvatarManager.Manager(typeof(AvatarProject.SceneManager)):SwitchScene(AvatarProject.SceneData.ESceneName.AvatarChangePose)");
             Assert.True(App.StepUntil(() => Scenes.CurrentOpenType == SceneData.ESceneName.AvatarChangePose), "the pose picker did not open");
             var com = Scenes.GetPanel<AvatarChangePose>().CurrentCom;
