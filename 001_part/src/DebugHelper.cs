@@ -40,16 +40,22 @@ public class DebugHelper : MonoBehaviour
 			StreamReader reader = File.OpenText(configPath);
 			string json = reader.ReadToEnd();
 			reader.Close();
-			Dictionary<string, object> config = JsonUtility.FromJson<Dictionary<string, object>>(json);
+			LogLevelConfig config = new LogLevelConfig();
+			JsonUtility.FromJsonOverwrite(json, config);
 			if (config != null)
 			{
-				object level = null;
-				if (config.TryGetValue("loglevel", out level))
+				if (config.loglevel >= 0)
 				{
-					CurLevel = (LogLevel)Convert.ToInt32(level);
+					CurLevel = (LogLevel)config.loglevel;
 				}
 			}
 		}
+	}
+
+	[Serializable]
+	private class LogLevelConfig
+	{
+		public int loglevel = -1;
 	}
 
 	public static void SetLogLevel(int lv)
@@ -139,6 +145,23 @@ public class DebugHelper : MonoBehaviour
 		loggerMasterSwitch = !pause;
 		if (pause)
 			HoldLoggerExecutions(false);
+		else
+			ResumeLoggerExecutions();
+	}
+	private void ResumeLoggerExecutions()
+	{
+		for (int iLogCategory = 0; iLogCategory < LogCategoryCount; iLogCategory++)
+		{
+			for (int iLoggerCategory = 0; iLoggerCategory < LoggerCategoryCount; iLoggerCategory++)
+			{
+				var loger = s_logers[iLogCategory, iLoggerCategory];
+				if (loger != null)
+				{
+					loger.Start();
+					loger.Open();
+				}
+			}
+		}
 	}
 	public void HoldLoggerExecutions(bool releaseLogger)
 	{
@@ -790,12 +813,12 @@ public class DebugPrinter : MonoBehaviour
 	static string Concat(params object[] objs)
 	{
 		string text = "";
-		for (int i = 0; i < objs.Length; i++)
+		for (int i = 0; objs != null && i < objs.Length; i++)
 		{
 			if (i == 0)
-				text += objs[i].ToString();
+				text += Convert.ToString(objs[i]);
 			else
-				text = text + ", " + objs[i].ToString();
+				text = text + ", " + Convert.ToString(objs[i]);
 		}
 		return text;
 	}
