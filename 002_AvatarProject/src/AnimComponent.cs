@@ -353,6 +353,7 @@ public class AnimComponent : MonoBehaviour
 	    // The Player avatar is never paused or captured. Other avatars freeze at the event frame
 	    // so the capture sees a still pose, and their context is cleared once the pose capture
 	    // succeeds.
+	    isNeedAddEvent = false;
 	    if (!CompareTag("Player"))
 	    {
 		    animator.speed = 0.0f; // 暂停播放
@@ -648,9 +649,10 @@ public class AnimComponent : MonoBehaviour
 	    animator.speed = 1;
 	    //循环第几秒
 		curBeginTime = beginTime;
-        // Here the end time is given as begin plus length, and initialEndTime is left unchanged
+        // Here the end time is given as begin plus length, and initialEndTime is set to it
         // for SureEndTime.
-        curEndTime = curBeginTime + acionLen;
+        initialEndTime = curBeginTime + acionLen;
+        curEndTime = initialEndTime;
 
         // A different action loads asynchronously and starts in LoadActionCallback. The same
         // action reuses the loaded clip.
