@@ -572,10 +572,19 @@ public class AssetBundleInfo
 			{
 				this.mLoadRequestDict.Remove(assetname);
 			}
+			if (req.asset == null)
+			{
+				if (callback != null)
+				{
+					callback(null, BundleName);
+				}
+				LoadState = ELoadState.Loaded;
+				yield break;
+			}
 			this.Retain();
-			// Add throws if the same name was cached by a synchronous load while this request was
-			// waiting.
-			mLoadedAssetDict.Add(assetname, req.asset);
+			// An entry cached by a synchronous load while this request was waiting is replaced
+			// by the same asset.
+			mLoadedAssetDict[assetname] = req.asset;
 			if (resMode == EResMode.ENoIns)
 			{
 				//资源模式：AssetBundle资源常驻（是安卓包里带的）
