@@ -147,7 +147,7 @@ public class AssetBundleManager: IManager
         if (dependencies.Length == 0)
             return;
         //缓存预备加载的依赖包
-        _dependencies.Add(assetBundleName, dependencies);
+        _dependencies[assetBundleName] = dependencies;
     }
 
     //卸载资源依赖包
@@ -275,6 +275,8 @@ public class AssetBundleManager: IManager
                     {
                         //如果已工加载缓存存在，创建新对象成功的话把上一次失败加载的缓存卸载掉再新建（可能以前加载失败或者不匹配）
                         _downloadingErrors.Remove(keyValue.Key);
+                        if (!_loadedassetBundles.ContainsKey(keyValue.Key))
+                            _loadedassetBundles.Add(keyValue.Key, new LoadedAssetBundle(request.assetBundle));
                     }
                 }
             }
@@ -321,9 +323,9 @@ public class AssetBundleManager: IManager
 
         //处理依赖包的依赖项
         LoadedAssetBundle ret = LoadDependencies(assetBundleName, dependencies, out error,ref bundle);
-        // "null" is the marker LoadDependencies sets when every dependency is settled; any other
-        // error returns its result, which may be null while dependencies are still pending.
-        if (error != null && error.IndexOf("null") == -1)
+        // "null" is the marker LoadDependencies sets when every dependency is settled; until then
+        // its result is returned, null while dependencies are still pending.
+        if (error == null || error.IndexOf("null") == -1)
         {
             return ret;
         }
@@ -371,7 +373,9 @@ public class AssetBundleManager: IManager
                 _dependencies.TryGetValue(dependencyName, out dependencies2);
                 if (dependencies2 != null && !isAllNull(dependencies2))
                 {
-                    return LoadDependencies(assetBundleName, dependencies2, out error, ref bundle);
+                    LoadedAssetBundle ret = LoadDependencies(assetBundleName, dependencies2, out error, ref bundle);
+                    if (error != "null")
+                        return ret;
                 }
 
                 //通过遍历已下加载的源，如果能通过依赖路径包获取到对应的包则说明该包已经加载过了
@@ -381,6 +385,7 @@ public class AssetBundleManager: IManager
                 {
                     //已经加载过了则改变它引用计数为 true（每一个依赖包都是一个，需要一级一级的向上层包传递）
                     refBundle.IsDependentBundle = true;
+                    error = "DoneDependentBundle";
                 }
                 else if (!File.Exists(AvatarManager.Manager<DownloadManager>().ProjectRootABUrl + dependencies[i])
                     && !AvatarManager.Manager<DownloadManager>().HasWaitingRequests(dependencies[i]))
@@ -402,8 +407,12 @@ public class AssetBundleManager: IManager
                 }
 
                 //如果资源加载过程中有问题则直接返回 bundle 原始数据
-                if (_downloadingErrors.TryGetValue(assetBundleName, out error))
+                string downloadingError;
+                if (_downloadingErrors.TryGetValue(assetBundleName, out downloadingError))
+                {
+                    error = downloadingError;
                     return bundle;
+                }
 
                 //如果有依赖的包并且包已经下载完成则继续开始【 _loadedassetBundles.Add(keyValue.Key,new LoadedAssetBundle(request.assetBundle));】所有依赖资源包加载
                 if (refBundle != null)
@@ -419,7 +428,7 @@ public class AssetBundleManager: IManager
                         // Setting the entry to null changes the array stored in _dependencies,
                         // marking this dependency as resolved for later calls.
                         dependencies[i] = null;
-                        return refBundle;
+                        continue;
                     }
 
                     if (error.Equals("DownLoadingDependentBundle"))
@@ -427,6 +436,9 @@ public class AssetBundleManager: IManager
                         return null;
                     }
                 }
+                // Still downloading or loading: null with no error keeps the operation waiting.
+                error = null;
+                return null;
             }
         }
         //防止所有包加载完毕之后，所有包都没有下载处理过了
