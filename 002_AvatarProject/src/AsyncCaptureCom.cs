@@ -74,13 +74,18 @@ public class AsyncCaptureCom : MonoBehaviour
 
     private void LateUpdate()
     {
+        if (!startCapture)
+            return;
         // Allows at most maxQueueCount (8) readbacks in flight. When full, this frame is not
         // captured.
         if (requestsQueue.Count < maxQueueCount)
         {
+            RenderTexture previous = this.mCamera.targetTexture;
             RenderTexture rt = RenderTexture.GetTemporary(pngWidth, pngHeight, 16);
             this.mCamera.targetTexture = rt;
             RenderTexture.active = rt;
+            if (previous != null)
+                RenderTexture.ReleaseTemporary(previous);
             requestsQueue.Enqueue(AsyncGPUReadback.Request(rt));
         }
         else
