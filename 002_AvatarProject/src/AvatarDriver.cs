@@ -498,6 +498,7 @@ public class AvatarDriver : MonoBehaviour
 		{
 			val = meanExp02;
 			val = (0.15f - val) / 0.15f;
+			m_SkinMeshRenderer.SetBlendShapeWeight(blendshapeIndex, Mathf.Lerp(0, 100, 0.15f * (1 - val)));
 		}
 	}
 
