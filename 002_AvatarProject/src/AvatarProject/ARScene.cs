@@ -116,7 +116,10 @@ namespace AvatarProject
                 mHead.GetComponent<AnimComponent>().ResetBlendShap();
                 // The hair mask was moved under the head's neck bone. Putting it back under the AR
                 // world lets it be destroyed with the world instead of staying on the avatar.
-                mMask.SetParent(mARWorld.transform);
+                if (mMask)
+                {
+                    mMask.SetParent(mARWorld.transform);
+                }
             }
         }
 
