@@ -169,13 +169,15 @@ namespace AvatarProject
                         if(avatarData == null)
                         {
                             DebugHelper.Log("AvatarData is null");
+                            ConstructAvatar();
+                            return;
                         }
                         if(MonoSingleton<AvatarManager>.instance.UserInfo == null)
                         {
                             DebugHelper.Log("UserInfo is null");
                         }
-                        // This throws if the parse returned null or UserInfo is null. The null
-                        // checks above only log.
+                        // This throws if UserInfo is null. The UserInfo null
+                        // check above only logs.
                         MonoSingleton<AvatarManager>.instance.UserInfo.dress = avatarData.dress;
                         MonoSingleton<AvatarManager>.instance.UserInfo.face = avatarData.face;
                         MonoSingleton<AvatarManager>.instance.UserInfo.tex = avatarData.tex;
