@@ -93,6 +93,11 @@ namespace AvatarProject.Alvalor
                 if (Application.HasUserAuthorization(UserAuthorization.WebCam) && Permission.HasUserAuthorizedPermission(Permission.Camera))
                 {
                     isGetPermision = true;
+                    StopCamera();
+                    if (m_WebCamera != null)
+                    {
+                        UnityEngine.Object.Destroy(m_WebCamera);
+                    }
                     syncStartWebCamera();
                 }
                 return;
