@@ -18,6 +18,7 @@ namespace AvatarProject.Alvalor {
     }
 
     public void StartRecording() {
+      audioData.Clear();
       EventManager.instance.AddListener<SystemRecAudioEvent>(OnAudioFilterRead);
       startTime = Time.time;
     }
@@ -30,10 +31,11 @@ namespace AvatarProject.Alvalor {
 
     public void StopRecording(string savePath) {
       EventManager.instance.RemoveListener<SystemRecAudioEvent>(OnAudioFilterRead);
-      // Elapsed time is rounded up, so 2.3 seconds at 48000 Hz stereo gives 3 × 48000 × 2 = 288000
-      // samples.
+      // Elapsed time is rounded up, so 2.3 seconds at 48000 Hz gives 3 × 48000 = 144000 sample frames
+      // per channel.
       int seconds = Mathf.CeilToInt(Time.time - startTime);
-      AudioClip clip = AudioClip.Create("SystemSound", AudioSettings.outputSampleRate * channelsCount * seconds, channelsCount, AudioSettings.outputSampleRate, false);
+      int channels = Mathf.Max(1, channelsCount);
+      AudioClip clip = AudioClip.Create("SystemSound", AudioSettings.outputSampleRate * seconds, channels, AudioSettings.outputSampleRate, false);
       clip.SetData(audioData.ToArray(), 0);
       SavWav.Save(savePath, clip);
     }
