@@ -141,7 +141,9 @@ namespace AvatarProject
             DressDataMgr.Instance.DressModel.SendDataToServerOld((json) => {
 
                 Debug.Log("save Json result :" + json);
-                if (JsonMapper.ToObject(json)["code"].ToString() == "200")
+                bool bCodeOk = false;
+                try { bCodeOk = JsonMapper.ToObject(json)["code"].ToString() == "200"; } catch (Exception) { }
+                if (bCodeOk)
                 {
                     onSucess?.Invoke();
                 }
@@ -155,10 +157,14 @@ namespace AvatarProject
             {
                 yield return null;
             }
-            // With any failure the host is not notified and loading is not hidden here.
+            // With any failure the host is not notified and loading is hidden here.
             if (errorCount == 0)
             {
                 CallNative.Instance.OnFinish();
+            }
+            else
+            {
+                AvatarManager.Manager<LoadingManager>().Hide();
             }
         }
 
