@@ -91,7 +91,8 @@ namespace AvatarProject
             }
             else
             {
-                bridge.Start();
+                bridge.Reset();
+                InitCom(p);
             }
         }
 
