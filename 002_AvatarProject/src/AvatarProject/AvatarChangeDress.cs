@@ -993,9 +993,9 @@ namespace AvatarProject
 				});
 				break;
 			}
-			// For combine-type clothing this records the prefab name and not the item key.
+			// This records the item key and not the prefab name.
 			// AdditiveChange compares lastDress through GetPrefabName.
-			lastDress[(int)curType]=text;
+			lastDress[(int)curType]=type;
 		}
 		private void SetItemState()
 		{
