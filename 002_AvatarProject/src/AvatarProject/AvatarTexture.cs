@@ -1546,11 +1546,11 @@ namespace AvatarProject/*换装*/
                     Color c = source.GetPixelBilinear(xcoord, ycoord);
 
 
-                    float yEmptyIcon = (float)j / Head.height;
+                    float yEmptyIcon = (float)j / height;
                     Color d = Head.GetPixelBilinear(xcoord, yEmptyIcon);
 
                     // Same alpha-over blend as MergeTexture, with the background sampled at the
-                    // dest row's own position.
+                    // dest row's relative height, so the whole gradient spans the head picture.
                     Color e = c * c.a + d * (1 - c.a);
 
                     dest.SetPixel(i, j, e);
