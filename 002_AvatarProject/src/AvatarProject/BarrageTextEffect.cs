@@ -29,7 +29,7 @@ namespace AvatarProject
 			{
 				// Children are named "1" to "12". A missing child is skipped, so fewer lines may
 				// scroll.
-				var txtPanel = mBackObj.GetChild((i + 1).ToString()).asRichTextField;
+				var txtPanel = mBackObj.GetChild((i + 1).ToString())?.asRichTextField;
 				if (txtPanel != null)
 				{
 					mTextFields.Add(txtPanel);
