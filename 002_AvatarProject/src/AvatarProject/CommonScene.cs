@@ -116,6 +116,7 @@ namespace AvatarProject
                 return;
             }
 
+            tilte.visible = true;
             tilte.text = str;
         }
 
