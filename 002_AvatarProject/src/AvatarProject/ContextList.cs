@@ -209,7 +209,7 @@ namespace AvatarProject
         private void ContextItemClick(EventContext arg)
         {
             GButton button = arg.data as GButton;
-            int index = mContextList.GetChildIndex(arg.data as GButton);
+            int index = mContextList.ChildIndexToItemIndex(mContextList.GetChildIndex(arg.data as GButton));
             dispatcher.Dispatch(menuName, index, button.name);
             ShoppingMgr.Instance.AddGoods(CurMatType, button.name, button.GetChild("Content").asCom.GetChild("icon").asLoader.texture.mSprite);
             AvatarManager.Manager<SceneManager>().GetPanel<FaceChangeScene>().AddToMatDic(CurMatType, button.name);
