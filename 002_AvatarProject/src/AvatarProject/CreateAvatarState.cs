@@ -138,10 +138,10 @@ namespace AvatarProject
             yield return null;
             PFDataManager.SaveBoneData(Bridge.Avatar.transform);
             AvatarManager.Manager<SceneManager>().GetPanel<FaceChangeScene>().UpdatePF(Bridge.Avatar.transform);
-            // Short delay after updating the face panel and before the avatar is requested.
+            // Short delay after updating the face panel and before the head is captured.
             yield return new WaitForSeconds(0.05f);
 
-            CreateAvatarLater();
+            ShotHeadTex(Bridge.Avatar.transform);
         }
 
         private void ShotHeadTex(Transform avatar)
