@@ -87,6 +87,7 @@ namespace AvatarProject
         private HashSet<int> hasLoadedSet = new HashSet<int>();
         
         int downloadCount = 0;
+        int downloadSerial = 0;
         /// <summary>
         /// Must match the number of RaiseDownloadCount paths in DownloadEmoticonData, one per asset
         /// kind. If a kind is added or removed there without changing this, the finish coroutine
@@ -609,11 +610,14 @@ namespace AvatarProject
             
             // A clip loaded earlier skips the loading screen. Only the extra object is rebuilt if
             // it is absent from addGameObjectDict, and placement and playback restart straight
-            // away. downloadCount is zeroed so a late callback from an earlier download cannot be
-            // counted toward this clip.
+            // away. downloadSerial is bumped so late callbacks of an earlier download are not
+            // counted; that download's wait ends here.
             if(hasLoadedSet.Contains(curClickIndex))
             {   
                 downloadCount = 0;
+                downloadSerial++;
+                isAnimDownloading = false;
+                AvatarManager.Manager<LoadingManager>().Hide();
                 InstantiateAddGo();
                 HandleEmoticonData();
                 OnAvatarShow(0);
@@ -633,7 +637,7 @@ namespace AvatarProject
         }
 
         /// <summary>
-        /// Every branch of DownloadEmoticonData calls this exactly once: after a load callback, or
+        /// Every branch of DownloadEmoticonData calls this exactly once for the current download: after a load callback, or
         /// at once when a name is empty. The count therefore reaches needDownloadCount (4) only
         /// after all four parts are settled, whatever the clip's config holds.
         /// </summary>
@@ -674,12 +678,15 @@ namespace AvatarProject
             isAnimDownloading = true;
             AvatarManager.Manager<LoadingManager>().Show(0.5f, 10000);
             downloadCount = 0;
+            downloadSerial++;
         }
 
         void DownloadEmoticonData()
         {
             //动作
             EmoticonShareData curData = GetCurEmoticonShareData();
+            int serial = downloadSerial;
+            int loadIndex = curClickIndex;
             if(curData != null)
             {
                 if(curData.actionConfig != null)
@@ -689,7 +696,10 @@ namespace AvatarProject
                         string name = curData.actionConfig.FBXName;
                         AvatarManager.Manager<ResourcesManager>().LoadAsset<AnimationClip>(name, name, (obj, url) =>
                         {
-                            RaiseDownloadCount();
+                            if (serial == downloadSerial)
+                            {
+                                RaiseDownloadCount();
+                            }
                         }, ELoadType.Async, "App", EResMode.ENoIns);
                     }
                     else
@@ -702,7 +712,10 @@ namespace AvatarProject
                         string name = curData.actionConfig.BSName;
                         AvatarManager.Manager<ResourcesManager>().LoadAsset<AnimationClip>(name, name, (obj, url) =>
                         {
-                            RaiseDownloadCount();
+                            if (serial == downloadSerial)
+                            {
+                                RaiseDownloadCount();
+                            }
                         }, ELoadType.Async, "App", EResMode.ENoIns);
                     }
                     else
@@ -715,7 +728,10 @@ namespace AvatarProject
                         string name = curData.actionConfig.TextFBXName;
                         AvatarManager.Manager<ResourcesManager>().LoadAsset<AnimationClip>(name, name, (obj, url) =>
                         {
-                            RaiseDownloadCount();
+                            if (serial == downloadSerial)
+                            {
+                                RaiseDownloadCount();
+                            }
                         }, ELoadType.Async, "App", EResMode.ENoIns);
                     }
                     else
@@ -737,16 +753,20 @@ namespace AvatarProject
                                 // The dictionary slot is overwritten when it already exists, so a
                                 // reload replaces the stored object data without throwing on a
                                 // duplicate key.
-                                if (addGameObjectDict.ContainsKey(curClickIndex))
+                                if (addGameObjectDict.ContainsKey(loadIndex))
                                 {
-                                    addGameObjectDict[curClickIndex] = data;
+                                    addGameObjectDict[loadIndex] = data;
                                 }
                                 else
                                 {
-                                    addGameObjectDict.Add(curClickIndex, data);
+                                    addGameObjectDict.Add(loadIndex, data);
                                 }
+                                addGo.SetActive(loadIndex == curClickIndex);
                             }
-                            RaiseDownloadCount();
+                            if (serial == downloadSerial)
+                            {
+                                RaiseDownloadCount();
+                            }
                         }, ELoadType.Async, "App", EResMode.ENoIns);
                     }
                     else
@@ -774,6 +794,7 @@ namespace AvatarProject
                         if (!string.IsNullOrEmpty(curData.actionConfig.AddFBXName))
                         {
                             string name = curData.actionConfig.AddFBXName;
+                            int loadIndex = curClickIndex;
                             AvatarManager.Manager<ResourcesManager>().LoadAsset<GameObject>(name, name,
                                 (obj, url) =>
                                 {
@@ -783,14 +804,15 @@ namespace AvatarProject
                                         GameObject addGo = GameObject.Instantiate(bundle) as GameObject;
                                         EmoticonAddGoData data = new EmoticonAddGoData(addGo);
                                         TransformMgr.SetLayer (addGo, "RTModel");
-                                        if (addGameObjectDict.ContainsKey(curClickIndex))
+                                        if (addGameObjectDict.ContainsKey(loadIndex))
                                         {
-                                            addGameObjectDict[curClickIndex] = data;
+                                            addGameObjectDict[loadIndex] = data;
                                         }
                                         else
                                         {
-                                            addGameObjectDict.Add(curClickIndex, data);
+                                            addGameObjectDict.Add(loadIndex, data);
                                         }
+                                        addGo.SetActive(loadIndex == curClickIndex);
 
                                         addGo.transform.position = curData.actionConfig.DefaultAddPosition;
                                         addGo.transform.eulerAngles = curData.actionConfig.DefaultAddRotation;
