@@ -45,7 +45,7 @@ namespace AvatarProject
         private void OnExpressionChange(ExchangeModelDataNetEvent singnaleNetEvent)
         {
             // Non-object JSON deserializes to null, which is still queued and later makes
-            // GetExpressionData return false without removing it.
+            // GetExpressionData return false once; it is then dropped.
             Dictionary<string, object> dic = Json.Deserialize(singnaleNetEvent.data) as Dictionary<string, object>;
             ExpressionData(dic);
         }
@@ -57,17 +57,20 @@ namespace AvatarProject
 
         /// <summary>
         /// Returns false when the queue is empty, the newest entry is null, or it came from the
-        /// local user; such entries stay queued.
+        /// local user; the entry taken is removed, with that sender's older entries.
         /// </summary>
         public bool GetExpressionData(ref string useid, ref Dictionary<int, int> expressionArray, ref float pitch, ref float yaw, ref float roll)
         {
             if (mNetExpressions.Count == 0)
                 return false;
-            // Takes only the newest message; older ones remain and are read on later calls.
+            // Takes the newest message; that sender's older ones are discarded, other senders' stay queued.
             Dictionary<string, object> dic= mNetExpressions[mNetExpressions.Count-1];
+            mNetExpressions.RemoveAt(mNetExpressions.Count - 1);
             if (dic != null)
             {
-                if(Convert.ToString(dic["useid"]) == MonoSingleton<AvatarManager>.instance.UserInfo.uid.ToString())
+                string sender = Convert.ToString(dic["useid"]);
+                mNetExpressions.RemoveAll(d => d != null && d.TryGetValue("useid", out object u) && Convert.ToString(u) == sender);
+                if(sender == MonoSingleton<AvatarManager>.instance.UserInfo.uid.ToString())
                     return false;
                 object valueMsgId = null;
                 if (dic.TryGetValue("blendshapeArray", out valueMsgId))
@@ -80,8 +83,8 @@ namespace AvatarProject
                             Dictionary<string, object>.Enumerator enumerator = blendshapeArray.GetEnumerator();
                             while (enumerator.MoveNext())
                             {
-                                // Keys must parse as integers or int.Parse throws, leaving the
-                                // message in the queue.
+                                // Keys must parse as integers or int.Parse throws; the message
+                                // is already removed.
                                 int key = int.Parse(enumerator.Current.Key);
                                 int value = Convert.ToInt32(enumerator.Current.Value);
                                 // Existing keys are overwritten, so values missing from this
@@ -111,8 +114,6 @@ namespace AvatarProject
                 yaw= Convert.ToSingle(yawMsg);
                 roll= Convert.ToSingle(rollMsg);
                 useid = Convert.ToString(userMsg);
-
-                mNetExpressions.RemoveAt(mNetExpressions.Count - 1);
                 return true;
             }
 
