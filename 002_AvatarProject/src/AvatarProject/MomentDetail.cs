@@ -213,6 +213,10 @@ namespace AvatarProject
                 {
                     // After publishing, all state is reset and reloaded from page 1. Nulling
                     // mMomentDetailContent lets row 0 build its content again.
+                    if (mMomentDetailContent != null)
+                    {
+                        mMomentDetailContent.RemoveMomentDetailContent();
+                    }
                     mMomentDetailContent = null;
                     m_commentList.Clear();
                     m_itemData = null;
@@ -486,7 +490,9 @@ namespace AvatarProject
         {
             if(detailCom != null)
             {
-                detailCom.Dispose();
+                if (like_btn != null)
+                    like_btn.onClick.Remove(OnClickLikeBtn);
+                detailCom = null;
             }
             
             if(mPersonMomentList!=null)
