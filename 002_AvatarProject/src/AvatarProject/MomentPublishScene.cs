@@ -98,12 +98,14 @@ namespace AvatarProject
         public void AddAlbumResBean(AlbumResBean[] paths)
         {
             DebugHelper.LogWarning($"<color='#00aa00'>AddAlbumResBean {isClearCache},{paths},{imagePaths.Count}</color>");
-            // Fresh entry: both caches are dropped, and only the passed items are shown.
+            // Fresh entry: the text cache is dropped and the album cache holds just the passed items.
             if (isClearCache)
             {
                 textCache = "";
 
                 AlbuCache.Clear();
+                if (paths != null)
+                    AlbuCache.AddRange(paths);
 
                 AddVideoAndPhoto(paths);
             }
@@ -472,12 +474,6 @@ namespace AvatarProject
                         }));
                 }
             }
-            // Compose state is cleared as soon as the request starts. The form and the path array
-            // already hold what the callbacks need.
-            imgList.RemoveChildrenToPool();
-            imagePaths.Clear();
-            videoPath = null;
-            gTextInput.text = "";
             // Blocks repeat taps until a publish reply or an upload failure clears it.
             isSending = true;
         }
@@ -584,6 +580,11 @@ namespace AvatarProject
 
         private void backMomentScene()
         {
+            // Compose state is cleared once the post is published.
+            imgList.RemoveChildrenToPool();
+            imagePaths.Clear();
+            videoPath = null;
+            gTextInput.text = "";
             AvatarManager.Manager<SceneManager>().CloseCurPanel(null);
 
         }
