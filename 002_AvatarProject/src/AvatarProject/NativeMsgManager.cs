@@ -222,7 +222,7 @@ namespace AvatarProject
                 // downloaded first. The switch goes ahead on success or failure, with or without
                 // the file.
                 if (!File.Exists(AssetsDataPath.STBoneBytesData)
-                    && !string.IsNullOrEmpty(MonoSingleton<AvatarManager>.instance.UserInfo.face))
+                    && !string.IsNullOrEmpty(MonoSingleton<AvatarManager>.instance.UserInfo?.face))
                 {
                     PFDataManager.LoadConfigFromServer(MonoSingleton<AvatarManager>.instance.UserInfo.face, datas =>
                     {
@@ -487,8 +487,8 @@ namespace AvatarProject
 
         /// <summary>
         /// Asks the server which material categories have changed. It clears their cached data,
-        /// refreshes any open dress or face panel, then switches scene. Each entry must parse as
-        /// SERVERMATTYPE, or Enum.Parse throws and the switch never happens.
+        /// refreshes any open dress or face panel, then switches scene. Entries that do not parse
+        /// as SERVERMATTYPE are skipped.
         /// </summary>
         void GetNewBackData(SceneData.ESceneName t, SceneParam mParam)
         {
@@ -502,7 +502,11 @@ namespace AvatarProject
                         List<string> judge = res.data;
                         for (int i = 0; i < judge.Count; i++)
                         {
-                            SERVERMATTYPE SETYPE = (SERVERMATTYPE)Enum.Parse(typeof(SERVERMATTYPE), judge[i]);
+                            SERVERMATTYPE SETYPE;
+                            if (!Enum.TryParse(judge[i], out SETYPE))
+                            {
+                                continue;
+                            }
                             //处理数据
                             AvatarManager.Manager<BackDataMgr>().ClearDic(SETYPE);
                             //刷新换装界面
