@@ -348,12 +348,12 @@ namespace AvatarProject
                 if (File.Exists(AssetsDataPath.STBoneBytesData))
                     File.Delete(AssetsDataPath.STBoneBytesData);
 
-                // If the download fails the error is only logged and callback is never invoked.
+                // If the download fails callback still runs, with no local face file written.
                 LoadConfigFromServer(DefaultFaceDataUrl, (datas) =>
                 {
                     WriteBytesToFile(datas, AssetsDataPath.STBoneBytesData);
                     callback?.Invoke();
-                });
+                }, () => callback?.Invoke());
             }
             else
             {
