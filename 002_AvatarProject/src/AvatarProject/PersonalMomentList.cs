@@ -154,6 +154,7 @@ namespace AvatarProject
             // Pull-down restarts paging at page 1. Pull-up asks for curPageIndex, the page after
             // the last one received.
             ClearData();
+            list_jds.Clear();
             getFeedList();
         }
 
