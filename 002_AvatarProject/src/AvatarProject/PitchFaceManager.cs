@@ -251,6 +251,7 @@ namespace AvatarProject
         private void RecordDragData(PF_RecordDragEvent e)
         {
             PFBaseData baseData = CreateModuleData(e.DataType);
+            mDragCmdList.RemoveRange(mCurrentIndex + 1, mDragCmdList.Count - mCurrentIndex - 1);
             mDragCmdList.Add(baseData);
             mCurrentIndex++;
             CheckRedoBtnViable();
