@@ -143,17 +143,16 @@ namespace AvatarProject
                     continue;
                 }
 
-                // max stands for "not a texture type"; TryParse resets the value to default on
-                // failure, so max holds only while the parse succeeds.
+                // max stands for "not a texture type"; a failed parse is treated as max.
                 EPFChangeTexType changeType = EPFChangeTexType.max;
-                Enum.TryParse<EPFChangeTexType>(data.type, out changeType);
+                if (!Enum.TryParse<EPFChangeTexType>(data.type, out changeType)) changeType = EPFChangeTexType.max;
                 if (changeType != EPFChangeTexType.max)
                 {
                     formDic[data.type] = data.textureName;
                 }
 
                 EPFChangeColorType colorType = EPFChangeColorType.max;
-                Enum.TryParse<EPFChangeColorType>(data.type, out colorType);
+                if (!Enum.TryParse<EPFChangeColorType>(data.type, out colorType)) colorType = EPFChangeColorType.max;
                 if (colorType != EPFChangeColorType.max)
                 {
                     // This renames the entry's type to "skin" for face in the list itself, so the
