@@ -135,7 +135,7 @@ namespace AvatarProject
             string _url = path + ".mp3";
             _path.MoveTo(Path.Combine(_url));
             DebugHelper.Log(_url + "mmmmmmm");
-            WWW www = new WWW(_url);
+            WWW www = new WWW("file://" + _url);
             yield return www;
             DebugHelper.Log("录音" + www.url);
             aud.clip = www.GetAudioClip();
@@ -379,9 +379,10 @@ namespace AvatarProject
                             view.Dispose();
                         });
                         view.GetChild("delete").onClick.Set(()=> {
-                            // Delete removes the list item object only; _messages and numItems are
-                            // left unchanged.
-                            Msglist.RemoveChild(item);
+                            // Delete removes the message from _messages and shrinks numItems to
+                            // match.
+                            _messages.Remove(msg);
+                            Msglist.numItems = _messages.Count;
                             view.Dispose();
                         });
                     }
@@ -543,7 +544,7 @@ namespace AvatarProject
                 audioLength += Time.deltaTime;
                 time -= Time.deltaTime;
                 // The countdown is cast to int, so it shows whole seconds, truncated toward zero.
-                CurrentCom.GetChild("speak_btn").text = string.Format("还剩"+(int)time+"秒");
+                CurrentCom.GetChild("speak_btn").text = string.Format("还剩"+(int)Mathf.Max(time, 0f)+"秒");
             }
             
             
@@ -569,6 +570,10 @@ namespace AvatarProject
             // Microphone.End; it counts samples per channel, which is why the trimmed buffer is
             // position * channels long.
             int position = Microphone.GetPosition(null);
+            if (!Microphone.IsRecording(null))
+            {
+                position = aud.clip.samples;
+            }
             //创建新的数组
             float[] data = new float[aud.clip.samples * aud.clip.channels];
             //把录制的声音放进这个数组
@@ -590,11 +595,11 @@ namespace AvatarProject
             DebugHelper.Log("录制完毕");
             try
             {
-                // The local file name comes from the current date and time with ':' replaced by
-                // '_', because ':' cannot appear in file names on some platforms; two sends within
+                // The local file name comes from the current date and time with ':' and '/' replaced by
+                // '_', because they cannot appear in file names on some platforms; two sends within
                 // the same second get the same path.
                 string dt = System.DateTime.Now.ToString();
-                dt = dt.Replace(":", "_");
+                dt = dt.Replace(":", "_").Replace("/", "_");
                 string path = Application.persistentDataPath + "/Resources/Audio/" + dt + ".mp3";
                 // The bubble is added before the send call, so it shows even if the send throws;
                 // the catch only logs the error.

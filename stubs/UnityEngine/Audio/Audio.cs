@@ -225,9 +225,16 @@ namespace UnityEngine
             recording = null;
         }
 
+        /// <summary>A clip that does not loop stops recording once it is full.</summary>
+        public static bool IsRecording(string deviceName)
+        {
+            return recording != null && (looping || clock.Elapsed.TotalSeconds * recording.frequency < recording.samples);
+        }
+
+        /// <summary>0 once recording has stopped, as Unity.</summary>
         public static int GetPosition(string deviceName)
         {
-            if (recording == null) return 0;
+            if (!IsRecording(deviceName)) return 0;
             long pos = (long)(clock.Elapsed.TotalSeconds * recording.frequency);
             // the first samples are in after a moment, as with a real device
             if (pos == 0 && clock.Elapsed.TotalMilliseconds > 0) pos = 1;
