@@ -1,4 +1,4 @@
-// Stand-in for DOTween (shortcut extensions): DOMoveX/Z, DOLocalMove, DORotate, DOLocalRotate, DOScale on Transform,
+// Stand-in for DOTween (shortcut extensions): DOMoveZ, DOAnchorPosX on a RectTransform, DOLocalMove, DORotate, DOLocalRotate, DOScale on Transform,
 // DOFade on a RawImage, DOKill on a component — each a tween of the component's value, targeted at the component.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -49,9 +49,9 @@ namespace DG.Tweening
             return d;
         }
 
-        public static TweenerCore<float, float, FloatOptions> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static TweenerCore<float, float, FloatOptions> DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            return Float(target, () => target.position.x, v => { var p = target.position; p.x = v; target.position = p; }, endValue, duration);
+            return Float(target, () => target.anchoredPosition.x, v => { var p = target.anchoredPosition; p.x = v; target.anchoredPosition = p; }, endValue, duration);
         }
 
         public static TweenerCore<float, float, FloatOptions> DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false)

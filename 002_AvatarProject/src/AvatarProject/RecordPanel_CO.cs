@@ -215,8 +215,10 @@ namespace AvatarProject {
         {
             mSwitchCamBtn.gameObject.SetActive(true);
             mOpenGalleryBtn.gameObject.SetActive(true);
+            mTakePhotoBtn.gameObject.SetActive(true);
             // Setting x to 0 puts the tip row at its photo-mode position, matching mIsRecordModel
             // being false.
+            mTipsBtns.DOKill();
             mTipsBtns.anchoredPosition = new Vector3(0, mTipsBtns.anchoredPosition.y, 0);
             mIsRecord = false;
             mTakePhotoTipsBtn.interactable = false;
@@ -405,7 +407,7 @@ namespace AvatarProject {
             mIsRecordModel = false;
             mRecordTipsBtn.interactable = true;
             mTakePhotoTipsBtn.interactable = false;
-            mTipsBtns.DOMoveX(mTipsBtnTweenDis, 0.2f).SetRelative().SetEase(Ease.Linear).OnComplete(() =>
+            mTipsBtns.DOAnchorPosX(mTipsBtnTweenDis, 0.2f).SetRelative().SetEase(Ease.Linear).OnComplete(() =>
             {
                 mRecordTimeTxt.text = string.Empty;
                 mTakePhotoBtn.gameObject.SetActive(true);
@@ -420,7 +422,7 @@ namespace AvatarProject {
             mIsRecordModel = true;
             mRecordTipsBtn.interactable = false;
             mTakePhotoTipsBtn.interactable = true;
-            mTipsBtns.DOMoveX(-mTipsBtnTweenDis, 0.2f).SetRelative().SetEase(Ease.Linear).OnComplete(() =>
+            mTipsBtns.DOAnchorPosX(-mTipsBtnTweenDis, 0.2f).SetRelative().SetEase(Ease.Linear).OnComplete(() =>
             {
                 ResetRecordTime();
                 mTakePhotoBtn.gameObject.SetActive(false);
