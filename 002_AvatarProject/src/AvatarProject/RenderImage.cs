@@ -177,9 +177,11 @@ namespace AvatarProject
             }
             else
             {
-                // A size change replaces the texture without releasing the old one.
+                // A size change releases the old texture and replaces it.
                 if (mRenderTexture.width != width || mRenderTexture.height != height)
                 {
+                    mRenderTexture.Release();
+                    GameObject.Destroy(mRenderTexture);
                     mRenderTexture = new RenderTexture(width, height, 16, RenderTextureFormat.ARGB32);
                     mRenderTexture.wrapMode = TextureWrapMode.Repeat;
                     mRenderTexture.filterMode = FilterMode.Bilinear;
@@ -276,6 +278,10 @@ namespace AvatarProject
         private void CreateMainCamera()
         {
             // The copy is untagged so Camera.main keeps returning the original camera.
+            if (mCamera != null && mCamera != MonoSingleton<AvatarManager>.instance.mMainCamera)
+            {
+                GameObject.Destroy(mCamera.gameObject);
+            }
             mCamera = GameObject.Instantiate(Camera.main.gameObject).GetComponent<Camera>();
             mCamera.tag = "Untagged";
             mCamera.targetTexture = mRenderTexture;
