@@ -40,9 +40,9 @@ namespace AvatarProject
 		int MaxUnloadCount = 10;
 
 		/// <summary>
-		/// Counts manifest retries across every request for the module's lifetime and is never
-		/// reset, so after five scheduled retries a missing manifest makes later loads return
-		/// quietly without calling their handler.
+		/// Counts manifest retries across requests and is reset once the manifest is loaded;
+		/// after five scheduled retries a missing manifest makes later loads call their handler
+		/// with null.
 		/// </summary>
 		int mRetryManifestTime = 0;
 		const int mRetryManifestTotalTime = 5;
@@ -278,10 +278,10 @@ namespace AvatarProject
 			AssetBundleInfo refData = mABLoadedtDict[finalName];
 			if (refData != null)
 			{
-				// This only releases the count and drops the tracked instance; the object itself
-				// is not destroyed here.
+				// This releases the count, drops the tracked instance and destroys the object.
 				refData.Release();
 				refData.RemoveInsObj(asset);
+				UnityEngine.Object.Destroy(asset);
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace AvatarProject
 			}
 
 			// While the manifest is not loaded, this returns and the handler is only called later
-			// through a retry. Once the retries run out, the handler is never called.
+			// through a retry. Once the retries run out, the handler is called with null.
 			if (!CheckManifestAndRetryLoad(abName, completehandler, loadType, abType))
 			{
 				return;
@@ -564,8 +564,13 @@ namespace AvatarProject
 					AvatarManager.Manager<TimerManager>().AddFramer(5, 1,
 						new CTimer.OnTimeUpArgHandler(OnTimerToRetryLoadManifest), rlm);
 				}
+				else
+				{
+					completehandler.Invoke(null);
+				}
 				return false;
 			}
+			mRetryManifestTime = 0;
 			return true;
 		}
 
