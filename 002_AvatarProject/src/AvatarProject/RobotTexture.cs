@@ -487,6 +487,7 @@ namespace AvatarProject
             // It sits 2.6 units in front and 0.8 up in avatar space, so the shot follows the
             // avatar's pose and rotation.
             var cam = GetCaptureCamera();
+            cam.orthographicSize = 1f;
             cam.transform.rotation = Quaternion.LookRotation(-avatar.forward, Vector3.up);
             cam.transform.SetParent(avatar);
             cam.transform.localPosition = new Vector3(0, 0.8f, 2.6f);
