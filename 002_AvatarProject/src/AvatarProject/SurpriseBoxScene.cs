@@ -158,6 +158,7 @@ namespace AvatarProject
 
         private bool mIsOpenBox = false;
         private bool mIsLoadingBox = false;
+        private bool mIsDrawing = false;
 
         private int mPrizeID = 0;
 
@@ -188,6 +189,7 @@ namespace AvatarProject
             mOriginlX = 0;
             mPrizeID = 0;
             mIsOpenBox = false;
+            mIsDrawing = false;
 
             mLoadingItemList.Clear();
 
@@ -443,6 +445,7 @@ namespace AvatarProject
             // -1 marks that no prize is known yet. The draw reply sets the real id before the
             // animation ends.
             mPrizeID = -1;
+            mIsDrawing = true;
             RequestLotteryDraw(boxID);
 
             UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.BlindBoxClick, (int)SceneData.ESceneName.SurpriseBoxScene, new UserAnalysisData { boxId = boxID });
@@ -532,9 +535,10 @@ namespace AvatarProject
             GoWrapper wrapper;
             if (mCacheBoxWrapperDict.TryGetValue(data.res, out wrapper))
             {
-                // mLastRenderWrapper must already be set here. The cache only fills through the
-                // load branch below, and that branch sets it.
-                mLastRenderWrapper.visible = false;
+                // The cache only fills through the load branch below. A load that finishes for a
+                // box no longer selected is cached without setting mLastRenderWrapper.
+                if (mLastRenderWrapper != null)
+                    mLastRenderWrapper.visible = false;
                 PlayOpenBoxEffect(wrapper.wrapTarget.transform, false);
                 wrapper.wrapTarget.SetActive(true);
                 wrapper.visible = true;
@@ -551,6 +555,12 @@ namespace AvatarProject
                 {
                     if (obj == null)
                     {
+                        if (data == mCurSelectBoxData)
+                        {
+                            mIsLoadingBox = false;
+                            if (AvatarManager.Manager<LoadingManager>().GetVisible())
+                                AvatarManager.Manager<LoadingManager>().Hide();
+                        }
                         return;
                     }
 
@@ -580,6 +590,12 @@ namespace AvatarProject
                     if (!mCacheBoxWrapperDict.ContainsKey(data.res))
                     {
                         mCacheBoxWrapperDict.Add(data.res, tempWrapper);
+                    }
+
+                    if (data != mCurSelectBoxData)
+                    {
+                        SetBoxEffectUIPosition(tempWrapper);
+                        return;
                     }
 
                     if (mLastRenderWrapper != null)
@@ -829,7 +845,7 @@ namespace AvatarProject
             }
             else
             {
-                if (!mIsLoadingBox)
+                if (!mIsLoadingBox && !mIsDrawing)
                 {
                     OpenBlindBox(mCurSelectBoxData.id);
                 }
@@ -1392,6 +1408,7 @@ namespace AvatarProject
 
             HttpClient.instance.ReqPostHttp("/urge/lottery/draw", postData, (data) =>
             {
+                mIsDrawing = false;
                 //反序列化 
                 var resultJson = JsonMapper.ToObject(data);
 
@@ -1470,7 +1487,13 @@ namespace AvatarProject
             Dictionary<string, string> postData = new Dictionary<string, string>();
             postData.Add("lotteryId", boxID.ToString());
 
-            HttpClient.instance.ReqPostHttp("/urge/lottery/awardList", postData, OnAwardList);
+            HttpClient.instance.ReqPostHttp("/urge/lottery/awardList", postData, (data) =>
+            {
+                if (mCurSelectBoxData != null && mCurSelectBoxData.id == boxID)
+                {
+                    OnAwardList(data);
+                }
+            });
         }
 
         private void RequestSurpriseBox()
@@ -1494,8 +1517,8 @@ namespace AvatarProject
                     return;
                 }
 
-                // The reply only fills awardDatas for the box selected when it arrives. If the
-                // user switched boxes meanwhile, the list goes to that box.
+                // The reply only fills awardDatas for the box selected when it arrives. Replies
+                // for a box that is no longer selected are dropped in RequestAwardList.
                 if (mCurSelectBoxData.awardDatas == null)
                 {
                     mCurSelectBoxData.awardDatas = dataInfo.data;
