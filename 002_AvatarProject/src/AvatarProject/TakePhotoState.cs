@@ -278,7 +278,7 @@ namespace AvatarProject
             // A result of "none" means no hair was detected, while null or empty means the match
             // failed. The two are handled differently below.
             string hairName = STHumanActionManager.Instance.isMale ? mMatchDress.MatchBoyHair(boyHair) : mMatchDress.MatchGirlHair(girlHair);
-            if (hairName.Equals("none"))
+            if (hairName == "none")
             {
                 DebugHelper.Log("Hair match there is no hair");
                 if (STHumanActionManager.Instance.isMale)
