@@ -184,11 +184,11 @@ namespace AvatarProject
             // Once the call is live, a late request or repeat message must not drop the view back
             // to the ringing state.
             if (isVideo) return;
-            // isEvent means the incoming side, and that branch shows the local user's own name and
-            // icon. The outgoing side shows the callee while "waiting for a response".
-            CurrentCom.GetChild("name").text = isEvent ? AvatarManager.instance.UserInfo.name : otherUserInfo.name;
+            // isEvent means the incoming side, and that branch shows the caller's name and icon.
+            // The outgoing side shows the callee while "waiting for a response".
+            CurrentCom.GetChild("name").text = otherUserInfo.name;
             CurrentCom.GetChild("title").text = isEvent ? "视频通话" : "正在等待对方回应";
-            var url = isEvent ? AvatarManager.instance.UserInfo.icon : otherUserInfo.icon;
+            var url = otherUserInfo.icon;
             DebugHelper.Log("URL: " + url + "myself:　" + AvatarManager.instance.UserInfo.icon + "other: " + otherUserInfo.icon);
             AvatarManager.Manager<PictureManager>().SetPictureFromUrl(url, CurrentCom.GetChild("head_img").asLoader);
             // Controller pages: 0 is idle, 1 is the outgoing wait, 2 is the incoming ring, and 3
