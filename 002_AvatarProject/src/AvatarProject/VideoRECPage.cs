@@ -536,18 +536,14 @@ namespace AvatarProject
         private void setRecordLengthToMax()
         {
             DebugHelper.Log("setRecordLengthToMax Start " + m_recordLength);
-            int tempLength = 0;
-            // This adds the raw lengths of every segment except the open one, without merging
-            // overlaps. The open segment then gets whatever is left of 100. For example, earlier
-            // lengths of 60 with the last segment starting at 50 give y = 90.
-            for (int i = 0; i < recordSpaces.Count - 1; i++)
-            {
-                tempLength += recordSpaces[i].y - recordSpaces[i].x;
-            }
-
+            // The open segment is shortened one unit at a time until the merged length of all
+            // segments fits within 100. Its end never moves before its start.
             Vector2Int vec = recordSpaces[recordSpaces.Count - 1];
-            vec.y = vec.x + (100 - tempLength);
-            recordSpaces[recordSpaces.Count - 1] = vec;
+            while (m_recordLength > 100 && vec.y > vec.x)
+            {
+                vec.y--;
+                recordSpaces[recordSpaces.Count - 1] = vec;
+            }
             DebugHelper.Log("setRecordLengthToMax End " + m_recordLength);
         }
 
