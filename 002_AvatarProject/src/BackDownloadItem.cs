@@ -55,7 +55,7 @@ public class BackDownloadItem
         if (File.Exists(mLocalPath))
             yield break;
         byte[] bytes;
-        using (var request = new UnityWebRequest(url))
+        using (var request = UnityWebRequest.Get(url))
         {
             yield return request.SendWebRequest();
             bytes = request.downloadHandler.data;
