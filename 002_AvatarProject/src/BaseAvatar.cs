@@ -272,9 +272,10 @@ public class BaseAvatar
         if (pams.savatar.parent != null)
             goTF.SetParent(pams.savatar.parent);
 
-        // Reads the entry back from the dictionary, so if a newer request replaced it, the dress
-        // and colours applied here come from that newer entry.
-        mAvatars.TryGetValue(userID, out avatar);
+        // The dictionary's entry owns the context of this pooled model; this request's own entry is
+        // used when the entry is gone or holds another model (a newer request not built yet).
+        if (!mAvatars.TryGetValue(userID, out avatar) || avatar.go != pams.savatar.go)
+            avatar = pams.savatar;
 
         if (avatar.context == null)
         {
