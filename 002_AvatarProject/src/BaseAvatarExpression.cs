@@ -56,15 +56,15 @@ public class BaseAvatarExpression {
 	public void BodyMove(float pitch, float yaw, float roll, string uid) {
 		if (_headTrans == null) {
 			_headTrans = AvatarManager.Manager<AvatarCreater>().GetAvatarBoneTransform(EBoneTransform.Head, uid);
-			mDefaultHeadRotations = _headTrans.localEulerAngles;
+			if (_headTrans != null) { mDefaultHeadRotations = _headTrans.localEulerAngles; }
 		}
 		if (_bodyTrans == null) {
 			_bodyTrans = AvatarManager.Manager<AvatarCreater>().GetAvatarBoneTransform(EBoneTransform.Body, uid);
-			mDefaultBodyRotations = _bodyTrans.localEulerAngles;
+			if (_bodyTrans != null) { mDefaultBodyRotations = _bodyTrans.localEulerAngles; }
 		}
 		if (_neckTrans == null) {
 			_neckTrans = AvatarManager.Manager<AvatarCreater>().GetAvatarBoneTransform(EBoneTransform.Neck, uid);
-			mDefaultNeckRotations = _neckTrans.localEulerAngles;
+			if (_neckTrans != null) { mDefaultNeckRotations = _neckTrans.localEulerAngles; }
 		}
 		// Angles of 0.1 degree or less on all axes count as still, and the rest pose is restored.
 		bool isMoving = Math.Abs(roll) > 0.1f || Math.Abs(yaw) > 0.1f || Math.Abs(pitch) > 0.1f;
