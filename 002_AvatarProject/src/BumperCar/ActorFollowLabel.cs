@@ -43,15 +43,18 @@ namespace BumperCar
             if (deadBars.ContainsKey(id))
             {
                 GComponent bar = deadBars[id];
-                // A bar returned from deadBars is not made visible again here, so it stays hidden.
+                // A bar returned from deadBars is made visible again here.
+                bar.visible = true;
                 activeBars.Add(id, bar);
                 SetLabelContent(bar, actor.Id.ToString());
                 deadBars.Remove(id);
             }
             else if (!activeBars.ContainsKey(id))
             {
-                // New bars start hidden.
-                activeBars.Add(id, CreatLabelCom(actor.Id.ToString()));
+                // New bars start hidden and are shown once bound.
+                GComponent newBar = CreatLabelCom(actor.Id.ToString());
+                newBar.visible = true;
+                activeBars.Add(id, newBar);
             }
         }
 
