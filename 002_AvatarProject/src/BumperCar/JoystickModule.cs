@@ -145,12 +145,11 @@ namespace BumperCar
                 Vector2 bttonLocal = GRoot.inst.GlobalToLocal(new Vector2(inputEvent.x, inputEvent.y));
                 float bx = bttonLocal.x;
                 float by = bttonLocal.y;
-                // The offset is taken from the first touch point, not the previous move, and then
-                // added to the knob's current position.
+                // The offset is taken from the first touch point and applied to the stick centre.
                 float moveX = bx - beginPt.x;
                 float moveY = by - beginPt.y;
-                float buttonX = _button.x + moveX;
-                float buttonY = _button.y + moveY;
+                float buttonX = _startStageX - _button.width / 2 + moveX;
+                float buttonY = _startStageY - _button.height / 2 + moveY;
                 // The knob centre relative to the stick centre sets the angle; with radius 150 and
                 // a drag straight right, the angle is 0 and X is capped at 150.
                 float moveCenterX = buttonX + _button.width / 2 - _startStageX;
