@@ -202,6 +202,8 @@ public class ChangeCombine : Change
 
             if (smr == null || smr.sharedMesh == null)
                 continue;
+            if (combineInstances.Exists(c => c.mesh == smr.sharedMesh))
+                continue;
             if (!AddMeshMaterials(smr, ref materials, sdressDic))
                 continue;
             for (int sub = 0; sub < smr.sharedMesh.subMeshCount; sub++)
@@ -257,8 +259,9 @@ public class ChangeCombine : Change
     /// <returns></returns>
     private bool IsMyDress(string key, string part)
     {
-        // Plain substring test on the uid, so a uid that is part of another uid also matches.
-        if (key.IndexOf(changeContext.uid) != -1)
+        // The key must start with the uid, and the uid must not run on into further digits.
+        string uid = changeContext.uid;
+        if (key.StartsWith(uid, StringComparison.Ordinal) && (key.Length == uid.Length || !char.IsDigit(key[uid.Length])))
         {
             return true;
         }
