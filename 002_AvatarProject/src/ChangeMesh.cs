@@ -33,10 +33,19 @@ public class ChangeMesh : Change
         // order as mats.
         mesh.CombineMeshes(combineInstances, false);
 
-        // AddComponent runs on every call, so Actor must not already have a MeshFilter or
-        // MeshRenderer.
-        Actor.AddComponent<MeshFilter>().sharedMesh = mesh;
-        Actor.AddComponent<MeshRenderer>().materials = mats;
+        // An existing MeshFilter or MeshRenderer on Actor is reused; otherwise one is added.
+        MeshFilter actorFilter = Actor.GetComponent<MeshFilter>();
+        if (actorFilter == null)
+        {
+            actorFilter = Actor.AddComponent<MeshFilter>();
+        }
+        actorFilter.sharedMesh = mesh;
+        MeshRenderer actorRenderer = Actor.GetComponent<MeshRenderer>();
+        if (actorRenderer == null)
+        {
+            actorRenderer = Actor.AddComponent<MeshRenderer>();
+        }
+        actorRenderer.materials = mats;
 
         Object.Destroy(a);
         a = null;
