@@ -114,12 +114,17 @@ public class DressDataMgr
     /// </summary>
     public void RemoveAllDress(string uid)
     {
+        if (string.IsNullOrEmpty(uid))
+        {
+            return;
+        }
         List<string> removeList = new List<string>();
         foreach (var item in DressDic)
         {
-            // Matches by key prefix, so every part cached under this uid is removed. The keys are
-            // collected first because DressDic can't be changed while it is being enumerated.
-            if (item.Key.IndexOf(uid) == 0)
+            // Matches keys made of this uid followed by a known part name, so every part cached
+            // under this uid is removed. The keys are collected first because DressDic can't be
+            // changed while it is being enumerated.
+            if (item.Key.StartsWith(uid, StringComparison.Ordinal) && GetTypeIndex(item.Key.Substring(uid.Length)) != -1)
             {
                 removeList.Add(item.Key);
                 CommonTools.DestoryObject(item.Value);
