@@ -25,8 +25,8 @@ public class GenerateScript : MonoBehaviour {
                 son_colors[i * 1024 + j] = Color.green;
             }
         }
-        combine_tex.SetPixels(son_colors);
         combine_tex.Resize(512, 512);
+        combine_tex.SetPixels(son_colors);
 
         GameBodyTextureCombine.SavePNG(combine_tex, @"E:/combine.png");
     }
