@@ -120,10 +120,10 @@ public class MessageInfo
     public static int TIM_GROUP_SYSTEM_CANCEL_ADMIN_TYPE = 528;
     public static int TIM_GROUP_SYSTEM_REVOKE_GROUP_TYPE = 529;
     /// <summary>
-    /// The invite-request code is 8481, well outside the 513 to 549 range of the other group system
+    /// The invite-request code is 530, between the revoke and invitation-accepted group system
     /// codes.
     /// </summary>
-    public static int TIM_GROUP_SYSTEM_INVITE_TO_GROUP_REQUEST_TYPE = 8481;
+    public static int TIM_GROUP_SYSTEM_INVITE_TO_GROUP_REQUEST_TYPE = 530;
     public static int TIM_GROUP_SYSTEM_INVITATION_ACCEPTED_TYPE = 531;
     public static int TIM_GROUP_SYSTEM_INVITATION_REFUSED_TYPE = 532;
     public static int TIM_GROUP_SYSTEM_CUSTOM_INFO = 549;
