@@ -148,7 +148,7 @@ public class IntMathEx
 
     public static double Floor(double a)
     {
-        return (int)a;
+        return System.Math.Floor(a);
     }
 
     public static double Acos(double x)
