@@ -126,7 +126,7 @@ public class JobExpression : JobComponentSystem
         if (AvatarManager.Manager<AvatarCreater>().MProxyContext.IsAvatarExpRotation)
         {
             int i = 0;
-            JobHandle curjobHandle = default(JobHandle);
+            JobHandle curjobHandle = inputDeps;
             while (r.MoveNext())
             {
                 // Uids with no created mesh are skipped and do not use a slot in jobHandles.
@@ -153,7 +153,7 @@ public class JobExpression : JobComponentSystem
                 }
             }
 
-            // Returns default(JobHandle) when no uid has a mesh.
+            // Returns inputDeps when no uid has a mesh.
             return curjobHandle;
         }
         return inputDeps;
