@@ -105,7 +105,7 @@ public class LoadAssetBundleManager : IManager
     {
         // DownloadRootUrl is concatenated directly, so it must end with a separator.
         string path = string.Format("{0}{1}", DownloadManager.DownloadRootUrl, assetBundleName);
-        var request = new UnityWebRequest(path);
+        var request = UnityWebRequestAssetBundle.GetAssetBundle(path);
         yield return request.SendWebRequest();
         // The request result is not checked before GetContent, so a failed download reaches
         // LoadAllAssets.
@@ -126,9 +126,9 @@ public class LoadAssetBundleManager : IManager
     private void OnTimerToRetryLoadManifest<T>(int seq, object arg) where T : UnityEngine.Object
     {
         var e = arg as SLoadManifest;
-        // Retries always pass false for isList, so a list request that waited for the manifest
-        // comes back as a single-asset request.
-        LoadAssetAsyn<T>(e.assetBundleName, e.downLoadCompletedHandler, false);             
+        // Retries pass the stored isList, so a list request that waited for the manifest
+        // stays a list request.
+        LoadAssetAsyn<T>(e.assetBundleName, e.downLoadCompletedHandler, e.isList);             
     }
 
     private Dictionary<string, List<UnityEngine.Object>> loadedAssets = new Dictionary<string, List<UnityEngine.Object>>();
@@ -166,6 +166,7 @@ public class LoadAssetBundleManager : IManager
                 SLoadManifest e = new SLoadManifest();
                 e.assetBundleName = abName;
                 e.downLoadCompletedHandler = downLoadCompletedHandler;
+                e.isList = isList;
                 // Retries after 5 frames, once.
                 AvatarManager.Manager<TimerManager>().AddFramer(5, 1, OnTimerToRetryLoadManifest<T>, e);
             }
@@ -317,4 +318,5 @@ public class SLoadManifest
 {
     public string assetBundleName;
     public Action<UnityEngine.Object, string, int> downLoadCompletedHandler;
+    public bool isList;
 }
