@@ -72,7 +72,12 @@ public class LoadingManager : IManager
     {
         if (loadingPanel != null)
         {
+            if (loadingPanel.visible)
+                Hide();
+            AvatarManager.Manager<TimerManager>().RemoveTimer(OnTimerUpForLoading);
             loadingPanel.Dispose();
+            loadingPanel = null;
+            loadingBG = null;
         }
     }
 
