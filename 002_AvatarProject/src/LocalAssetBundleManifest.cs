@@ -155,12 +155,12 @@ public class LocalAssetBundleManifest
                             //去掉后缀并切割出文件名
                             int pos = keyStr.LastIndexOf('/');
                             int last = keyStr.LastIndexOf(pointStr);
-                            if (-1 == last)
+                            if (-1 == last || last + pointStr.Length != keyStr.Length)
                             {
                                 last = keyStr.Length;
                             }
 
-                            // Takes the text after the last '/' and before the last "_ab", e.g.
+                            // Takes the text after the last '/' and before a trailing "_ab", e.g.
                             // "x/foo_ab" gives "foo".
                             string abName = keyStr.Substring(pos + 1, last - pos - 1);
 
