@@ -192,6 +192,7 @@ public class MusicPage : BasePage
         AvatarManager.Manager<FantasticShowManager>().musicID = 0;
         musicPlayer.Stop();
         musicPlayer.clip = null;
+        m_curPlayUrl = null;
         musicCrop.musicCrop.visible = false;
         m_commonPage.SetMusicTitle("");
         musicCrop.miniCrop.musicMode.visible = !IsNoneMusic();
