@@ -153,7 +153,7 @@ public class MyAvatarExpression : BaseAvatarExpression {
 			break;
 		case STRotateType.ST_CLOCKWISE_ROTATE_90:
 			rtPt.x = (float)height - pt.y;
-			rtPt.y = (float)width - pt.x;
+			rtPt.y = pt.x;
 			break;
 		case STRotateType.ST_CLOCKWISE_ROTATE_180:
 			rtPt.x = (float)width - pt.x;
