@@ -74,7 +74,7 @@ public class NativeTool
                 // pixels, and other extensions are uploaded as they are under a .png name.
                 if (localUrl.EndsWith(".gif"))
                     suffix = ".gif";
-                else if (localUrl.EndsWith(".jpg") || localUrl.EndsWith(".jpge"))
+                else if (localUrl.EndsWith(".jpg") || localUrl.EndsWith(".jpeg"))
                 {
                     suffix = ".jpg";
                     localUrl = CompressTexture(tex);
