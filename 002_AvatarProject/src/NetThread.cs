@@ -108,16 +108,21 @@ public class NetThread
             while (netConn.mSendMessageQueue.Count > 0)
             {
                 msgCount++;
-                ReqMessageItem item = netConn.mSendMessageQueue.Dequeue();
+                ReqMessageItem item = netConn.mSendMessageQueue.Peek();
                 CSReqMsg resMsg = CSReqMsg.Default;
                 if (resMsg.pack(DateTime.Now, item) == CommError.Type.COMM_NO_ERROR)
                 {
                     if (SendPacketBuffSize - bufferPosition < resMsg.contentLen + resMsg.headLength)
                     {
+                        if (bufferPosition == 0)
+                        {
+                            netConn.mSendMessageQueue.Dequeue();
+                        }
                         break;
                     }
                     else
                     {
+                        netConn.mSendMessageQueue.Dequeue();
                         Buffer.BlockCopy(resMsg.buffHeader, 0, mSendBuffer, bufferPosition, resMsg.headLength);
                         bufferPosition += resMsg.headLength;
                         if (resMsg.contentLen > 0)
@@ -132,6 +137,10 @@ public class NetThread
                             break;
                         }
                     }
+                }
+                else
+                {
+                    netConn.mSendMessageQueue.Dequeue();
                 }
             }
         }
