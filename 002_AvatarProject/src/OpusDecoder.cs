@@ -98,7 +98,7 @@ public class OpusDecoder : IDisposable
                 totalDecodedSampleCount = OpusNativeMethods.opus_decode_float(mHandle, data.Ptr, packetData.Length, tempHandler.Ptr, tempData.Length, mPreviousPacketInvalid);
                 mPreviousPacketInvalid = false;
             }
-            if (totalDecodedSampleCount == 0)
+            if (totalDecodedSampleCount <= 0)
             {
                 return new float[0];
             }
