@@ -51,7 +51,7 @@ public class PublishVideoHandle
         // Null or empty capture results leave the current scene as it is.
         if (_paths != null && _paths.Length > 0)
         {
-            AvatarManager.Manager<AvatarProject.SceneManager>().SwitchScene(AvatarProject.SceneData.ESceneName.MomentPublishScene);
+            AvatarManager.Manager<AvatarProject.SceneManager>().SwitchScene(AvatarProject.SceneData.ESceneName.MomentPublishScene, new AvatarProject.MomentPublishScene.MomentPublishParam { Paths = _paths });
         }
 
     }

@@ -93,6 +93,9 @@ namespace AvatarProject
             getPermission();
             setImgListHeight();
             base.Open(sceneParam);
+            MomentPublishParam param = sceneParam as MomentPublishParam;
+            if (param != null)
+                AddAlbumResBean(param.Paths);
         }
 
         public void AddAlbumResBean(AlbumResBean[] paths)
