@@ -372,6 +372,7 @@ public class QTMap
 
     public void LoadAllChunks()
     {
+        m_nPendingChunks = chunkRowCount * chunkColCount;
         for (int rowIdx = 0; rowIdx < chunkRowCount; rowIdx++)
         {
             for (int colIdx = 0; colIdx < chunkColCount; colIdx++)
@@ -390,6 +391,7 @@ public class QTMap
                     if (res == null)
                     {
                         DebugHelper.LogError("加载行走层分块数据失败，sceneName=" + mSceneName + "; 块id=" + index);
+                        OnChunkLoadFinished();
                         return;
                     }
 
@@ -414,6 +416,7 @@ public class QTMap
                     // The callback replaces the placeholder made by InitChunks. It stores the
                     // chunk even when Load threw, since that exception is only logged.
                     chunks[row * chunkColCount + col] = chunk;
+                    OnChunkLoadFinished();
 
                 });
             }
@@ -523,6 +526,19 @@ public class QTMap
 
     public bool mIsDirty { get; set; }
 
+    private int m_nPendingChunks = 0;
+    private bool m_bGenTreeAfterChunks = false;
+
+    private void OnChunkLoadFinished()
+    {
+        m_nPendingChunks--;
+        if (m_nPendingChunks <= 0 && m_bGenTreeAfterChunks)
+        {
+            m_bGenTreeAfterChunks = false;
+            GenQuadMapTree();
+        }
+    }
+
     public void LoadQTMap()
     {
         string filePath = AStarConst.GetAStarDataPath(mSceneName);
@@ -536,12 +552,12 @@ public class QTMap
             TextAsset textAsset = res.Res as TextAsset;
 
             // LoadMapFile must run first, because it sets the chunk counts and the chunks array
-            // that LoadAllChunks fills. Chunks load asynchronously, so GenQuadMapTree may run
-            // before their data arrives.
+            // that LoadAllChunks fills. Chunks load asynchronously, so GenQuadMapTree runs once
+            // all of their data has arrived.
             LoadMapFile(textAsset.bytes);
 
+            m_bGenTreeAfterChunks = true;
             LoadAllChunks();
-            GenQuadMapTree();
 
         });
     }
@@ -918,10 +934,10 @@ public class QTMap
         p3 = (isObstacle(p3) && Mathf.Abs(GetHeight(p3) - currentHeight) > 1f) ? currentGrid : p3;
         p4 = (isObstacle(p4) && Mathf.Abs(GetHeight(p4) - currentHeight) > 1f) ? currentGrid : p4;
         Vector3 pos1 = GetCenterPos(p1);
-        float dx = Mathf.Abs(sLogicPos.x - pos1.x);
-        float dz = Mathf.Abs(sLogicPos.z - pos1.z);
-        // This blends the four cell heights bilinearly from p1's centre. It assumes dx and dz are
-        // fractions of a cell, which holds only when the cell size is 1.
+        float dx = Mathf.Abs(sLogicPos.x - pos1.x) / m_fCellSize;
+        float dz = Mathf.Abs(sLogicPos.z - pos1.z) / m_fCellSize;
+        // This blends the four cell heights bilinearly from p1's centre. dx and dz are measured
+        // as fractions of a cell.
         float Ad = dx * dz;
         return GetHeight(p1) * (1 - dx - (dz - Ad)) + GetHeight(p2) * (dx - Ad) + (GetHeight(p3) * Ad + GetHeight(p4) * (dz - Ad));
     }
