@@ -273,16 +273,17 @@ public partial class SMManager : IManager
     public void ReqAndInitHotInfo(int limit = 100, int offset = 0)
     {
         SMHotResponse getBackgroundResponse = ReqHot(limit, offset);
-        // ReqHot returns null on a parse failure, and .data is read here with no null check.
+        // ReqHot returns null on a parse failure, and the cached hot list is then left as it is.
+        if (getBackgroundResponse == null) return;
         mSMBase.InitSMHotItemInfo(getBackgroundResponse.data);
     }
 
     public void ReqAndInitSeekInfo(string keyword, int limit = 100, int offset = 0)
     {
         SMSeekResponse getBackgroundResponse = ReqSeek(keyword, limit, offset);
-        // Like the hot path, this reads .data directly from the ReqSeek result, which is null when
-        // parsing failed.
-        mSMBase.InitSMSeekInfo(getBackgroundResponse.data);
+        // A null ReqSeek result (parsing failed) empties the search cache, so the previous
+        // keyword's results are not shown for this one.
+        mSMBase.InitSMSeekInfo(getBackgroundResponse?.data);
     }
 
     /// <summary>
