@@ -108,16 +108,17 @@ public class STDetectModelManager:MonoBehaviour {
         // 为添加模型同步优化增加锁
         Interlocked.Increment(ref numLock);
         // A fresh lock per call pairs one wait task with one add callback.
-        object lockObj = new object();
+        bool[] lockObj = new bool[1];
         lock (addSubModelTask)
         {
             // This task waits for the pulse from invokeAddAction, letting WaitUntilAllDone detect
-            // that the add finished. If the pulse comes before the wait starts it is lost, and the
-            // task then ends only after MaxWait.
+            // that the add finished. If the add already finished before the wait starts, the done
+            // flag lets the task end without waiting.
             addSubModelTask.Add(Task.Run(()=> {
                 lock (lockObj)
                 {
-                    Monitor.Wait(lockObj,MaxWait);
+                    if (!lockObj[0])
+                        Monitor.Wait(lockObj,MaxWait);
                     Debug.Log("finish addAction "+modelPath);
                 }
             } 
@@ -243,6 +244,9 @@ public class STDetectModelManager:MonoBehaviour {
             // SynchronizationLockException.
             lock (notifyObj)
             {
+                bool[] doneFlag = notifyObj as bool[];
+                if (doneFlag != null)
+                    doneFlag[0] = true;
                 Monitor.PulseAll(notifyObj);
             }
             DebugHelper.Log("notify end " + modelPath);
