@@ -133,6 +133,8 @@ public class STFaceDetectManager
 					STMobileHumanAction.CopyHumanAction(result.pHuman, pHumanAction);
 					Array.Copy(result.expArrs, avatar_expressions, result.expArrs.Length);
 				}
+				STMobileHumanAction.DeleteHumanAction(result.pHuman);
+				STHumanAction.DeleteHumanActionPointer(ref result.pHuman);
 
 				return true;
 			}
@@ -165,10 +167,11 @@ public class STFaceDetectManager
 					lock (human_lock)
 					{
 						DetectImageResult result = new DetectImageResult();
-						// Every result points at the same expArrs array and pHuman handle, so
-						// later detections overwrite results still waiting in the queue.
-						result.expArrs = expArrs;
-						result.pHuman = pHuman;
+						// Every result holds its own copy of expArrs and pHuman, so later
+						// detections do not touch results still waiting in the queue.
+						result.expArrs = (float[])expArrs.Clone();
+						result.pHuman = STHumanAction.NewHumanActionPointer();
+						STMobileHumanAction.CopyHumanAction(pHuman, result.pHuman);
 						mResultQueue.Enqueue(result);
 					}
 				}
@@ -210,11 +213,20 @@ public class STFaceDetectManager
 		// blocking the caller.
 		if (detect_finish_sem.WaitOne(1))
 		{
+			bool ready;
 			lock (image_lock)
 			{
 				downloadDetectImage(cameraTex, bFrontCamera, rotate);
+				ready = null != detect_image.buffer.colors;
 			}
-			detect_start_sem.Release();
+			if (ready)
+			{
+				detect_start_sem.Release();
+			}
+			else
+			{
+				detect_finish_sem.Release();
+			}
 		}
 	}
 
@@ -299,8 +311,8 @@ public class STFaceDetectManager
 			return false;
 		}
 
-		// Reached only when Detect returns false, so a failed detect still reports true.
-		return true;
+		// Reached only when Detect returns false, so a failed detect reports false.
+		return false;
 	}
 
 	private void DetectThread()
