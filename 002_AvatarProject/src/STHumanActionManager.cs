@@ -284,18 +284,22 @@ public class STHumanActionManager
         if (m_AvatarHandle != IntPtr.Zero)
         {
             STMobileAvatar.DestroyInstance(m_AvatarHandle);
+            m_AvatarHandle = IntPtr.Zero;
         }
         if (m_HumanActionHandle != IntPtr.Zero)
         {
             STMobileHumanAction.DestroyInstance(m_HumanActionHandle);
+            m_HumanActionHandle = IntPtr.Zero;
         }
         if (m_FeatureHandle != IntPtr.Zero)
         {
             STMobileFaceFeature.Destroy(m_FeatureHandle);
+            m_FeatureHandle = IntPtr.Zero;
         }
         if (m_AttributeHandle != IntPtr.Zero)
         {
             STMobileFaceAttribute.Destroy(m_AttributeHandle);
+            m_AttributeHandle = IntPtr.Zero;
         }
     }
 
@@ -351,8 +355,8 @@ public class STHumanActionManager
 
         var result = ResultCode.ST_OK;
         humanReady = true;
-        STMobileHumanAction.SetParam(m_HumanActionHandle, HumanActionType.ST_HUMAN_ACTION_PARAM_FACELIMIT, 1);
         STMobileHumanAction.CreateInstance(null, (UInt32)handle_config, ref m_HumanActionHandle);
+        STMobileHumanAction.SetParam(m_HumanActionHandle, HumanActionType.ST_HUMAN_ACTION_PARAM_FACELIMIT, 1);
         if (ResultCode.ST_OK != result)
         {
             humanReady = false;
@@ -660,12 +664,12 @@ public class STHumanActionManager
             }
 
             DebugHelper.Log("is male passing to AutoFacePinch: " + is_male);
-            // The result is only logged; once a face is found the method returns true whatever the
-            // native call reports.
+            // The result is logged; once a face is found the method returns whether the native
+            // call succeeded.
             result = STMobileAvatar.PinchFace(m_AvatarHandle, image_width, image_height,
                     orientation, face_struct_ptr, is_male, tranforms, bone_num, features, features.Length);
             DebugHelper.Log(result.ToString());
-            return true;
+            return result == ResultCode.ST_OK;
         }
         else
         {
@@ -756,9 +760,9 @@ public class STHumanActionManager
     //就是拿到上面的Human信息
     public void DetectFace(STPixelFormat pixel_format, int image_width, int image_height, int image_stride, STRotateType orientation)
     {
-        // Computed once on the first call. An avatar handle created later does not change the
-        // cached flags.
-        if (detect_config == 0)
+        // Recomputed whenever the avatar handle state changes the flags, so an avatar handle
+        // created later is picked up.
+        if (detect_config != (avatarDetectConfig() | 140737488355328ul))
         {
             detect_config = avatarDetectConfig() | 140737488355328ul;
         }
