@@ -42,7 +42,7 @@ public struct STFace3dMesh
     }
 
     /// <summary>
-    /// Reads face_num consecutive 32-bit ints starting at face_array. Returns an empty list when
+    /// Reads face_num * 3 consecutive 32-bit ints starting at face_array. Returns an empty list when
     /// the pointer is zero or face_num is not positive.
     /// </summary>
     public List<int> getFaceArray()
@@ -52,7 +52,7 @@ public struct STFace3dMesh
         {
             long addr = face_array.ToInt64();
             int sizeOfInt = Marshal.SizeOf(typeof(int)); //4
-            for (int i = 0; i < face_num; ++i)
+            for (int i = 0; i < face_num * 3; ++i)
             {
                 // The address advances by sizeOfInt each step, so element i is read from
                 // face_array + 4*i.
@@ -67,7 +67,7 @@ public struct STFace3dMesh
 
 
     /// <summary>
-    /// Reads the same count (face_num) as getFaceArray, so both lists have equal length for one
+    /// Reads the same count (face_num * 3) as getFaceArray, so both lists have equal length for one
     /// mesh.
     /// </summary>
     public List <int> getTexIndexArray()
@@ -77,7 +77,7 @@ public struct STFace3dMesh
         {
             long address = tex_index_array.ToInt64();
             int sizeOfInt = Marshal.SizeOf(typeof(int)); //4
-            for (int i = 0; i < face_num; ++i)
+            for (int i = 0; i < face_num * 3; ++i)
             {
                 int index = Marshal.PtrToStructure<int>(new IntPtr(address));
                 texIndices.Add(index);
