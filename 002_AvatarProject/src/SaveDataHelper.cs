@@ -144,7 +144,7 @@ public class SaveDataHelper
         if (type == ESaveType.PlayerPrefs)
         {
             value = PlayerPrefs.GetString(name, defaultValue);
-            return (decrypt) ? Decrypt(value) : value;
+            return (decrypt && PlayerPrefs.HasKey(name)) ? Decrypt(value) : value;
         }
         value = FileRead(name, decrypt);
         return (string.IsNullOrEmpty(value) ? defaultValue : value);
