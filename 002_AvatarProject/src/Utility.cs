@@ -28,13 +28,17 @@ public class Utility
         return intPtr;
     }
     /// <summary>
-    /// Returns a new unmanaged block sized by Marshal.SizeOf on the argument; the caller owns it
+    /// Returns a new unmanaged block sized to hold every element of the argument; the caller owns it
     /// and frees it with Marshal.FreeHGlobal.
     /// </summary>
     public static IntPtr GetFaceInfos(STMobileFaceInfo[] info)
     {
-        IntPtr intPtr = Marshal.AllocHGlobal(Marshal.SizeOf(info));
-        Marshal.StructureToPtr(info, intPtr, true);
+        int size = Marshal.SizeOf(typeof(STMobileFaceInfo));
+        IntPtr intPtr = Marshal.AllocHGlobal(size * info.Length);
+        for (int i = 0; i < info.Length; i++)
+        {
+            Marshal.StructureToPtr(info[i], new IntPtr(intPtr.ToInt64() + (long)i * size), false);
+        }
         return intPtr;
     }
     /// <summary>
