@@ -406,9 +406,8 @@ public class WonderCameraScene : BaseScene
 		gifIndex = 0;
 		textures.Clear();
 		isPlayGif = true;
-		// Unload(false) frees the bundle but keeps the loaded sprites that the NTextures still
-		// use.
-		bundle.Unload(false);
+		// The bundle stays loaded; ClearGif unloads it together with the sprites that the
+		// NTextures use.
 	}
 
 	void ClearGif()
@@ -422,6 +421,7 @@ public class WonderCameraScene : BaseScene
 		isPlayGif = false;
 		cacheGifTex = null;
 		oldBundle = null;
+		mCurrentGifPath = null;
 	}
 
 	IEnumerator ShowTexture(int index, GButton btn)
@@ -446,6 +446,7 @@ public class WonderCameraScene : BaseScene
 				case 1:
 					yield return GetTexture2D(bgData.value, tex =>
 					{
+						if (tex == null) return;
 						bgTex = new BgTexInfo(1, new NTexture(tex));
 						bgTex.id = bgData.id;
 					});
@@ -460,6 +461,7 @@ public class WonderCameraScene : BaseScene
 					// loaded on click.
 					yield return GetTexture2D(bgData.icon, tex =>
 					{
+						if (tex == null) return;
 						bgTex = new BgTexInfo(3, bgData.value, new NTexture(tex));
 						bgTex.id = bgData.id;
 					});
@@ -468,7 +470,11 @@ public class WonderCameraScene : BaseScene
         }
 		
 
-		// If the texture request fails, bgTex stays null and the next line throws.
+		// If the texture request fails, bgTex stays null and the item is left for a later render.
+		if (bgTex == null)
+		{
+			yield break;
+		}
 		bgList[index] = bgTex;
 
 		btn.GetChild("icon").asLoader.texture = bgTex.texture;
@@ -574,7 +580,11 @@ public class WonderCameraScene : BaseScene
 			UserBehaviorAnalysis.Instance.AnalysisUserBehaviour(EAnalysisType.WonderCamBGClick, (int)ESceneName.WonderCameraScene, new UserAnalysisData() { BgId = 0 }, EAnalysisPlatform.UMeng);
 			return;
         }
-        var index = int.Parse(btn.name);
+        int index;
+        if (!int.TryParse(btn.name, out index) || bgList[index] == null)
+        {
+			return;
+        }
         ChangeBg(index);
         bgIndex = index;
 		oldClickBtn = btn.name;
@@ -617,6 +627,7 @@ public class WonderCameraScene : BaseScene
 			ClearGif();
 			System.Action<Texture2D> cb = (tex) =>
 			{
+				if (tex == null) return;
 				mBG.texture = new NTexture(tex);
 				AdjustBG(tex);
 				virtualVideo.SetBg(tex);
