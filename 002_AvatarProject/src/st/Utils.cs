@@ -13,7 +13,7 @@ namespace st
         {
             // The text ends at the first '\0'; a '\0' in the first position yields an empty
             // string.
-            int msgLen = 0;
+            int msgLen = cstr.Length;
             for (int i = 0; i < cstr.Length; ++i)
             {
                 var data = cstr[i];
