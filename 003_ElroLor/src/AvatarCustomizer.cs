@@ -611,8 +611,16 @@ namespace ElroLor
             }
 
             // A new render texture is created on every call, sized like the base texture, with a
-            // 32-bit depth buffer. Nothing here releases the one the material held before.
+            // 32-bit depth buffer. The render texture the material held before is released and
+            // destroyed.
             RenderTexture rt = new RenderTexture(mainTex.width, mainTex.height, 32);
+
+            RenderTexture oldRt = renderer.material.mainTexture as RenderTexture;
+            if (null != oldRt)
+            {
+                oldRt.Release();
+                Destroy(oldRt);
+            }
 
             // The material points at the render texture before anything is drawn; if drawing fails
             // partway, the material still shows whatever rt holds.
