@@ -59,6 +59,7 @@ namespace ElroLor
             if (null == originMesh) {
                 this.originMesh = smr.sharedMesh;
             }
+            smr.sharedMesh = this.originMesh;
             GenerateHeadObject(smr, indices, zeroBased);
         }
 
