@@ -34,6 +34,8 @@ public class AvatarTests
         sAvatar got = null;
         creater.GetAvatar(EAvatarType.APP_AVATAR, s => got = s, "10002");
         Assert.True(App.StepUntil(() => got != null, 900), "GetAvatar never called back");
+        // the parts load on the server's answers: wait for the dress to be over, then look for a second one
+        App.StepUntil(() => overs.Contains(got.go), 900);
         App.Step(30);
         EventManager.instance.RemoveListener(onOver);
 
@@ -262,7 +264,7 @@ public class AvatarTests
         var item = items.First(c => c.name == paid.key);
         string tried = paid.key;
         item.onClick.Call();
-        App.Step(60);
+        App.StepUntil(() => WornShirt().StartsWith(tried), 600);
         Assert.StartsWith(tried, WornShirt());
         Assert.Equal(paid.price, ShoppingMgr.Instance.Cost());
 
@@ -283,11 +285,11 @@ public class AvatarTests
         // a try-on closed without saving goes back to the saved dress
         shirts = OpenDressUpOnShirts(sm);
         Enumerable.Range(0, shirts.numChildren).Select(i => shirts.GetChildAt(i)).First(c => c.name != tried).onClick.Call();
-        App.Step(60);
+        App.StepUntil(() => !WornShirt().StartsWith(tried), 600);
         Assert.False(WornShirt().StartsWith(tried));
         screen.CurrentCom.GetChild("btnClose").onClick.Call();
         Assert.True(App.StepUntil(() => !screen.MIsRunning, 600), "the dress-up did not close");
-        App.Step(60);
+        App.StepUntil(() => WornShirt().StartsWith(tried), 600);
         Assert.StartsWith(tried, WornShirt());
         Assert.Equal(tried, model.GetCurDressName("shirt"));
     }
