@@ -121,6 +121,11 @@ namespace AvatarProject
                 if (UnityEngine.Android.Permission.HasUserAuthorizedPermission(UnityEngine.Android.Permission.Camera))
                 {
                     isGetPermision = true;
+                    StopCamera();
+                    if (m_WebCamera != null)
+                    {
+                        Object.Destroy(m_WebCamera);
+                    }
                     syncStartWebCamera();
                 }
                 return false;
