@@ -591,8 +591,8 @@ class PersonBgScene : BaseScene
                     HttpClient.instance.ReqPostHttp("/material/bg/add", data, (_json) =>
                     {
                         DebugHelper.Log(_json);
-                        JsonData jd = JsonMapper.ToObject(_json);
-                        if (jd["code"].ToString() == "200")
+                        JsonData jd = _json == null ? null : JsonMapper.ToObject(_json);
+                        if (jd != null && jd["code"].ToString() == "200")
                         {
                             //请求上传接口
                             Dictionary<string, string> data2 = new Dictionary<string, string>();
@@ -601,8 +601,8 @@ class PersonBgScene : BaseScene
                             HttpClient.instance.ReqPostHttp("/user/avatar/save", data2, (_json2) =>
                             {
                                 DebugHelper.Log(_json2);
-                                JsonData jd2 = JsonMapper.ToObject(_json2);
-                                if (jd2["code"].ToString() == "200")
+                                JsonData jd2 = _json2 == null ? null : JsonMapper.ToObject(_json2);
+                                if (jd2 != null && jd2["code"].ToString() == "200")
                                 {
                                     Tips.Ins.Show("背景图上传成功");
                                     // int.Parse throws if "data" is not an integer.
