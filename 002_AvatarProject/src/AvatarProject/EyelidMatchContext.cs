@@ -5,7 +5,7 @@ namespace AvatarProject
 {
     public class EyelidMatchContext : IMatchContext
     {
-        private string[] mMatchResult;
+        private volatile string[] mMatchResult;
 
         public void GetMatchRules()
         {
@@ -13,6 +13,7 @@ namespace AvatarProject
             Task.Run(() =>
             {
                 string[] lines = File.ReadAllLines(AssetsDataPath.EyelidMatchLocalPath);
+                string[] result = null;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     if (lines[i].StartsWith("**"))
@@ -22,18 +23,19 @@ namespace AvatarProject
                     else if (lines[i].StartsWith("##"))
                     {
                         string len = lines[i].Split('|')[1];
-                        mMatchResult = new string[int.Parse(len)];
+                        result = new string[int.Parse(len)];
                     }
                     else
                     {
                         string[] keyAndValue = lines[i].Split('|');
                         int index = int.Parse(keyAndValue[0]);
-                        if (mMatchResult != null && keyAndValue.Length > 1 && index >= 0 && index < mMatchResult.Length)
+                        if (result != null && keyAndValue.Length > 1 && index >= 0 && index < result.Length)
                         {
-                            mMatchResult[index] = keyAndValue[1];
+                            result[index] = keyAndValue[1];
                         }
                     }
                 }
+                mMatchResult = result;
             });
         }
 
