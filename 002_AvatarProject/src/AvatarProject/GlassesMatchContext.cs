@@ -5,7 +5,7 @@ namespace AvatarProject
 {
     public class GlassesMatchContext : IMatchContext
     {
-        private string[] mMatchResult;
+        private volatile string[] mMatchResult;
 
         public void GetMatchRules()
         {
@@ -13,6 +13,7 @@ namespace AvatarProject
             Task.Run(() =>
             {
                 string[] lines = File.ReadAllLines(AssetsDataPath.GlassMatchLocalPath);
+                string[] result = null;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     if (lines[i].StartsWith("**"))
@@ -22,7 +23,7 @@ namespace AvatarProject
                     else if (lines[i].StartsWith("##"))
                     {
                         string len = lines[i].Split('|')[1];
-                        mMatchResult = new string[int.Parse(len)];
+                        result = new string[int.Parse(len)];
                     }
                     else
                     {
@@ -32,12 +33,13 @@ namespace AvatarProject
                         int index2 = int.Parse(keyAndValue[2]);
                         int index3 = int.Parse(keyAndValue[3]);
                         int realIndex = 36 * index0 + 9 * index1 + 3 * index2 + index3;
-                        if (mMatchResult != null && keyAndValue.Length > 4 && realIndex >= 0 && realIndex < mMatchResult.Length)
+                        if (result != null && keyAndValue.Length > 4 && realIndex >= 0 && realIndex < result.Length)
                         {
-                            mMatchResult[realIndex] = keyAndValue[4];
+                            result[realIndex] = keyAndValue[4];
                         }
                     }
                 }
+                mMatchResult = result;
             });
         }
 
