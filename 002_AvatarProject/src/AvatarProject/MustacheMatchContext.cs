@@ -5,7 +5,7 @@ namespace AvatarProject
 {
     public class MustacheMatchContext : IMatchContext
     {
-        private string[] mMatchResult;
+        private volatile string[] mMatchResult;
 
         public void GetMatchRules()
         {
@@ -13,6 +13,7 @@ namespace AvatarProject
             Task.Run(() =>
             {
                 string[] lines = File.ReadAllLines(AssetsDataPath.MustacheMatchLocalPath);
+                string[] result = null;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     if (lines[i].StartsWith("**"))
@@ -22,7 +23,7 @@ namespace AvatarProject
                     else if (lines[i].StartsWith("##"))
                     {
                         string len = lines[i].Split('|')[1];
-                        mMatchResult = new string[int.Parse(len)];
+                        result = new string[int.Parse(len)];
                     }
                     else
                     {
@@ -31,12 +32,13 @@ namespace AvatarProject
                         int index1 = int.Parse(keyAndValue[1]);
                         int index2 = int.Parse(keyAndValue[2]);
                         int realIndex = 12 * index0 + 4 * index1 + index2;
-                        if (mMatchResult != null && keyAndValue.Length > 3 && realIndex >= 0 && realIndex < mMatchResult.Length)
+                        if (result != null && keyAndValue.Length > 3 && realIndex >= 0 && realIndex < result.Length)
                         {
-                            mMatchResult[realIndex] = keyAndValue[3];
+                            result[realIndex] = keyAndValue[3];
                         }
                     }
                 }
+                mMatchResult = result;
             });
         }
 
