@@ -101,7 +101,7 @@ namespace AvatarProject
         private void RenderTextEffectPage(int index, GObject item)
         {
             var btn = item.asButton;
-            var indexVal = m_commonPage.contentList.GetChildIndex(item);
+            var indexVal = index;
             // The button name stores its index, and OnClickItem parses the name back to that
             // index.
             btn.name = indexVal.ToString();
