@@ -130,9 +130,12 @@ namespace AvatarProject
                         List<string> tmplist = temp.data;
                         for (int i = 0; i < tmplist.Count; i++)
                         {
-                            // Enum.Parse throws on a name not in SERVERMATTYPE, which aborts the
-                            // loop and skips the scene switch below.
-                            SERVERMATTYPE type =  (SERVERMATTYPE)Enum.Parse(typeof(SERVERMATTYPE), tmplist[i]);
+                            // Names not in SERVERMATTYPE are skipped.
+                            SERVERMATTYPE type;
+                            if (!Enum.TryParse(tmplist[i], out type))
+                            {
+                                continue;
+                            }
                             // Cached material lists for each type the server marks as new are
                             // dropped, and any open dress or face panel is told to refresh before
                             // it is shown.
@@ -164,7 +167,11 @@ namespace AvatarProject
                         List<string> tmplist = temp.data;
                         for (int i = 0; i < tmplist.Count; i++)
                         {
-                            SERVERMATTYPE type =  (SERVERMATTYPE)Enum.Parse(typeof(SERVERMATTYPE), tmplist[i]);
+                            SERVERMATTYPE type;
+                            if (!Enum.TryParse(tmplist[i], out type))
+                            {
+                                continue;
+                            }
                             AvatarManager.Manager<BackDataMgr>().ClearDic(type);
                             if (AvatarManager.Manager<SceneManager>().IsContainPanel(SceneData.ESceneName.AvatarChangeDress))
                             {
