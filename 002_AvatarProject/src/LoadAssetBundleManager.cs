@@ -158,8 +158,8 @@ public class LoadAssetBundleManager : IManager
 
         if(AvatarManager.Manager<AssetBundleManager>().AssetBundleManifest == null)
         {
-            // At most 5 retries, counted over the manager's lifetime and never reset; after that,
-            // calls made while the manifest is missing return without invoking the handler.
+            // At most 5 retries in a row, reset once the manifest is there; after that the handler
+            // gets ERROR.
             if(mRetryManifestTime < mRetryManifestTotalTime)
             {
                 mRetryManifestTime++;
@@ -170,8 +170,13 @@ public class LoadAssetBundleManager : IManager
                 // Retries after 5 frames, once.
                 AvatarManager.Manager<TimerManager>().AddFramer(5, 1, OnTimerToRetryLoadManifest<T>, e);
             }
+            else
+            {
+                downLoadCompletedHandler(null, LoadAssetBundleManager.ERROR, -1);
+            }
             return;
         }
+        mRetryManifestTime = 0;
 
         var localAssetBundleFile = string.Format("{0}{1}", AvatarManager.Manager<DownloadManager>().ProjectRootABUrl, assetBundleName);
 
