@@ -549,8 +549,8 @@ public class VirtualBgPage : BasePage
         cacheList = null;
 
         isPlayGif = true;
-        // Unload(false) keeps the loaded sprites while freeing the bundle's file data.
-        bundle.Unload(false);
+        // The bundle stays loaded; ClearGif unloads it together with the sprites that the
+        // NTextures use.
     }
 
     private void ClearGif()
@@ -565,6 +565,7 @@ public class VirtualBgPage : BasePage
         isPlayGif = false;
         cacheGifTex = null;
         oldBundle = null;
+        mCurrentGifPath = null;
     }
 
     public void StartRecord(float scaleParam = 1.0f)
@@ -621,6 +622,7 @@ public class VirtualBgPage : BasePage
             // Album images are read straight from the local path and are not copied into GifCache.
             Coroutines.Run(GetTexture2DWithoutCashe(path, tex =>
             {
+                if (tex == null) return;
                 virtualBg.texture = new NTexture(tex);
                 virtualVideo.SetBg(tex);
             }));
