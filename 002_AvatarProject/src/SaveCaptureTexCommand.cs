@@ -35,7 +35,7 @@ public class SaveCaptureTexCommand : ICommand
         }
         if (e.isAsync)
         {
-            AvatarTexture.GetPortraitAndHeadAsync(e.avatar, (portrait, head) => OnHeadAndPose(e, portrait, head));
+            AvatarTexture.GetPortraitAndHeadAsync(e.avatar, (head, portrait) => OnHeadAndPose(e, portrait, head));
         }
         else
         {

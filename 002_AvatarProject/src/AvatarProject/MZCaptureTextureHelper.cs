@@ -39,7 +39,7 @@ namespace AvatarProject
                 yield break;
             }
             Texture2D portrait = null, head = null;
-            yield return AvatarTexture.GetPortraitAndHeadCo(avatar.transform, (p, h) =>
+            yield return AvatarTexture.GetPortraitAndHeadCo(avatar.transform, (h, p) =>
             {
                 portrait = p;
                 head = h;
