@@ -338,7 +338,7 @@ public class AppCoreTests
         var scenes = AvatarManager.Manager<SceneManager>();
         var agora = AndroidHostStandIn.FindProxy("com.agora.IAgoraCallBack");
         var im = AndroidHostStandIn.FindProxy("com.unity.unityim.ICallBack");
-        // the call screen shows the user's picture: none yet, as the host signs a new user in without one
+        // the call screen shows the caller's picture: none, as the profile the host gives has no icon
         AvatarManager.instance.UserInfo.icon = null;
         // signalling message 2000 (ReqVideoEvent) from user 10002, as the host's Agora bridge passes it
         agora.Invoke("onMessageInstantReceiveAgora", new object[] { "10002", 10002,
@@ -352,6 +352,8 @@ public class AppCoreTests
         var com = scenes.GetPanel<VideoChatScene>().CurrentCom;
         Assert.True(App.StepUntil(() => com.GetController("tween_contrl").selectedIndex == 2));
         Assert.Null(com.GetChild("head_img").asLoader.texture);
+        // the ringing screen names the caller, not the user
+        Assert.Equal("Blake", com.GetChild("name").text);
 
         // refusing answers the caller with signalling message 2002 (CancelVideoNetEvent)
         int sent = AndroidHostStandIn.CallsTo("sendInstantMessage").Count;

@@ -249,7 +249,11 @@ public class AvatarTests
         MainAvatar();
         var sm = AvatarManager.Manager<SceneManager>();
         var model = DressDataMgr.Instance.DressModel;
-        GList shirts = OpenDressUpOnShirts(sm);
+        // the dress-up opens even when the server's new materials include a kind this build does not know
+        App.Server.Route("/material/check/new", r => ServerStandIn.GameServer.Ok(new System.Collections.Generic.List<string> { "HAIR", "CAPE" }));
+        GList shirts;
+        try { shirts = OpenDressUpOnShirts(sm); }
+        finally { App.Server.Route("/material/check/new", r => ServerStandIn.GameServer.Ok(new System.Collections.Generic.List<string>())); }
         // tapping a tab turns the page to it, and the page fills with the server's items
         var tabs = sm.GetPanel<AvatarChangeDress>().CurrentCom;
         tabs.GetChild("n10").asList.GetChildAt(3).onClick.Call();
@@ -386,6 +390,16 @@ public class AvatarTests
             scene.SendExpressionData(AvatarManager.instance.UserInfo.uid.ToString(), 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "10"}});
             App.Step(2);
             Assert.Equal(70f, body.GetBlendShapeWeight(5));
+
+            // the other user's face still moves when the user's own message came in after it, and it ends on the newest
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "40"}});
+            scene.SendExpressionData(AvatarManager.instance.UserInfo.uid.ToString(), 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "10"}});
+            App.Step(4);
+            Assert.Equal(40f, body.GetBlendShapeWeight(5));
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "20"}});
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "30"}});
+            App.Step(4);
+            Assert.Equal(30f, body.GetBlendShapeWeight(5));
         }
         finally
         {
