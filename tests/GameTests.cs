@@ -50,6 +50,14 @@ public class GameTests
             Assert.True(App.StepUntil(() => (start = Find(GRoot.inst, "btn - start") as GButton) != null), "no start button");
             start.onClick.Call();
             Assert.Equal(EStateType.GamePlay, GameManager.CurState);
+            // dragging the stick 40 px right: the knob stays under the finger instead of running ahead of it
+            var pad = Find(GRoot.inst, "joystick_touch");
+            pad.onTouchBegin.Call(new InputEvent { x = 540, y = 1700, touchId = 0 });
+            pad.onTouchMove.Call(new InputEvent { x = 560, y = 1700, touchId = 0 });
+            pad.onTouchMove.Call(new InputEvent { x = 580, y = 1700, touchId = 0 });
+            var knob = Find(GRoot.inst, "joystick");
+            Assert.Equal(580f, knob.x + knob.width / 2);
+            pad.onTouchEnd.Call(new InputEvent { touchId = 0 });
 
             // the player and the three opponents from /user/batch/random, driven by their CarBT trees
             var actors = GameManager.ActorMgr.GetAllActors();
@@ -142,6 +150,9 @@ public class GameTests
         // by style index: the face base and the styles' stamps come from Resources
         Assert.True(go.GetComponent<ElroLor.AssembleAvatarTexture>().ReplaceBodyTexture(r, 3, 24, 1, Color.red, Color.red));
         Assert.NotSame(rt, r.material.mainTexture);
+        // the render texture the face showed before is freed, not left behind at every restyle
+        App.Step(1);
+        Assert.True(rt == null);
 
         // a 4x4 grid mesh; the head is the top-right quad (vertices 10, 11, 14, 15)
         var body = new GameObject("skin");
@@ -168,6 +179,9 @@ public class GameTests
         var head = smr.sharedMesh;
         Assert.Equal((4, 2, 1, 4), (head.vertexCount, head.triangles.Length / 3, head.blendShapeCount, head.boneWeights.Length));
         Assert.Equal(new[] { 2, 2, 3, 3 }, head.boneWeights.Select(w => w.boneIndex0).OrderBy(b => b));
+        // cutting the head again before restoring cuts it from the whole body again, the same head
+        ex.ExtractHead(new[] { 10, 11, 14, 15 }, true);
+        Assert.Equal((4, 2), (smr.sharedMesh.vertexCount, smr.sharedMesh.triangles.Length / 3));
         ex.RestoreHead();
         Assert.Same(mesh, smr.sharedMesh);
         Object.Destroy(go);

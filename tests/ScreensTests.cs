@@ -224,6 +224,9 @@ public class ScreensTests
             Assert.NotNull(GameObject.Find("F002S(Clone)"));
             detailClose.onClick.Call();
 
+            // a quick double tap on open draws (and charges) once
+            int log = App.Server.Log.Count;
+            com.GetChild("BtnOpen").asButton.onClick.Call();
             com.GetChild("BtnOpen").asButton.onClick.Call();
             var award = com.GetChild("AwardPanel").asCom;
             if (before < cost)
@@ -238,6 +241,7 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => award.visible), "no prize shown");
             Assert.NotEqual("", award.GetChild("LabelName").asTextField.text);
             Assert.Equal(before - cost, int.Parse(gold.text));
+            lock (App.Server.Log) Assert.Single(App.Server.Log.Skip(log), p => p == "/urge/lottery/draw");
         }
         finally
         {
