@@ -40,6 +40,18 @@ public class EngineRestTests
         res.UnloadBundle("car", true);
         Assert.True(App.StepUntil(() => res.GetLoadedAssetBundle("car_ab") == null), "the bundle stayed loaded");
         Assert.True(car == null, "unloading the bundle left its asset alive");
+
+        // asking a bundle for an asset it doesn't hold answers null, each time, instead of never answering
+        for (int i = 0; i < 2; i++)
+        {
+            Object got = null;
+            bool answered = false;
+            res.LoadAsset<Object>("car", "nosuch", (a, n) => { got = a; answered = true; }, ELoadType.Async, "App", EResMode.EMultiIns);
+            Assert.True(App.StepUntil(() => answered), "the load of a missing asset never answered");
+            Assert.Null(got);
+        }
+        res.UnloadBundle("car", true);
+        Assert.True(App.StepUntil(() => res.GetLoadedAssetBundle("car_ab") == null), "the bundle stayed loaded");
     }
 
     [Fact]

@@ -123,10 +123,16 @@ public class LuaTests
     {
         var lua = Lua();
         using var peer = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-        new Thread(() => { IPEndPoint from = null; var d = peer.Receive(ref from); peer.Send(d, d.Length, from); }) { IsBackground = true }.Start();
-        int module = 0;
+        new Thread(() =>
+        {
+            IPEndPoint from = null;
+            try { while (true) { var d = peer.Receive(ref from); peer.Send(d, d.Length, from); } } catch (Exception) { } // echoes until closed
+        }) { IsBackground = true }.Start();
+        int module = 0, big = 0;
         EventManager.NetEventDelegate onCmd = e => module = e.msgItem.msg.head.module;
+        EventManager.NetEventDelegate onBig = e => Interlocked.Increment(ref big);
         EventManager.instance.RegisterNetEventHandler(7, onCmd);
+        EventManager.instance.RegisterNetEventHandler(9, onBig);
         lua.DoString(@"
             netGot = nil
             EventManager.instance:RegisterLuaEventHandler(LuaEventID.NetConnectionStatusChange, function(t, s) status = tostring(t) .. ' ' .. tostring(s) end)
@@ -145,10 +151,16 @@ public class LuaTests
             Assert.True(App.StepUntil(() => lua.DoString<string>("return netGot") != null));
             Assert.Equal("ping|7|300", lua.DoString<string>("return netGot"));
             Assert.Equal(300, module);
+
+            // two large requests sent together both go out and both answers come back
+            net.SendBuffer(EConnectionType.EGame, 9, 1, new byte[5000]);
+            net.SendBuffer(EConnectionType.EGame, 9, 1, new byte[5000]);
+            Assert.True(App.StepUntil(() => big == 2), "only " + big + " of the two large requests was answered");
         }
         finally
         {
             EventManager.instance.UnRegisterNetEventHandler(7, onCmd);
+            EventManager.instance.UnRegisterNetEventHandler(9, onBig);
             net.CloseConnection(EConnectionType.EGame);
         }
     }

@@ -148,6 +148,8 @@ public class ResourcesTests
         SaveDataHelper.SetString("res-test-secret", "秘密 text", ESaveType.PlayerPrefs, true);
         Assert.NotEqual("秘密 text", PlayerPrefs.GetString("res-test-secret"));
         Assert.Equal("秘密 text", SaveDataHelper.GetString("res-test-secret", "", ESaveType.PlayerPrefs, true));
+        // a secret never saved comes back as the default, not a decryption error
+        Assert.Equal("fallback", SaveDataHelper.GetString("res-test-absent", "fallback", ESaveType.PlayerPrefs, true));
 
         var bean = new NativeSwitchSceneParam { scene = 15, uid = 10002, type = "game" };
         SaveDataHelper.SetJson("res-test-file", bean, ESaveType.FileStream, true);

@@ -122,12 +122,18 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.WonderCameraScene);
             var com = Scenes.GetPanel<WonderCameraScene>().CurrentCom;
             App.Step(60);
-            // the album's picture becomes the background
-            PickInGallery();
             com.GetChild("btnBG").asButton.onClick.Call();
             App.Step(10);
-            com.GetChild("colorList").asList.GetChildAt(0).onClick.Call();
+            var album = com.GetChild("colorList").asList.GetChildAt(0);
+            // an album file that can't be read is passed over without an error
+            int thrown = PlayerLoopStandIn.Exceptions.Count;
+            System.Environment.SetEnvironmentVariable("AVATAR_GALLERY_IMAGE", Path.Combine(Path.GetTempPath(), "gallery-missing.png"));
+            album.onClick.Call();
+            // the album's picture becomes the background
+            PickInGallery();
+            album.onClick.Call();
             Assert.True(App.StepUntil(() => com.GetChild("Bg").asLoader.texture?.width == 30, 60), "the album picture is not the background");
+            Assert.Equal(thrown, PlayerLoopStandIn.Exceptions.Count);
             string dir = AssetsDataPath.ARResPath;
             var before = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.mp4").Length : 0;
             var record = com.GetChild("btnRecord").asButton;
