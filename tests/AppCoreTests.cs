@@ -1,4 +1,4 @@
-// The app's framework (issue 3), the screen router (J03), the host's back path (J02), requests and uploads (issue 6).
+// The app's framework, the screen router, the host's back path, requests and uploads.
 using System.IO;
 using System.Linq;
 using AvatarProject;

@@ -1,5 +1,4 @@
-// Avatar build, face file, textures (issue 8: J19, J20, J21), face pinch and dress-up screens (issue 9: J06, J07),
-// the expression relay (issue 12: J17),
+// Avatar build, face file, textures, face pinch and dress-up screens, the expression relay,
 // and the bone, dress and colour rules they rest on.
 using System.Linq;
 using AvatarProject;
@@ -24,7 +23,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J19_GetAvatarGivesAPooledAvatarOnceItsDressIsOver()
+    public void GetAvatarGivesAPooledAvatarOnceItsDressIsOver()
     {
         App.Boot();
         var creater = AvatarManager.Manager<AvatarCreater>();
@@ -61,7 +60,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J20_TheFaceFileRoundTripsMovesNamedBonesAndAnOutdatedOneIsReplacedByTheDefault()
+    public void TheFaceFileRoundTripsMovesNamedBonesAndAnOutdatedOneIsReplacedByTheDefault()
     {
         var go = MainAvatar().go;
         var nose = go.transform.FindChildWithName("nose_01_p_L");
@@ -108,7 +107,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J21_TexturesAndColoursLandOnTheAvatarsMaterialsAndTheGameAvatarIsMerged()
+    public void TexturesAndColoursLandOnTheAvatarsMaterialsAndTheGameAvatarIsMerged()
     {
         var go = MainAvatar().go;
         var faceMat = AvatarTextureManager.instance.GetFaceTextureInMat(go, EMenuType.lipstick);
@@ -142,7 +141,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J06_APresetADragOnAHandlePointUndoRedoAndSaveWriteTheFaceFile()
+    public void APresetADragOnAHandlePointUndoRedoAndSaveWriteTheFaceFile()
     {
         var main = MainAvatar().go;
         var sm = AvatarManager.Manager<SceneManager>();
@@ -244,7 +243,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J07_APaidItemGoesInTheCartSavingThroughItSendsTheDressAndCancelKeepsTheSavedDress()
+    public void APaidItemGoesInTheCartSavingThroughItSendsTheDressAndCancelKeepsTheSavedDress()
     {
         MainAvatar();
         var sm = AvatarManager.Manager<SceneManager>();
@@ -368,7 +367,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J17_AnExpressionOnTheVoiceStreamSetsTheSendersAvatarsBlendShapesButNotFromTheUserItself()
+    public void AnExpressionOnTheVoiceStreamSetsTheSendersAvatarsBlendShapesButNotFromTheUserItself()
     {
         App.Boot();
         var creater = AvatarManager.Manager<AvatarCreater>();

@@ -3,7 +3,7 @@ using AvatarProject;
 using UnityEngine;
 using Xunit;
 
-// J01 boot and J02 host messages, through the boot scene and the UnityInterface proxy the code registers.
+// Boot and host messages, through the boot scene and the UnityInterface proxy the code registers.
 public class BootTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using AvatarProject;
 using UnityEngine;
 using Xunit;
 
-// J24 asset bundles: the bundle a loaded manifest names is downloaded, loaded and unloaded (ref-counted) through the
+// Asset bundles: the bundle a loaded manifest names is downloaded, loaded and unloaded (ref-counted) through the
 // project's own ResourcesManager/AssetBundleInfo/DownloadManager, on the engine's WWW and AssetBundle stand-ins and the
 // server's CDN. (Version files and manifest replacement are ResourcesTests'.)
 public class EngineRestTests

@@ -1,4 +1,4 @@
-// J03's overlays through their own code (FairyGUI package TipsPanel): the loading overlay, the confirm dialog, the toast.
+// The screen router's overlays through their own code (FairyGUI package TipsPanel): the loading overlay, the confirm dialog, the toast.
 using System.Linq;
 using FairyGUI;
 using Xunit;

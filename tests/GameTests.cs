@@ -1,5 +1,4 @@
-// The game jobs: the bumper-car game from the host (J18, issue 14), the ElroLor face skin and head cut-out (J32) and the
-// GPU animation (J33) of issue 16.
+// The game jobs: the bumper-car game from the host, the ElroLor face skin and head cut-out and the GPU animation.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -41,7 +40,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheBumperGameFromTheHostPlaysAMatchKnocksACarOutAndExitsBackToTheHost()
+    public void TheBumperGameFromTheHostPlaysAMatchKnocksACarOutAndExitsBackToTheHost()
     {
         try
         {
@@ -74,7 +73,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheLevelMapReadsItsWalkableNodesAndCountsPositionsOffTheMapAsDeadly()
+    public void TheLevelMapReadsItsWalkableNodesAndCountsPositionsOffTheMapAsDeadly()
     {
         var map = new QTMap("BumperLevel01");
         map.LoadMapFile(Resources.Load<TextAsset>("BundleData/BumperCar/BumperLevel01_astar").bytes);
@@ -96,7 +95,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheSpawnShuffleMovesEveryPointIncludingTheLast()
+    public void TheSpawnShuffleMovesEveryPointIncludingTheLast()
     {
         try
         {
@@ -119,7 +118,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J32_AStyleIsStampedOntoTheFaceAtItsOffsetAndAHeadIsCutOutOfTheMeshAndRestored()
+    public void AStyleIsStampedOntoTheFaceAtItsOffsetAndAHeadIsCutOutOfTheMeshAndRestored()
     {
         // the eyebrow stamp (8x8, tinted red) at (10,20) on a white 64x64 face
         var go = new GameObject("body");
@@ -189,7 +188,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J33_AClipIsBakedIntoATextureAndDrawnInPlaceOfTheRenderersUntilRemoved()
+    public void AClipIsBakedIntoATextureAndDrawnInPlaceOfTheRenderersUntilRemoved()
     {
         App.Boot();
         var go = new GameObject("crowd");

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-// J04: logging with levels, through DebugHelper's own calls.
+// Logging with levels, through DebugHelper's own calls.
 public class LoggingTests
 {
     [Fact]

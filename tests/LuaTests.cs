@@ -8,7 +8,7 @@ using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-// J28 Lua host, J29 IM facade, J30 long connection: through LuaClient as AvatarManager registers and starts it.
+// The Lua host, the IM facade and the long connection: through LuaClient as AvatarManager registers and starts it.
 public class LuaTests
 {
     internal static LuaState Lua()

@@ -4,8 +4,8 @@ using AvatarProject;
 using UnityEngine;
 using Xunit;
 
-// Requests through Client2ServerRequest and HttpClient to the server stand-in (issue 6), bundle versions (J24) and
-// local saves (J27).
+// Requests through Client2ServerRequest and HttpClient to the server stand-in, bundle versions and
+// local saves.
 public class ResourcesTests
 {
     static T Answer<T>(Client2ServerRequest<T> request) where T : S2CBaseData

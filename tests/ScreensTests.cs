@@ -1,7 +1,5 @@
-// The screens' jobs (issues 10-13): auto pinch behind the licence (J08), profile background saved (J09, J23),
-// emoticon GIFs (J10), wonder camera (J12),
-// AR cameras (J13, J14), blind box (J15), web GIF playback (J25), analytics to the host (J26), video maker (J11),
-// head and pose shots (J22).
+// The screens' jobs: auto pinch behind the licence, profile background saved, emoticon GIFs, wonder camera,
+// AR cameras, blind box, web GIF playback, analytics to the host, video maker, head and pose shots.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -435,7 +433,7 @@ public class ScreensTests
     }
 }
 
-/// <summary>The coop AR screen's dress step (J14): its world is prefab art, so the build is followed from that step.</summary>
+/// <summary>The coop AR screen's dress step: its world is prefab art, so the build is followed from that step.</summary>
 public class CoopArDress : ARScene_co
 {
     [Fact]

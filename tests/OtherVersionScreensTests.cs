@@ -1,4 +1,4 @@
-// Screens of other versions joined to the running program (J31): the notices feed and the room-creation panel,
+// Screens of other versions joined to the running program: the notices feed and the room-creation panel,
 // opened by the host's switchScene as the Android app does.
 using System.Linq;
 using AvatarProject;
@@ -6,7 +6,7 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-public class J31Tests
+public class OtherVersionScreensTests
 {
     static void HostOpens(SceneData.ESceneName screen) =>
         AndroidHostStandIn.SendToUnity("switchScene", "{\"scene\":" + (int)screen + ",\"fromScene\":1005}");
