@@ -1,5 +1,4 @@
-// Avatar build, face file, textures (issue 8: J19, J20, J21), face pinch and dress-up screens (issue 9: J06, J07),
-// the expression relay (issue 12: J17),
+// Avatar build, face file, textures, face pinch and dress-up screens, the expression relay,
 // and the bone, dress and colour rules they rest on.
 using System.Linq;
 using AvatarProject;
@@ -24,7 +23,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J19_GetAvatarGivesAPooledAvatarOnceItsDressIsOver()
+    public void GetAvatarGivesAPooledAvatarOnceItsDressIsOver()
     {
         App.Boot();
         var creater = AvatarManager.Manager<AvatarCreater>();
@@ -34,6 +33,8 @@ public class AvatarTests
         sAvatar got = null;
         creater.GetAvatar(EAvatarType.APP_AVATAR, s => got = s, "10002");
         Assert.True(App.StepUntil(() => got != null, 900), "GetAvatar never called back");
+        // the parts load on the server's answers: wait for the dress to be over, then look for a second one
+        App.StepUntil(() => overs.Contains(got.go), 900);
         App.Step(30);
         EventManager.instance.RemoveListener(onOver);
 
@@ -59,7 +60,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J20_TheFaceFileRoundTripsMovesNamedBonesAndAnOutdatedOneIsReplacedByTheDefault()
+    public void TheFaceFileRoundTripsMovesNamedBonesAndAnOutdatedOneIsReplacedByTheDefault()
     {
         var go = MainAvatar().go;
         var nose = go.transform.FindChildWithName("nose_01_p_L");
@@ -106,7 +107,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J21_TexturesAndColoursLandOnTheAvatarsMaterialsAndTheGameAvatarIsMerged()
+    public void TexturesAndColoursLandOnTheAvatarsMaterialsAndTheGameAvatarIsMerged()
     {
         var go = MainAvatar().go;
         var faceMat = AvatarTextureManager.instance.GetFaceTextureInMat(go, EMenuType.lipstick);
@@ -140,7 +141,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J06_APresetADragOnAHandlePointUndoRedoAndSaveWriteTheFaceFile()
+    public void APresetADragOnAHandlePointUndoRedoAndSaveWriteTheFaceFile()
     {
         var main = MainAvatar().go;
         var sm = AvatarManager.Manager<SceneManager>();
@@ -242,12 +243,16 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J07_APaidItemGoesInTheCartSavingThroughItSendsTheDressAndCancelKeepsTheSavedDress()
+    public void APaidItemGoesInTheCartSavingThroughItSendsTheDressAndCancelKeepsTheSavedDress()
     {
         MainAvatar();
         var sm = AvatarManager.Manager<SceneManager>();
         var model = DressDataMgr.Instance.DressModel;
-        GList shirts = OpenDressUpOnShirts(sm);
+        // the dress-up opens even when the server's new materials include a kind this build does not know
+        App.Server.Route("/material/check/new", r => ServerStandIn.GameServer.Ok(new System.Collections.Generic.List<string> { "HAIR", "CAPE" }));
+        GList shirts;
+        try { shirts = OpenDressUpOnShirts(sm); }
+        finally { App.Server.Route("/material/check/new", r => ServerStandIn.GameServer.Ok(new System.Collections.Generic.List<string>())); }
         // tapping a tab turns the page to it, and the page fills with the server's items
         var tabs = sm.GetPanel<AvatarChangeDress>().CurrentCom;
         tabs.GetChild("n10").asList.GetChildAt(3).onClick.Call();
@@ -262,7 +267,7 @@ public class AvatarTests
         var item = items.First(c => c.name == paid.key);
         string tried = paid.key;
         item.onClick.Call();
-        App.Step(60);
+        App.StepUntil(() => WornShirt().StartsWith(tried), 600);
         Assert.StartsWith(tried, WornShirt());
         Assert.Equal(paid.price, ShoppingMgr.Instance.Cost());
 
@@ -283,11 +288,11 @@ public class AvatarTests
         // a try-on closed without saving goes back to the saved dress
         shirts = OpenDressUpOnShirts(sm);
         Enumerable.Range(0, shirts.numChildren).Select(i => shirts.GetChildAt(i)).First(c => c.name != tried).onClick.Call();
-        App.Step(60);
+        App.StepUntil(() => !WornShirt().StartsWith(tried), 600);
         Assert.False(WornShirt().StartsWith(tried));
         screen.CurrentCom.GetChild("btnClose").onClick.Call();
         Assert.True(App.StepUntil(() => !screen.MIsRunning, 600), "the dress-up did not close");
-        App.Step(60);
+        App.StepUntil(() => WornShirt().StartsWith(tried), 600);
         Assert.StartsWith(tried, WornShirt());
         Assert.Equal(tried, model.GetCurDressName("shirt"));
     }
@@ -362,7 +367,7 @@ public class AvatarTests
     }
 
     [Fact]
-    public void J17_AnExpressionOnTheVoiceStreamSetsTheSendersAvatarsBlendShapesButNotFromTheUserItself()
+    public void AnExpressionOnTheVoiceStreamSetsTheSendersAvatarsBlendShapesButNotFromTheUserItself()
     {
         App.Boot();
         var creater = AvatarManager.Manager<AvatarCreater>();
@@ -384,6 +389,16 @@ public class AvatarTests
             scene.SendExpressionData(AvatarManager.instance.UserInfo.uid.ToString(), 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "10"}});
             App.Step(2);
             Assert.Equal(70f, body.GetBlendShapeWeight(5));
+
+            // the other user's face still moves when the user's own message came in after it, and it ends on the newest
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "40"}});
+            scene.SendExpressionData(AvatarManager.instance.UserInfo.uid.ToString(), 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "10"}});
+            App.Step(4);
+            Assert.Equal(40f, body.GetBlendShapeWeight(5));
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "20"}});
+            scene.SendExpressionData("10004", 0f, 0f, 0f, new System.Collections.Generic.Dictionary<string, string> {{"5", "30"}});
+            App.Step(4);
+            Assert.Equal(30f, body.GetBlendShapeWeight(5));
         }
         finally
         {

@@ -1,5 +1,4 @@
-// The game jobs: the bumper-car game from the host (J18, issue 14), the ElroLor face skin and head cut-out (J32) and the
-// GPU animation (J33) of issue 16.
+// The game jobs: the bumper-car game from the host, the ElroLor face skin and head cut-out and the GPU animation.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -41,7 +40,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheBumperGameFromTheHostPlaysAMatchKnocksACarOutAndExitsBackToTheHost()
+    public void TheBumperGameFromTheHostPlaysAMatchKnocksACarOutAndExitsBackToTheHost()
     {
         try
         {
@@ -50,6 +49,14 @@ public class GameTests
             Assert.True(App.StepUntil(() => (start = Find(GRoot.inst, "btn - start") as GButton) != null), "no start button");
             start.onClick.Call();
             Assert.Equal(EStateType.GamePlay, GameManager.CurState);
+            // dragging the stick 40 px right: the knob stays under the finger instead of running ahead of it
+            var pad = Find(GRoot.inst, "joystick_touch");
+            pad.onTouchBegin.Call(new InputEvent { x = 540, y = 1700, touchId = 0 });
+            pad.onTouchMove.Call(new InputEvent { x = 560, y = 1700, touchId = 0 });
+            pad.onTouchMove.Call(new InputEvent { x = 580, y = 1700, touchId = 0 });
+            var knob = Find(GRoot.inst, "joystick");
+            Assert.Equal(580f, knob.x + knob.width / 2);
+            pad.onTouchEnd.Call(new InputEvent { touchId = 0 });
 
             // the player and the three opponents from /user/batch/random, driven by their CarBT trees
             var actors = GameManager.ActorMgr.GetAllActors();
@@ -66,7 +73,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheLevelMapReadsItsWalkableNodesAndCountsPositionsOffTheMapAsDeadly()
+    public void TheLevelMapReadsItsWalkableNodesAndCountsPositionsOffTheMapAsDeadly()
     {
         var map = new QTMap("BumperLevel01");
         map.LoadMapFile(Resources.Load<TextAsset>("BundleData/BumperCar/BumperLevel01_astar").bytes);
@@ -88,7 +95,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_TheSpawnShuffleMovesEveryPointIncludingTheLast()
+    public void TheSpawnShuffleMovesEveryPointIncludingTheLast()
     {
         try
         {
@@ -111,7 +118,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J32_AStyleIsStampedOntoTheFaceAtItsOffsetAndAHeadIsCutOutOfTheMeshAndRestored()
+    public void AStyleIsStampedOntoTheFaceAtItsOffsetAndAHeadIsCutOutOfTheMeshAndRestored()
     {
         // the eyebrow stamp (8x8, tinted red) at (10,20) on a white 64x64 face
         var go = new GameObject("body");
@@ -142,6 +149,9 @@ public class GameTests
         // by style index: the face base and the styles' stamps come from Resources
         Assert.True(go.GetComponent<ElroLor.AssembleAvatarTexture>().ReplaceBodyTexture(r, 3, 24, 1, Color.red, Color.red));
         Assert.NotSame(rt, r.material.mainTexture);
+        // the render texture the face showed before is freed, not left behind at every restyle
+        App.Step(1);
+        Assert.True(rt == null);
 
         // a 4x4 grid mesh; the head is the top-right quad (vertices 10, 11, 14, 15)
         var body = new GameObject("skin");
@@ -168,6 +178,9 @@ public class GameTests
         var head = smr.sharedMesh;
         Assert.Equal((4, 2, 1, 4), (head.vertexCount, head.triangles.Length / 3, head.blendShapeCount, head.boneWeights.Length));
         Assert.Equal(new[] { 2, 2, 3, 3 }, head.boneWeights.Select(w => w.boneIndex0).OrderBy(b => b));
+        // cutting the head again before restoring cuts it from the whole body again, the same head
+        ex.ExtractHead(new[] { 10, 11, 14, 15 }, true);
+        Assert.Equal((4, 2), (smr.sharedMesh.vertexCount, smr.sharedMesh.triangles.Length / 3));
         ex.RestoreHead();
         Assert.Same(mesh, smr.sharedMesh);
         Object.Destroy(go);
@@ -175,7 +188,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J33_AClipIsBakedIntoATextureAndDrawnInPlaceOfTheRenderersUntilRemoved()
+    public void AClipIsBakedIntoATextureAndDrawnInPlaceOfTheRenderersUntilRemoved()
     {
         App.Boot();
         var go = new GameObject("crowd");

@@ -1,7 +1,5 @@
-// The screens' jobs (issues 10-13): auto pinch behind the licence (J08), profile background saved (J09, J23),
-// emoticon GIFs (J10), wonder camera (J12),
-// AR cameras (J13, J14), blind box (J15), web GIF playback (J25), analytics to the host (J26), video maker (J11),
-// head and pose shots (J22).
+// The screens' jobs: auto pinch behind the licence, profile background saved, emoticon GIFs, wonder camera,
+// AR cameras, blind box, web GIF playback, analytics to the host, video maker, head and pose shots.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -122,12 +120,18 @@ public class ScreensTests
             SwitchFromHost(SceneData.ESceneName.WonderCameraScene);
             var com = Scenes.GetPanel<WonderCameraScene>().CurrentCom;
             App.Step(60);
-            // the album's picture becomes the background
-            PickInGallery();
             com.GetChild("btnBG").asButton.onClick.Call();
             App.Step(10);
-            com.GetChild("colorList").asList.GetChildAt(0).onClick.Call();
+            var album = com.GetChild("colorList").asList.GetChildAt(0);
+            // an album file that can't be read is passed over without an error
+            int thrown = PlayerLoopStandIn.Exceptions.Count;
+            System.Environment.SetEnvironmentVariable("AVATAR_GALLERY_IMAGE", Path.Combine(Path.GetTempPath(), "gallery-missing.png"));
+            album.onClick.Call();
+            // the album's picture becomes the background
+            PickInGallery();
+            album.onClick.Call();
             Assert.True(App.StepUntil(() => com.GetChild("Bg").asLoader.texture?.width == 30, 60), "the album picture is not the background");
+            Assert.Equal(thrown, PlayerLoopStandIn.Exceptions.Count);
             string dir = AssetsDataPath.ARResPath;
             var before = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.mp4").Length : 0;
             var record = com.GetChild("btnRecord").asButton;
@@ -224,6 +228,9 @@ public class ScreensTests
             Assert.NotNull(GameObject.Find("F002S(Clone)"));
             detailClose.onClick.Call();
 
+            // a quick double tap on open draws (and charges) once
+            int log = App.Server.Log.Count;
+            com.GetChild("BtnOpen").asButton.onClick.Call();
             com.GetChild("BtnOpen").asButton.onClick.Call();
             var award = com.GetChild("AwardPanel").asCom;
             if (before < cost)
@@ -238,6 +245,7 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => award.visible), "no prize shown");
             Assert.NotEqual("", award.GetChild("LabelName").asTextField.text);
             Assert.Equal(before - cost, int.Parse(gold.text));
+            lock (App.Server.Log) Assert.Single(App.Server.Log.Skip(log), p => p == "/urge/lottery/draw");
         }
         finally
         {
@@ -425,7 +433,7 @@ public class ScreensTests
     }
 }
 
-/// <summary>The coop AR screen's dress step (J14): its world is prefab art, so the build is followed from that step.</summary>
+/// <summary>The coop AR screen's dress step: its world is prefab art, so the build is followed from that step.</summary>
 public class CoopArDress : ARScene_co
 {
     [Fact]
