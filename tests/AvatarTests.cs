@@ -43,6 +43,18 @@ public class AvatarTests
         // the dress of one avatar is over once, after all its parts have loaded
         Assert.Equal(1, overs.Count(o => o == got.go));
         creater.RemoveAvatar("10002");
+
+        // two avatars asked for while the avatars register, their animator loading anew as at a start, both come
+        AvatarManager.Manager<ResourcesManager>().UnloadBundle(AvatarRegister.AvatarAnimatorName, true);
+        App.Step(3);
+        MonoSingleton<ObjectPoolManager>.instance.AvatarModel.GetComponent<Animator>().runtimeAnimatorController = null;
+        creater.RegieelroLor(EAvatarType.APP_AVATAR);
+        sAvatar first = null, second = null;
+        creater.GetAvatar(EAvatarType.APP_AVATAR, s => first = s, "10003");
+        creater.GetAvatar(EAvatarType.APP_AVATAR, s => second = s, "10004");
+        Assert.True(App.StepUntil(() => first != null && second != null, 900), "a pending request was dropped");
+        creater.RemoveAvatar("10003");
+        creater.RemoveAvatar("10004");
     }
 
     [Fact]

@@ -62,9 +62,11 @@ public class ResourcesTests
             Assert.Equal("1", AbTypeVersion.GetProjectVersion("App"));
 
             File.WriteAllText(served, versions.Replace("res/App=1", "res/App=2"));
-            AbTypeVersion.TryToGetABAllAbTypeVersion();
+            bool done = false;
+            AbTypeVersion.TryToGetABAllAbTypeVersion(() => done = true);
             Assert.True(App.StepUntil(() => App.Server.Log.Any(p => p.EndsWith("/App/assets/dependapp.bytes_2"))
                 && File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_2"))), "the new manifest was not fetched");
+            Assert.True(App.StepUntil(() => done), "the caller was not told the manifest is in");
             Assert.False(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
             Assert.Equal("2", AbTypeVersion.GetProjectVersion("App"));
             Assert.Contains("res/App=2", File.ReadAllText(saved));
@@ -99,6 +101,15 @@ public class ResourcesTests
             Assert.Equal(ResourcesManager.ERROR, name);
             Assert.Equal(asked + 3, App.Server.Log.Count(p => p.EndsWith("/NewAssetBundle/Android/App/hi_15_ab")));
             Assert.False(File.Exists(AssetBundlePathUtils.GetLocalAbPath("hi_15_ab", "App")));
+
+            // a download disposed while it waits is never made nor answered
+            var downloads = AvatarManager.Manager<DownloadManager>();
+            bool disposedAnswered = false;
+            downloads.StartDownload("NewAssetBundle/Android/App/disposed_ab", 0, (w, u, v) => disposedAnswered = true);
+            downloads.DisposeWWW("NewAssetBundle/Android/App/disposed_ab");
+            App.Step(30);
+            Assert.False(disposedAnswered);
+            Assert.DoesNotContain(App.Server.Log.ToList(), p => p.EndsWith("/disposed_ab"));
         }
         finally
         {

@@ -93,10 +93,16 @@ public class ScreensTests
             string gif = EmoticonShareScene.GifInnerPath + string.Format(EmoticonShareScene.GifName, 0);
             if (File.Exists(gif)) File.Delete(gif);
             int calls = AndroidHostStandIn.Calls.Count;
+            // the eyes hidden for each shot come back as they were
+            var avatar = (GameObject)typeof(EmoticonShareScene).GetField("m_avatar", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Scenes.GetPanel<EmoticonShareScene>());
+            var body = avatar.transform.Find("body").GetComponent<SkinnedMeshRenderer>();
+            body.SetBlendShapeWeight(0, 40);
+            body.SetBlendShapeWeight(7, 60);
 
             com.GetChild("LocalSaveBtn").asButton.onClick.Call();
             Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "saveGIF"), 900), "no GIF handed to the host");
             Assert.True(File.Exists(gif));
+            Assert.Equal(new[] { 40f, 60f }, new[] { body.GetBlendShapeWeight(0), body.GetBlendShapeWeight(7) });
 
             // the action clip (2 s at 30 fps) is shot every second frame: 30 pictures in the GIF
             List<UniGif.GifTexture> frames = null;
@@ -184,6 +190,17 @@ public class ScreensTests
             PickInGallery();
             list.GetChildAt(0).onClick.Call();
             Assert.True(App.StepUntil(() => com.GetChild("DragBg").visible && com.GetChild("BgContainer").asLoader.texture?.width == 30, 60), "the picture is not shown");
+            // two fingers moving from 200 to 240 px apart zoom the picture 1.2 times, not 1.2 times on top of the first move
+            var photo = com.GetChild("BgContainer");
+            float before = photo.width;
+            foreach (int apart in new[] { 200, 220, 240 })
+            {
+                Input.SetTouchesForTest(new Touch { position = new Vector2(300, 800) }, new Touch { position = new Vector2(300 + apart, 800) });
+                (apart == 200 ? Stage.inst.onTouchBegin : Stage.inst.onTouchMove).Call();
+            }
+            Input.SetTouchesForTest();
+            Stage.inst.onTouchEnd.Call();
+            Assert.Equal(before * 1.2f, photo.width, 2);
             com.GetChild("bgClose").asButton.onClick.Call();
             App.Step(5);
             list.GetChildren().First(c => c.name == "bg_jb05").onClick.Call();
@@ -283,6 +300,9 @@ public class ScreensTests
     public void AnotherUsersHomepageShowsTheServersProfileAndTheFollowButtonToggles()
     {
         App.Boot();
+        // a profile without a city still shows whole
+        var blake = App.Server.Catalog["users"].Cast<LitJson.JsonData>().First(u => (string)u["uid"] == "10002");
+        blake.Remove("city");
         try
         {
             SwitchFromHost(SceneData.ESceneName.PersonAgeScene, 10002);
@@ -294,6 +314,7 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => name.text == "Blake"), "the profile did not come from the server");
             // born 2001-01-01 (yyyyMMdd)
             Assert.Equal((System.DateTime.Now.Year - 2001) + "岁", com.GetChild("BaseInfoGroup").asCom.GetChild("AgeInfo").asButton.title);
+            Assert.StartsWith("粉丝 ", com.GetChild("FansInfo").asCom.GetChild("text").text);
             Assert.True(App.StepUntil(() => !loading.GetVisible()));
             var follow = com.GetChild("AttentionBtn").asButton;
             var shown = follow.GetController("FollowDisplayController");
@@ -313,6 +334,7 @@ public class ScreensTests
         }
         finally
         {
+            blake["city"] = "";
             Leave();
         }
     }

@@ -18,6 +18,8 @@ public class AbTypeVersion
     public static LocalAssetBundleManifest LocalAbManifest = new LocalAssetBundleManifest();
     private static Dictionary<string, string> mNewAllAbTypeVersion = new Dictionary<string, string>();
     private static Dictionary<string, string> mOldAllAbTypeVersion = new Dictionary<string, string>();
+    // The caller's completion callback, handed on to SetABManifest once the manifests are in.
+    private static Action mVersionCallback;
     /// <summary>
     /// A type is recorded before its download finishes. A repeat call therefore reports true at
     /// once, even while the first download is still running. A type whose download failed also
@@ -135,6 +137,7 @@ public class AbTypeVersion
 
     public static void TryToGetABAllAbTypeVersion(Action callback = null)
     {
+        mVersionCallback = callback;
         string projectOldVersionFile = string.Format("{0}/version.txt", Application.persistentDataPath);
         // The old list must be read from the saved file before the refresh, because
         // RefreshProjectVersion overwrites that file with the new contents.
@@ -168,7 +171,7 @@ public class AbTypeVersion
         {
             DebugHelper.Log(">>>>>>>>>>>>>>>>>>>Set AB Manifest");
 
-            SetABManifest();
+            SetABManifest(mVersionCallback);
         }
     }
 
@@ -199,7 +202,7 @@ public class AbTypeVersion
         }
         RenameAndWriteManifestFile(www, loadedURL, isManifestTxt);
         string projectRootUrl = Path.Combine(AvatarManager.Manager<DownloadManager>().ProjectRootABUrl, GetLocalManifestName());
-        SetABManifest();
+        SetABManifest(mVersionCallback);
     }
 
     public static void RenameAndWriteManifestFile(WWW www, string loadedURL, bool isManifestTxt)

@@ -323,14 +323,12 @@ public class AvatarCreater : IManager
 	}
 
 	/// <summary>
-	/// Until registration completes, this retries itself through a frame timer; cancelling the
-	/// previous timer first keeps only the latest pending request alive.
+	/// Until registration completes, this retries itself through a one-shot frame timer, so each
+	/// pending request keeps its own retry.
 	/// </summary>
 	public void GetAvatar(EAvatarType avatarType,Action<sAvatar> callback = null, string userId = "", Vector3? localPos = null,
         Vector3? localScale = null, Vector3? localEuler = null, Transform parent = null, EExpAvatarType expAvatarType = EExpAvatarType.None)
     {
-        AvatarManager.Manager<TimerManager>().RemoveTimer(getAvatarTimer);
-
         if (!isRegisterComplete)
         {
             getAvatarTimer = AvatarManager.Manager<TimerManager>().AddFramer(3, 1, (int seq) =>

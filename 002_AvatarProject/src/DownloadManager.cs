@@ -189,8 +189,9 @@ public class DownloadManager : IManager
 
     public void DisposeWWW(string url)
     {
-        url = formatUrl(url);
+        // StopDownload formats the URL itself.
         StopDownload(url);
+        url = formatUrl(url);
         if (succeedRequest.ContainsKey(url))
         {
             succeedRequest[url].www.Dispose();

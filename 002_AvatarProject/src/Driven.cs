@@ -158,7 +158,7 @@ public class Driven
     {
         bool isUpdate = Math.Abs(mData.roll) > 0.1f || Math.Abs(mData.yaw) > 0.1f || Math.Abs(mData.pitch) > 0.1f;
 
-        Quaternion curBodyData = mData.bodyData.obj.localRotation;
+        Vector3 curBodyData = mData.bodyData.obj.localRotation.eulerAngles;
         if (mData.bodyData.obj != null)
         {
             var eulerAngles = Vector3.zero;
@@ -166,8 +166,7 @@ public class Driven
             float tempYaw = 0.0f;
             if (isUpdate)
             {
-                // Components of a quaternion are read here as if they were degrees; the >180 fold
-                // only has meaning for Euler values.
+                // The current Euler angles run 0 to 360, so angles above 180 are folded to negative.
                 eulerAngles.x = (mData.yaw + (curBodyData.x > 180f ? curBodyData.x - 360 : curBodyData.x) - 10f) *
                                 0.8f * -1f;
                 // The body follows half of the roll and is then clamped to ±maxRotBodyY, so the

@@ -747,15 +747,14 @@ class PersonBgScene : BaseScene
                     }
                     if (bMoreFinglesStart == true)
                     {
-                        // mScale sums the change since the last move. With a start distance of 200
-                        // and a current one of 240, scale is 1.2 and mScale rises by 0.2.
+                        // mScale is the change since the last move, applied to the current size.
+                        // With a start distance of 200, a last one of 220 and a current one of
+                        // 240, scale goes from 1.1 to 1.2 and the photo grows by 1.2 / 1.1.
                         float scale = dis / mStartDis;
-                        float subScale = scale - mLastScale;
+                        mScale = scale / mLastScale;
                         mLastScale = scale;
-                        mScale += subScale;
+                        ChangeBgScale(mScale);
                     }
-
-                    ChangeBgScale(mScale);
                 }
             }
         }

@@ -61,11 +61,11 @@ public class VirtualRecorderCommonPage
 
     public void SetMusicTitle(string txt)
     {
-        // Centred by default; a title wider than the component starts at the right edge and then
-        // scrolls.
+        // Centred by default, on the new text's width; a title wider than the component starts at
+        // the right edge and then scrolls.
+        m_musicTitle.text = txt;
         m_musicTitle.x = m_curComponent.width / 2 - m_musicTitle.width / 2;
         m_musicIcon.visible = !string.IsNullOrEmpty(txt);
-        m_musicTitle.text = txt;
         if (m_musicTitle.width>m_curComponent.width)
         {
             m_musicTitle.x = m_curComponent.width;

@@ -179,14 +179,14 @@ namespace AvatarProject
             SkinnedMeshRenderer body = avatar.transform.Find("body").GetComponent<SkinnedMeshRenderer>();
             // Blend shapes 0 and 7 are zeroed only for this render and restored after the pixel
             // read.
+            float f1 = body.GetBlendShapeWeight(0);
+            float f2 = body.GetBlendShapeWeight(7);
             body.SetBlendShapeWeight(0, 0);
             body.SetBlendShapeWeight(7, 0);
 
             camera.targetTexture = rt;
             RenderTexture.active = rt;
             camera.Render();
-            float f1 = body.GetBlendShapeWeight(0);
-            float f2 = body.GetBlendShapeWeight(7);
             RenderTexture temp = RenderTexture.active;
 
             // Reads from RenderTexture.active, so this must come before the active texture and

@@ -36,8 +36,11 @@ namespace AvatarProject {
                     _g2 = _gCom.GetChildAt(g);
                 }
             }
-            // Throws if the group has no visible child, since _g2 stays null.
-            _gGro.height = _g2.y - _locstY + _g2.height;
+            // A group with no visible child keeps its height.
+            if (_g2 != null)
+            {
+                _gGro.height = _g2.y - _locstY + _g2.height;
+            }
         }
     }
 }

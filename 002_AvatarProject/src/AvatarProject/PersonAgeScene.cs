@@ -617,8 +617,8 @@ namespace AvatarProject
         private string GetCityStr(string city)
         {
             // Strips the "autonomous region" suffix (自治区) to keep the city short before the length
-            // cap. Contains throws on a null city.
-            if (city.Contains("自治区"))
+            // cap. A missing city stays null, which ShowLocalInfo shows as empty.
+            if (city != null && city.Contains("自治区"))
             {
                 city = city.Replace("自治区", "");
             }

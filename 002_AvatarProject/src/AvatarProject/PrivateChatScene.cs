@@ -601,6 +601,8 @@ namespace AvatarProject
                 string dt = System.DateTime.Now.ToString();
                 dt = dt.Replace(":", "_").Replace("/", "_");
                 string path = Application.persistentDataPath + "/Resources/Audio/" + dt + ".mp3";
+                // The trimmed clip is written to the path that the send and the bubble refer to.
+                SavWav.Save(path, aud.clip);
                 // The bubble is added before the send call, so it shows even if the send throws;
                 // the catch only logs the error.
                 AddPrefab(MessageInfo.MSG_TYPE_AUDIO, null, null, (int)audioLength, path, true);

@@ -202,7 +202,9 @@ namespace AvatarProject
             // Photo mode is the default: the record button is hidden and the photo tip is already
             // selected.
             mRecordBtn.gameObject.SetActive(false);
+            mTakePhotoBtn.gameObject.SetActive(true);
             mTakePhotoTipsBtn.interactable = false;
+            mRecordTipsBtn.interactable = true;
             mRecordTimeTxt.text = string.Empty;
             mIsRecordModel = false;
         }

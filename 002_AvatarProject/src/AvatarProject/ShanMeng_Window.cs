@@ -109,12 +109,12 @@ namespace AvatarProject
                 }
 
                 // A drop from above 800 to below 600 is treated as the keyboard having been
-                // closed, and focus is released.
-                if (lastHeight > 800 && keyboardHeight < 600)
+                // closed, and focus is released. A frame with no reading changes neither.
+                if (lastHeight > 800 && keyboardHeight >= 0 && keyboardHeight < 600)
                 {
                     input_TI.onFocusOut.Call();
                 }
-                lastHeight = keyboardHeight;
+                if (keyboardHeight >= 0) lastHeight = keyboardHeight;
             }
             // Runs every call, whether or not the keyboard is open, so the window fits its content
             // group.

@@ -195,10 +195,11 @@ namespace AvatarProject.Alvalor
         /// <summary>
         /// 销毁摄像头对象
         /// </summary>
-        void OnDestroy()
+        public void OnDestroy()
         {
             
             StopCamera();
+            Destroy();
         }
         /// <summary>
         /// 获取web摄像头

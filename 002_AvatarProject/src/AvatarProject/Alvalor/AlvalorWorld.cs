@@ -70,5 +70,11 @@ namespace AvatarProject.Alvalor
             mCameraManager?.Update();
             mPanel?.Update();
         }
+
+        // The camera manager is a plain object: its camera and native buffer go with this world.
+        private void OnDestroy()
+        {
+            mCameraManager?.OnDestroy();
+        }
     }
 }
