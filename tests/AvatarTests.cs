@@ -45,7 +45,7 @@ public class AvatarTests
         creater.RemoveAvatar("10002");
 
         // two avatars asked for while the avatars register, their animator loading anew as at a start, both come
-        AvatarManager.Manager<ResourcesManager>().UnloadBundle(AvatarRegister.AvatarAnimatorName, true);
+        AvatarManager.Manager<ResourcesManager>().UnloadBundle(AvatarRegister.AvatarAnimatorName, false);
         App.Step(3);
         MonoSingleton<ObjectPoolManager>.instance.AvatarModel.GetComponent<Animator>().runtimeAnimatorController = null;
         creater.RegieelroLor(EAvatarType.APP_AVATAR);
