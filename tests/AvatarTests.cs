@@ -36,7 +36,6 @@ public class AvatarTests
         // the parts load on the server's answers: wait for the dress to be over, then look for a second one
         App.StepUntil(() => overs.Contains(got.go), 900);
         App.Step(30);
-        EventManager.instance.RemoveListener(onOver);
 
         Assert.NotNull(got.go.transform.Find("body").GetComponent<SkinnedMeshRenderer>());
         Assert.NotNull(got.go.transform.FindChildWithName("nose_01_p_L"));
@@ -50,9 +49,12 @@ public class AvatarTests
         MonoSingleton<ObjectPoolManager>.instance.AvatarModel.GetComponent<Animator>().runtimeAnimatorController = null;
         creater.RegieelroLor(EAvatarType.APP_AVATAR);
         sAvatar first = null, second = null;
+        int seen = overs.Count;
         creater.GetAvatar(EAvatarType.APP_AVATAR, s => first = s, "10003");
         creater.GetAvatar(EAvatarType.APP_AVATAR, s => second = s, "10004");
         Assert.True(App.StepUntil(() => first != null && second != null, 900), "a pending request was dropped");
+        App.StepUntil(() => overs.Skip(seen).Contains(first.go) && overs.Skip(seen).Contains(second.go), 900);
+        EventManager.instance.RemoveListener(onOver);
         creater.RemoveAvatar("10003");
         creater.RemoveAvatar("10004");
     }
