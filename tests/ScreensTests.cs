@@ -371,7 +371,8 @@ public class ScreensTests
             int calls = AndroidHostStandIn.Calls.Count;
 
             recorder.CurrentCom.GetChild("FinishBtn").asButton.onClick.Call();
-            Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "navigate"), 1500), "nothing published");
+            // the replay takes a frame per recorded frame (900 here), then ffmpeg remixes the audio in its own time
+            Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Skip(calls).Any(c => c.Method == "navigate"), 4500), "nothing published");
             var publish = AndroidHostStandIn.Calls.Skip(calls).First(c => c.Method == "navigate");
             string video = AvatarManager.Manager<FantasticShowManager>().videoUrl;
             Assert.Contains(video, (string)publish.Args[1]);
