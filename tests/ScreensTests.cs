@@ -203,8 +203,11 @@ public class ScreensTests
             Assert.Equal(before * 1.2f, photo.width, 2);
             com.GetChild("bgClose").asButton.onClick.Call();
             App.Step(5);
+            // the preset's colours load from its bundle; it shows once they are in
+            var shownBg = com.GetChild("BG").asLoader;
+            var oldBg = shownBg.texture;
             list.GetChildren().First(c => c.name == "bg_jb05").onClick.Call();
-            App.Step(5);
+            Assert.True(App.StepUntil(() => shownBg.texture != oldBg), "the preset is not shown");
             com.GetChild("bgOK").asButton.onClick.Call();
             Assert.True(App.StepUntil(() => Scenes.CurrentOpenType != SceneData.ESceneName.PersonBg, 300), "the save did not finish");
 
