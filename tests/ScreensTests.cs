@@ -204,7 +204,7 @@ public class ScreensTests
             com.GetChild("bgClose").asButton.onClick.Call();
             App.Step(5);
             // the preset's colours load from its bundle; it shows once they are in
-            var shownBg = com.GetChild("BG").asLoader;
+            var shownBg = com.GetChild("person - bg").asLoader;
             var oldBg = shownBg.texture;
             list.GetChildren().First(c => c.name == "bg_jb05").onClick.Call();
             Assert.True(App.StepUntil(() => shownBg.texture != oldBg), "the preset is not shown");
