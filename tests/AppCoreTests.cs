@@ -140,6 +140,8 @@ public class AppCoreTests
         scenes.SwitchScene(SceneData.ESceneName.AutoPitchFaceScene, new AutoPitchFaceScene.AutoPFSceneParam());
         Assert.True(App.StepUntil(() => scenes.CurrentOpenType == SceneData.ESceneName.AutoPitchFaceScene));
         App.Step(2);
+        // the screen below is the virtual LoadingScene, which names the previous panel
+        Assert.Equal((int)SceneData.ESceneName.LoadingScene, scenes.GetPreviousPanel());
         NativeMsgManager.Instance.BackToNative();
         Assert.True(App.StepUntil(() => AndroidHostStandIn.Calls.Count(c => c.Method == "onBackPressed") == before + 3, 30));
     }
@@ -361,6 +363,25 @@ public class AppCoreTests
         var answer = AndroidHostStandIn.CallsTo("sendInstantMessage").Skip(sent).Single();
         Assert.Equal("10002", answer.Args[0]);
         Assert.Contains("\"ID\":2002", (string)answer.Args[1]);
+
+        // a call taken and ended, from the host's own screen: its clock stops with it
+        NativeMsgManager.Instance.BackToNative();
+        App.Step(5);
+        int joins = AndroidHostStandIn.CallsTo("joinDialog").Count;
+        agora.Invoke("onMessageInstantReceiveAgora", new object[] { "10002", 10002,
+            "{\"ID\":2000,\"data\":\"{\\\"isReq\\\":true,\\\"isReqEvent\\\":true,\\\"uid\\\":\\\"10002\\\"}\"}" });
+        Assert.True(App.StepUntil(() => AndroidHostStandIn.CallsTo("joinDialog").Count > joins));
+        im.Invoke("onJoinSuccess", new object[0]);
+        App.Step(2);
+        im.Invoke("onGetUsersProfileSuccess", new object[] { "[{\"uid\":10002,\"name\":\"Blake\"}]" });
+        com = scenes.GetPanel<VideoChatScene>().CurrentCom;
+        Assert.True(App.StepUntil(() => com.GetController("tween_contrl").selectedIndex == 2));
+        com.GetChild("accept_btn").onClick.Call();
+        var clock = com.GetChild("time");
+        Assert.True(App.StepUntil(() => clock.text == "00:00:01", 60), "the call's clock did not run");
+        com.GetChild("end_btn").onClick.Call();
+        App.Step(60);
+        Assert.Equal("00:00:01", clock.text);
     }
 
     [Fact]

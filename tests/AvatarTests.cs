@@ -377,6 +377,16 @@ public class AvatarTests
         Assert.InRange(merged.r, 98, 102);
         Assert.InRange(merged.g, 48, 52);
         Assert.InRange(merged.b, 123, 127);
+
+        // the same user again, with its merge pooled and no renderer left to dress: nothing is built, nothing thrown
+        var actor = new GameObject("merge-actor");
+        smr.transform.SetParent(actor.transform);
+        smr.gameObject.name = AvatarTexture.AvatarBodyMeshName;
+        MergedTexturePool.Instance.Return("merge-test", actor);
+        int thrown = PlayerLoopStandIn.Exceptions.Count;
+        Coroutines.Run(GameBodyTextureCombine.Combine(body, face, 8, 8, null, "merge-test"));
+        Assert.Equal(thrown, PlayerLoopStandIn.Exceptions.Count);
+        MergedTexturePool.Instance.Clear();
         GameBodyTextureCombine.RemoveDicMat("merge-test");
     }
 

@@ -227,6 +227,9 @@ public class GameTests
             mgr.RemoveGPUAniamtion(go);
         }
         Assert.True(body.activeSelf);
+        // the instancing keywords the drawer turned on are off again on the shared material
+        var keywords = (HashSet<string>)typeof(Material).GetField("keywords", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(material);
+        Assert.DoesNotContain("UNITY_ANY_INSTANCING_ENABLED", keywords);
         Object.Destroy(go);
     }
 }

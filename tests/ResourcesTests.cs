@@ -70,6 +70,14 @@ public class ResourcesTests
             Assert.False(File.Exists(Path.Combine(root, "App/assets/dependapp.bytes_1")));
             Assert.Equal("2", AbTypeVersion.GetProjectVersion("App"));
             Assert.Contains("res/App=2", File.ReadAllText(saved));
+
+            // a manifest that can't be had is not taken as in: the next call fetches it again
+            bool? first = null, again = null;
+            AbTypeVersion.SetDoneManifest("Absent", ok => first = ok);
+            Assert.True(App.StepUntil(() => first != null), "the failed manifest was not answered");
+            AbTypeVersion.SetDoneManifest("Absent", ok => again = ok);
+            Assert.True(App.StepUntil(() => again != null), "the second call was not answered");
+            Assert.False(again);
         }
         finally
         {

@@ -125,6 +125,8 @@ public class ScreensTests
         {
             SwitchFromHost(SceneData.ESceneName.WonderCameraScene);
             var com = Scenes.GetPanel<WonderCameraScene>().CurrentCom;
+            var shown = (RenderImage)typeof(WonderCameraScene).GetField("render", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Scenes.GetPanel<WonderCameraScene>());
+            var rendered = shown.RenderTexture;
             App.Step(60);
             com.GetChild("btnBG").asButton.onClick.Call();
             App.Step(10);
@@ -148,6 +150,9 @@ public class ScreensTests
             Assert.True(App.StepUntil(() => Directory.Exists(dir) && Directory.GetFiles(dir, "*.mp4").Length > before, 300), "no video written");
             var video = Directory.GetFiles(dir, "*.mp4").OrderBy(File.GetLastWriteTime).Last();
             Assert.True(new FileInfo(video).Length > 0);
+            // leaving frees the avatar's render texture; the next open makes its own
+            Leave();
+            Assert.True(rendered == null);
         }
         finally
         {
@@ -350,6 +355,10 @@ public class ScreensTests
         {
             SwitchFromHost(SceneData.ESceneName.VirtualRecorder);
             var recorder = Scenes.GetPanel<VirtualRecorder>();
+            // back and finish while the avatar still loads: there is no record page to leave or publish yet
+            Assert.Null(recorder.m_videoRECPage);
+            NativeMsgManager.Instance.onBackPressed();
+            recorder.CurrentCom.GetChild("FinishBtn").asButton.onClick.Call();
             Assert.True(App.StepUntil(() => recorder.m_videoRECPage != null), "the record tab was not built");
             // the background tab lists the album button, then every background the server has
             int presets = App.Server.Catalog["materials"].Cast<LitJson.JsonData>().Count(m => (string)m["type"] == "BG");

@@ -22,8 +22,8 @@ public class AbTypeVersion
     private static Action mVersionCallback;
     /// <summary>
     /// A type is recorded before its download finishes. A repeat call therefore reports true at
-    /// once, even while the first download is still running. A type whose download failed also
-    /// stays recorded and is not fetched again.
+    /// once, even while the first download is still running. A type whose download failed is
+    /// dropped again, so the next call fetches it again.
     /// </summary>
     public static void SetDoneManifest(string abtype,Action<bool> _callBack = null)
     { 
@@ -46,6 +46,7 @@ public class AbTypeVersion
                     }
                     else
                     {
+                        mDoneManifests.Remove(abtype);
                         _callBack?.Invoke(false);
                     }
                 });

@@ -599,9 +599,8 @@ public class ChangeContext
             GameObject dressItem = DressDataMgr.Instance.GetDressItem(part, uid);
             if (dressItem != null)
             {
-                // Unlike Excute, this check uses Contains, so an item whose name only includes the
-                // model name also counts as already loaded.
-                if (dressItem.name.Contains(name))
+                // As in Excute, the name is compared with the "(Clone)" suffix removed.
+                if (dressItem.name.Replace("(Clone)", "").Equals(name))
                 {
                     switch (type)
                     {

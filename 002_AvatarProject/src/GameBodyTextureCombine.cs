@@ -267,6 +267,9 @@ public class GameBodyTextureCombine
         }
         else
         {
+            // As above, with no renderer no new materials are built.
+            if (renderer == null)
+                yield break;
             SetNewMats(MergedTexturePool.Instance.GetMergedTextureInfo(uid), body_material, body_color, uid, renderer);
         }
 

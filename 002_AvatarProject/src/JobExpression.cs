@@ -246,8 +246,8 @@ public class JobExpression : JobComponentSystem
             {
                 v3 = Vector3.zero;//z左右摇头的角度
                 // The tracked angles are offset by the rest pose, e.g. roll 10, yaw 0, pitch 5
-                // gives (-100, 90, -95).
-                v3.x = -1 * (roll + 90f);
+                // gives (-10, 90, -95).
+                v3.x = -1 * roll;
                 v3.y = yaw + 90f;
                 v3.z = -1 * (pitch + 90f);
             }

@@ -10,7 +10,6 @@ public class LoadAssetBundleManager : IManager
 {
     private string[] mTotalABs;
 
-    private int mRetryManifestTime = 0;
     private const int mRetryManifestTotalTime = 5;
 
     private string GetStreamingAssetsPath()
@@ -127,8 +126,8 @@ public class LoadAssetBundleManager : IManager
     {
         var e = arg as SLoadManifest;
         // Retries pass the stored isList, so a list request that waited for the manifest
-        // stays a list request.
-        LoadAssetAsyn<T>(e.assetBundleName, e.downLoadCompletedHandler, e.isList);             
+        // stays a list request, and the request's own retry count.
+        LoadAssetAsyn<T>(e.assetBundleName, e.downLoadCompletedHandler, e.isList, e.retry);             
     }
 
     private Dictionary<string, List<UnityEngine.Object>> loadedAssets = new Dictionary<string, List<UnityEngine.Object>>();
@@ -147,7 +146,7 @@ public class LoadAssetBundleManager : IManager
         this.LoadAssetAsyn<T>(abName, (obj, url, len) => Callback<T>(abName, downLoadCompletedHandler, obj, url, len), true);
     }
 
-    public void LoadAssetAsyn<T>(string abName, Action<UnityEngine.Object, string, int> downLoadCompletedHandler, bool isList = false) where T : UnityEngine.Object
+    public void LoadAssetAsyn<T>(string abName, Action<UnityEngine.Object, string, int> downLoadCompletedHandler, bool isList = false, int retry = 0) where T : UnityEngine.Object
     {
         if (string.IsNullOrEmpty(abName))
         {
@@ -158,12 +157,11 @@ public class LoadAssetBundleManager : IManager
 
         if(AvatarManager.Manager<AssetBundleManager>().AssetBundleManifest == null)
         {
-            // At most 5 retries in a row, reset once the manifest is there; after that the handler
-            // gets ERROR.
-            if(mRetryManifestTime < mRetryManifestTotalTime)
+            // At most 5 retries for each request; after that its handler gets ERROR.
+            if(retry < mRetryManifestTotalTime)
             {
-                mRetryManifestTime++;
                 SLoadManifest e = new SLoadManifest();
+                e.retry = retry + 1;
                 e.assetBundleName = abName;
                 e.downLoadCompletedHandler = downLoadCompletedHandler;
                 e.isList = isList;
@@ -176,7 +174,6 @@ public class LoadAssetBundleManager : IManager
             }
             return;
         }
-        mRetryManifestTime = 0;
 
         var localAssetBundleFile = string.Format("{0}{1}", AvatarManager.Manager<DownloadManager>().ProjectRootABUrl, assetBundleName);
 
@@ -324,4 +321,5 @@ public class SLoadManifest
     public string assetBundleName;
     public Action<UnityEngine.Object, string, int> downLoadCompletedHandler;
     public bool isList;
+    public int retry;
 }

@@ -940,7 +940,7 @@ public struct STMobileBodyInfo
         if (null != pts && pts.Length >= 14)
         {
             //左手掌
-            var leftPoint = pts[6];
+            var leftPoint = pts[7];
             handPoint.x = leftPoint.x;
             handPoint.y = leftPoint.y;
         }
@@ -956,7 +956,7 @@ public struct STMobileBodyInfo
         if (null != pts && pts.Length >= 14)
         {
             //右手掌
-            var rightPoint = pts[7];
+            var rightPoint = pts[8];
             handPoint.x = rightPoint.x;
             handPoint.y = rightPoint.y;
         }

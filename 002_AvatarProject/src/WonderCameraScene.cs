@@ -776,6 +776,8 @@ public class WonderCameraScene : BaseScene
 		bgList = null;
 		//Clear virtual
 		virtualVideo.Clear();
+		// Open builds a new render image each time, so this one and its render texture go.
+		render.Dispose();
 		oldClickBtn = "";
 		virtualBgRetult = null;
 		EventManager.instance.RemoveListener<DressOverEvent>(OnDressOver);

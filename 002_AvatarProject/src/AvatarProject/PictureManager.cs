@@ -71,11 +71,10 @@ public class PictureManager : IManager
         if (isGif && !string.IsNullOrEmpty(url))
         {
             string noUseEx = Path.GetExtension(url);
-            // A URL with no extension gives an empty noUseEx, which String.Replace refuses: ".gif" is
-            // appended instead.
+            // Only the last extension is changed; a URL with none gets ".gif" appended.
             if (!noUseEx.Contains(".gif"))
             {
-                url = noUseEx.Length == 0 ? url + ".gif" : url.Replace(noUseEx, ".gif");               
+                url = Path.ChangeExtension(url, ".gif");
             }
             GifData data = mGifDatas.Find(gd => gd.gLoader == gLoader);
             if (data == null)
@@ -404,7 +403,7 @@ public class PictureManager : IManager
         // Unlike SetPictureFromUrl, this always adds a new entry, even when the loader already has
         // one. The entry is also registered in m_gifData, so Play, Pause and the other controls
         // can find it by URL.
-        url = url.Replace(Path.GetExtension(url), ".gif");
+        url = Path.ChangeExtension(url, ".gif");
 
         GifData data = new GifData(gLoader);
         mGifDatas.Add(data);

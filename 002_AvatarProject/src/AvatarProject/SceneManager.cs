@@ -148,9 +148,9 @@ namespace AvatarProject
 			
 			if (mOpenScenes.Count > 1 && curIndex>0)
 			{
-				// This assumes the entry below is a full screen. If it is a virtual one, panelinfo
-				// is null and this line throws.
-				return (int)mOpenScenes[curIndex - 1].panelinfo.SceneName;
+				// A virtual entry below has no panel info and is named by its virtual screen.
+				sScene previous = mOpenScenes[curIndex - 1];
+				return (int)(previous.panelinfo == null ? previous.virtualScene.SceneName : previous.panelinfo.SceneName);
 			}
 
 			return -1;
@@ -759,7 +759,8 @@ namespace AvatarProject
 				if (!isBackClick)
 				{
 					DebugHelper.Log("===================>back");
-					mCurrentPanel.baseScene.OnClickClose();
+					// A virtual screen has no base scene to close.
+					mCurrentPanel.baseScene?.OnClickClose();
 				}
 			}
 		}

@@ -182,9 +182,8 @@ namespace AvatarProject
         {
             // A non-empty webp thumbnail marks the item as animated.
             bool isGif = !string.IsNullOrEmpty(hotDatas[_idx].thumb.webp);
-            // Replaces the file extension with ".gif". Replace substitutes every occurrence of
-            // that extension text in the URL, not only the last one.
-            string gifUrl = hotDatas[_idx].thumb.gif.Replace(Path.GetExtension(hotDatas[_idx].thumb.gif), ".gif");
+            // Replaces the file extension, and only that, with ".gif".
+            string gifUrl = Path.ChangeExtension(hotDatas[_idx].thumb.gif, ".gif");
             AvatarManager.Manager<PictureManager>().SetPictureFromUrl(gifUrl, _itemBtn.asCom.GetChild("bg").asLoader, true, isGif: isGif);
             _itemBtn.onClick.Set(() =>
             {
@@ -196,7 +195,7 @@ namespace AvatarProject
         {
             bool isGif = !string.IsNullOrEmpty(findDatas[_idx].thumb.webp);
 
-            string gifUrl = findDatas[_idx].thumb.gif.Replace(Path.GetExtension(findDatas[_idx].thumb.gif), ".gif");
+            string gifUrl = Path.ChangeExtension(findDatas[_idx].thumb.gif, ".gif");
             AvatarManager.Manager<PictureManager>().SetPictureFromUrl(gifUrl, _itemBtn.asCom.GetChild("bg").asLoader, true, isGif: isGif);
 
             _itemBtn.onClick.Set(() =>

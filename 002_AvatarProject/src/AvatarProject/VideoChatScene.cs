@@ -172,6 +172,8 @@ namespace AvatarProject
                 if (otherGoWrapper.parent != null) otherGoWrapper.parent.RemoveChild(otherGoWrapper);
             }
             otherGoWrapper = null;
+            // The call's clock stops with it, so the next call counts from zero on its own timer.
+            AvatarManager.Manager<TimerManager>().RemoveTimer(UpdateTimeTxt);
             base.Reset();
         }
         private RenderImage mOtherRT;
@@ -305,6 +307,7 @@ namespace AvatarProject
         {
             videoTweenContrl.selectedIndex = 0;
             isVideo = false;
+            AvatarManager.Manager<TimerManager>().RemoveTimer(UpdateTimeTxt);
             AvatarManager.Manager<SceneManager>().CloseCurPanel(null, false, false);
         }
         public void OnHandleVideoEvent(VideoChatParam videoChatParam)

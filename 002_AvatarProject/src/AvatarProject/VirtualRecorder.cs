@@ -291,6 +291,9 @@ namespace AvatarProject
 
         void OnClickPublish()
         {
+            // Nothing is recorded before the avatar has loaded and the record page is built.
+            if (m_videoRECPage == null)
+                return;
             m_musicPage.Pause();
             m_virtualBgPage.StopGif();
             // The loading timeout is very long because publishing waits on the recording page
@@ -424,7 +427,8 @@ namespace AvatarProject
         private void OnBackPressed()
         {
             //不支持在loading中返回
-            if (m_videoRECPage.Loading)
+            // Before the avatar has loaded there is no record page yet, which counts as loading.
+            if (m_videoRECPage == null || m_videoRECPage.Loading)
                 return;
             //切场景中不能获得回退键盘事件
             if (AvatarManager.Manager<SceneManager>().CurrentOpenType != SceneData.ESceneName.VirtualRecorder)

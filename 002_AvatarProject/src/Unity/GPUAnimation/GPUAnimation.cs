@@ -327,7 +327,6 @@ namespace Unity.GPUAnimation
                 if (_Characters[i].goIndex == index)
                 {
                     _Characters[i].Speed = speed;
-                    break;
                 }
             }
         }
@@ -378,11 +377,11 @@ namespace Unity.GPUAnimation
         //获得go通过索引 和外部传进来的go顺序时一样的
         public GameObject GetGameObject(int index)
         {
-            // index counts RenderCharacter entries; an index outside the list returns null instead
-            // of throwing.
+            // index is the go's place in the list given to Init (goIndex); an index outside the
+            // list returns null instead of throwing.
             if (_Characters.Count == 0 || index < 0 || index >= _Characters.Count)
                 return null;
-            RenderCharacter renderCharacter = _Characters[index];
+            RenderCharacter renderCharacter = _Characters.Find(c => c.goIndex == index);
 
             if (renderCharacter == null)
                 return null;
@@ -398,8 +397,9 @@ namespace Unity.GPUAnimation
             for (int i = 0; i < _Characters.Count; i++)
             {
                 var characterRig = _Characters[i].characterRig;
+                // Init deactivated the children holding the renderers, so inactive ones are included.
                 SkinnedMeshRenderer[] skinnedMeshRenderer =
-                    characterRig.GetComponentsInChildren<SkinnedMeshRenderer>();
+                    characterRig.GetComponentsInChildren<SkinnedMeshRenderer>(true);
                 for (int j = 0; j < skinnedMeshRenderer.Length; j++)
                 {
                     for (int k = 0; k < skinnedMeshRenderer[j].sharedMaterials.Length; k++)

@@ -67,8 +67,8 @@ namespace cn.rongcloud.sdk
     public class LocationMessage : MessageContent
     {
         public string name;
-        public long latitude;
-        public long longitude;
+        public double latitude;
+        public double longitude;
         public string thumbnail; // base64
         public string extra; // 附加信息
         public LocationMessage()
