@@ -3,6 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// One box's starting pose, matched by FBXName.
+/// Serializable so Unity stores each entry inline inside the BoxSO asset.
 /// </summary>
 [Serializable]
 public class SurpriseBoxSOConfig
